@@ -1,0 +1,13 @@
+namespace Mobile.Core.Services.Contacts
+{
+    public class Account
+    {
+        public Account()
+        {
+
+        }
+
+
+    }
+
+}

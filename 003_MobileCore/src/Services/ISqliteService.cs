@@ -1,0 +1,12 @@
+using SQLite.Net;
+
+namespace Mobile.Core.Services
+{
+    public interface ISqliteService
+    {
+        /// <summary>
+        /// The returned SQLiteConnection exposes the blocking SQLite.Net API.
+        /// </summary>
+        SQLiteConnection GetConnection();
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Xamarin.Forms;
+using Mobile.Core.Views;
+
+namespace Mobile.Core.ViewModels
+{
+    /// <summary>
+    /// The current member's leads sorted by first name, with a client-side name filter that keeps a
+    /// snapshot of the full list.
+    /// </summary>
+    public class LeadListViewModel : ViewModel
+    {
+        public ObservableCollection<LeadViewModel> Leads
+        {
+            get { return _leads; }
+            set
+            {
+                if (Equals(_leads, value))
+                {
+                    return;
+                }
+                _leads = value;
+                OnPropertyChanged("Leads");
+            }
+        }
+        private ObservableCollection<LeadViewModel> _leads = new ObservableCollection<LeadViewModel>();
+
+        public async Task GetLeads()
+        {
+            IsBusy = true;
+            try
+            {
+                var identity = App.Identity;
+                var leadsById = await App.DataService.GetLeadsAsync(identity.CustomerID);
+                // New leads are added to the existing collection without clearing it first, so
+                // calling this twice lists every lead twice.
+                if (leadsById.Length > 0)
+                {
+                    foreach (var c in leadsById.OrderBy(x => x.FirstName))
+                    {
+                        Leads.Add(c.ToLeadViewModel());
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                await this.SetDataError(e);
+            }
+            // Reached on both success and error, because the exception is caught above.
+            IsBusy = false;
+        }
+
+        private ObservableCollection<LeadViewModel> _unFilteredLeads;
+        private string currentSearch = "";
+        public void FilterLeads(string searchString)
+        {
+            currentSearch = searchString;
+            if (_unFilteredLeads == null)
+            {
+                // The snapshot is taken on the first filter and reused afterwards, so Leads must
+                // be fully loaded before any search.
+                _unFilteredLeads = new ObservableCollection<LeadViewModel>(Leads);
+            }
+            // Only the names are lowercased, so the search string must be lowercase to match. A
+            // null first or last name throws here.
+            var result = _unFilteredLeads.Where(i => i.FirstName.ToLower().Contains(currentSearch) || i.LastName.ToLower().Contains(currentSearch)).ToList();
+            // When nothing matches, the previous list stays on screen.
+            if (result.Any())
+            {
+                Leads = new ObservableCollection<LeadViewModel>(result);
+            }
+        }
+
+        public void ResetFilter()
+        {
+            currentSearch = "";
+            // Equal counts are taken to mean that no filter is active.
+            if (_unFilteredLeads != null && Leads.Count != _unFilteredLeads.Count)
+            {
+                Leads = new ObservableCollection<LeadViewModel>(_unFilteredLeads);
+            }
+        }
+
+        public void AddLead(LeadViewModel lead)
+        {
+            // While a search is active the lead goes into the snapshot, which is re-sorted and
+            // re-filtered, so it shows only if it matches.
+            if (_unFilteredLeads != null && !string.IsNullOrEmpty(currentSearch))
+            {
+                _unFilteredLeads.Add(lead);
+                _unFilteredLeads = new ObservableCollection<LeadViewModel>(_unFilteredLeads.OrderBy(c => c.FirstName));
+                FilterLeads(currentSearch);
+            }
+            else
+            {
+                Leads.Add(lead);
+                Leads = new ObservableCollection<LeadViewModel>(Leads.OrderBy(c => c.FirstName));
+            }
+            OnPropertyChanged("Leads");
+        }
+
+        public void RemoveLead(LeadViewModel lead)
+        {
+            // Matches on LeadID, so a different instance with the same ID is still removed. It is
+            // removed only from the visible list, not from the filter snapshot.
+            var leadInList = Leads.FirstOrDefault(i => i.LeadID == lead.LeadID);
+            if (leadInList != null)
+            {
+                Leads.Remove(leadInList);
+                OnPropertyChanged("Leads");
+            }
+        }
+
+        public async Task ViewDetails(LeadViewModel lead)
+        {
+            await App.Navigation.PushAsync(new LeadDetailView(lead.LeadID), false);
+
+        }
+
+        private ICommand _tapCommand;
+        public ICommand TapCommand
+        {
+            get { return _tapCommand ?? (_tapCommand = new Xamarin.Forms.Command(async data =>
+            {
+                await App.Navigation.PushAsync(new ContactListView());
+            })); }
+        }
+
+        internal void UpdateLead(LeadViewModel sender)
+        {
+            var leadInList = Leads.FirstOrDefault(i => i.LeadID == sender.LeadID);
+            // Re-added at the end, so the list is no longer sorted by first name. If no lead
+            // matches, Remove(null) has no effect and the sender is still added.
+            Leads.Remove(leadInList);
+            Leads.Add(sender);
+            OnPropertyChanged("Leads");
+        }
+    }
+}
