@@ -1,6 +1,4 @@
 using SyraRio.Interfaces;
-using SyraRio.Models;
-using SyraRio.Shared;
 using ObbeTo.RequestModels;
 using ObbeTo.ResponseModels;
 using ObbeTo.Shared;
@@ -10,7 +8,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using WS = SyraRio.Shared;
 using SyraRio.Helpers;
 using Newtonsoft.Json;
 
@@ -52,7 +49,7 @@ namespace SyraRio.Services
         public async Task<ChargeCreditCardReply> ChargeCreditCardTokenOnFile(ChargeCreditCardTokenOnFileMobileRequest input)
         {
             ChargeCreditCardReply ret = new ChargeCreditCardReply();
-            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditToken", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
+            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditTokenOnFile", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
@@ -64,7 +61,7 @@ namespace SyraRio.Services
         public async Task<DebitBankAccountReply> DebitBankAccount(DebitBankAccountMobileRequest input)
         {
             DebitBankAccountReply ret = new DebitBankAccountReply();
-            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditToken", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
+            HttpResponseMessage response = await _client.PostAsync($"payment/debitBankAccount", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
@@ -76,7 +73,7 @@ namespace SyraRio.Services
         public async Task<DebitBankAccountReply> DebitBankAccountOnFile(DebitBankAccountOnFileMobileRequest input)
         {
             DebitBankAccountReply ret = new DebitBankAccountReply();
-            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditToken", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
+            HttpResponseMessage response = await _client.PostAsync($"payment/debitBankAccountOnFile", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
@@ -88,7 +85,7 @@ namespace SyraRio.Services
         public async Task<ChargeWalletAccountReply> ChargeWalletAccount(ChargeWalletAccountMobileRequest input)
         {
             ChargeWalletAccountReply ret = new ChargeWalletAccountReply();
-            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditToken", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
+            HttpResponseMessage response = await _client.PostAsync($"payment/chargeWalletAccount", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
@@ -100,7 +97,7 @@ namespace SyraRio.Services
         public async Task<ChargeWalletAccountReply> ChargeWalletAccountOnFile(ChargeWalletAccountOnFileMobileRequest input)
         {
             ChargeWalletAccountReply ret = new ChargeWalletAccountReply();
-            HttpResponseMessage response = await _client.PostAsync($"payment/chargeCreditToken", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
+            HttpResponseMessage response = await _client.PostAsync($"payment/chargeWalletAccountOnFile", new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();

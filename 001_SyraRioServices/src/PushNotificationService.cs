@@ -1,14 +1,9 @@
 using SyraRio.Interfaces;
-using SyraRio.Models;
-using SyraRio.Shared;
-using ObbeTo.Models;
 using ObbeTo.Shared;
 using Newtonsoft.Json;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using DS = SyraRio.TeltaLorSets;
-using WS = SyraRio.Shared;
 using ObbeTo.ResponseModels;
 
 namespace SyraRio.Services

@@ -1,5 +1,4 @@
 using SyraRio.Interfaces;
-using SyraRio.Models;
 using ObbeTo.Shared;
 using Newtonsoft.Json;
 using System;

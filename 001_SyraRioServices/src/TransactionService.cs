@@ -1,12 +1,9 @@
 using SyraRio.Interfaces;
-using SyraRio.Models;
-using SyraRio.Shared;
 using ObbeTo.RequestModels;
 using ObbeTo.ResponseModels;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Threading.Tasks;
-using WebService = SyraRio.Shared;
 using ObbeTo.Shared;
 using System;
 using System.Text;
@@ -47,7 +44,7 @@ namespace SyraRio.Services
             {
                 var responseContent = await response.Content.ReadAsStringAsync();
                 JsonReply jsonResult = JsonConvert.DeserializeObject<JsonReply>(responseContent);
-                ProcessTransactionReply ret = JsonConvert.DeserializeObject<ProcessTransactionReply>(jsonResult.content);
+                ProcessTransactionReply ret = JsonConvert.DeserializeObject<ProcessTransactionReply>(jsonResult.content, settings);
                 return ret;
             }
             return null;

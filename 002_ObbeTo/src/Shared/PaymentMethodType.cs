@@ -4,6 +4,29 @@ using System.Reflection;
 namespace ObbeTo.Shared
 {
     /// <summary>
+    /// IsNew marks kinds entered fresh rather than stored; values are implicit from zero.
+    /// </summary>
+    public enum PaymentMethodType
+    {
+        PrimaryCreditCard,
+        SecondaryCreditCard,
+
+        [IsNew(true)]
+        NewCreditCard,
+
+        PrimaryBankAccount,
+
+        [IsNew(true)]
+        NewBankAccount,
+
+        PrimaryWallet,
+        SecondaryWallet,
+
+        [IsNew(true)]
+        NewWallet
+    }
+
+    /// <summary>
     /// The constructor is internal, so only this assembly can apply the attribute.
     /// </summary>
     public class IsNewAttribute : System.Attribute
@@ -19,9 +42,8 @@ namespace ObbeTo.Shared
     {
         public static bool IsNew(this PaymentMethodType type)
         {
-            // Reads the attribute from the PaymentMethodType type itself, not from the individual
-            // enum value, so every value returns the same result.
-            var attribute = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(typeof(PaymentMethodType).GetTypeInfo(), typeof(IsNewAttribute), true) as IsNewAttribute;
+            // Reads the attribute from the field of this enum value.
+            var attribute = System.Reflection.CustomAttributeExtensions.GetCustomAttribute(typeof(PaymentMethodType).GetTypeInfo().GetDeclaredField(type.ToString()), typeof(IsNewAttribute), true) as IsNewAttribute;
             return attribute != null && attribute.IsNew;
         }
     }
