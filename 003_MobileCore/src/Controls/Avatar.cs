@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using System.Net.Http;
 using Mobile.Core.Styles;
 using Mobile.Core.Resources;
-using Mobile.Core.TemplateSelectors;
 using Mobile.Core.Models;
 
 namespace Mobile.Core.Controls

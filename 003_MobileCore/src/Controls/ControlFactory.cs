@@ -366,7 +366,7 @@ namespace Mobile.Core.Controls
             minDate = minDate ?? DateTime.Now.BeginningOfYear().AddYears(-100);
             maxDate = maxDate ?? DateTime.Now.BeginningOfYear().AddYears(100);
 
-            format = (!string.IsNullOrEmpty(format)) ? format : DateTimes.MonthDayYearFormat.Substring(3, DateTimes.MonthDayYearFormat.Length - 2);
+            format = (!string.IsNullOrEmpty(format)) ? format : DateTimes.MonthDayYearFormat.Substring(3, DateTimes.MonthDayYearFormat.Length - 4);
 
             var datePicker = new DatePicker
             {
@@ -408,7 +408,7 @@ namespace Mobile.Core.Controls
 
         public TimePicker TimePicker(string format = "")
         {
-            format = (!string.IsNullOrEmpty(format)) ? format : DateTimes.TimeFormat.Substring(3, DateTimes.MonthDayYearFormat.Length - 2);
+            format = (!string.IsNullOrEmpty(format)) ? format : DateTimes.TimeFormat.Substring(3, DateTimes.TimeFormat.Length - 4);
 
             var timePicker = new TimePicker
             {
@@ -501,8 +501,6 @@ namespace Mobile.Core.Controls
                     Description = i.ToString(format),
                     Value = i
                 });
-
-            picker.ItemsSource = items;
 
             return picker;
         }

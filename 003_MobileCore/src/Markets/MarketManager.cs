@@ -1,4 +1,3 @@
-using Mobile.Core.Data;
 
 namespace Mobile.Core.Markets
 {

@@ -1,3 +1,6 @@
+using CommissionBonus = ObbeTo.Shared.CommissionBonus;
+using Period = ObbeTo.Shared.Period;
+
 namespace Mobile.Core.Models
 {
     public interface ICommission

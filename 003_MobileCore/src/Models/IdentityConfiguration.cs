@@ -1,5 +1,5 @@
 using System;
-using SQLite.Net.Attributes;
+using SQLite;
 using Mobile.Core.Services;
 
 namespace Mobile.Core.Models

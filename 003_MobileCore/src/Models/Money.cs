@@ -1,4 +1,3 @@
-using Exigo.WebService;
 using Mobile.Core.Markets;
 using System;
 using System.Linq;
@@ -259,13 +258,13 @@ namespace Mobile.Core.Models
         /// <summary>
         /// SQLite.Net does not store these members, so they hold in-memory values only.
         /// </summary>
-        [SQLite.Net.Attributes.Ignore]
+        [SQLite.Ignore]
         public ShippingAddress ShippingAddress { get; set; }
 
-        [SQLite.Net.Attributes.Ignore]
+        [SQLite.Ignore]
         public IPaymentMethod PaymentMethod { get; set; }
 
-        [SQLite.Net.Attributes.Ignore]
+        [SQLite.Ignore]
         public int ShipMethodID { get; set; }
 
         public override async System.Threading.Tasks.Task InitializeAsync()

@@ -3,8 +3,6 @@ using System.Linq;
 
 using Xamarin.Forms;
 
-using Exigo.Api.Client;
-using Exigo.Api.Client.ODataServices;
 
 namespace Mobile.Core.Models
 {

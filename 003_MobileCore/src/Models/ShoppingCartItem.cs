@@ -1,6 +1,6 @@
 using System;
 using Mobile.Core.Services;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Mobile.Core.Models
 {

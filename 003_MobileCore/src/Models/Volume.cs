@@ -1,5 +1,3 @@
-using Exigo.Api.Client;
-using Exigo.Api.Client.ODataServices;
 
 namespace Mobile.Core.Models
 {

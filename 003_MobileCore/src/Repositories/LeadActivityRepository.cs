@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SQLite.Net;
+using SQLite;
 using Mobile.Core.Models;
 using Mobile.Core.Services;
 using Mobile.Core.Helpers;

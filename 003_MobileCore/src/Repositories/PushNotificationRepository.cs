@@ -4,7 +4,7 @@ namespace Mobile.Core.Repositories
     using Mobile.Core.Services.PushNotification;
     using Mobile.Core.Resources;
     using Newtonsoft.Json;
-    using SQLite.Net;
+    using SQLite;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -126,8 +126,10 @@ namespace Mobile.Core.Repositories
             lock (locker)
             {
                 // The cutoff is built from DateTime.Now, to match how SetDefaults stamps
-                // CreatedDate. Mixing in UTC would shift the age.
-                var recent = this.database.Table<PushNotificationMessage>().Where(m => m.CreatedDate < DateTime.Now - age).ToList();
+                // CreatedDate. Mixing in UTC would shift the age. It is computed before the query,
+                // which cannot translate date arithmetic.
+                var cutoff = DateTime.Now - age;
+                var recent = this.database.Table<PushNotificationMessage>().Where(m => m.CreatedDate < cutoff).ToList();
                 // This counts the rows that are too old, not the recent ones, despite the variable
                 // name.
                 messages = recent.Count();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Mobile.Core.Models;
 using Newtonsoft.Json;
-using SQLite.Net;
+using SQLite;
 
 namespace Mobile.Core.Repositories
 {

@@ -3,11 +3,14 @@ using Mobile.Core.Markets;
 using Mobile.Core.Models;
 using Mobile.Core.Models.PaymentMethods;
 using Mobile.Core.ViewModels.Reports;
+using AutoOrderSummary = ObbeTo.ResponseModels.AutoOrderSummary;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using Lead = ObbeTo.Shared.Lead;
+using Period = ObbeTo.Shared.Period;
 
 namespace Mobile.Core.Services
 {

@@ -1,7 +1,6 @@
 using Mobile.Core.Models;
 using Mobile.Core.Models.Authentication;
-using SQLite.Net;
-using SQLite.Net.Interop;
+using SQLite;
 using Xamarin.Forms;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Mobile.Core.Repositories;
 using Xamarin.Forms;
 using Mobile.Core.Helpers;
 using Mobile.Core.Models;
-using ExigoService;
 
 namespace Mobile.Core.Utilities
 {

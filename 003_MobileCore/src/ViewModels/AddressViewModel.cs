@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using TeltaLor.WebService;
 using Xamarin.Forms;
-using Mobile.Core.Services.Exigo;
 using Mobile.Core.Models;
 using Mobile.Core.Controls;
 using Mobile.Core.Resources;
@@ -357,7 +356,7 @@ namespace Mobile.Core.ViewModels
 
             try
             {
-                await ExigoApi.WebService().UpdateCustomerAsync(request);
+                await App.DataService.UpdateCustomerAsync(request);
                 // The cached customer is dropped so the next read refetches the changed address.
                 await App.Cache.InvalidateAsync("Customer_" + user.CustomerID);
             }

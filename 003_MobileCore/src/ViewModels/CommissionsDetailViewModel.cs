@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Mobile.Core.Models;
+using CommissionBonus = ObbeTo.Shared.CommissionBonus;
 
 namespace Mobile.Core.ViewModels
 {

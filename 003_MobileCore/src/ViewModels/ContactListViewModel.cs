@@ -8,6 +8,7 @@ using Mobile.Core.Models;
 using Mobile.Core.Resources;
 using Mobile.Core.Services.Contacts;
 using Xamarin.Forms;
+using Lead = ObbeTo.Shared.Lead;
 
 namespace Mobile.Core.ViewModels
 {

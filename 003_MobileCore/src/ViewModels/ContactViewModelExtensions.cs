@@ -4,6 +4,7 @@ using Mobile.Core.ViewModels;
 using Xamarin.Forms;
 using Mobile.Core.Models;
 using Mobile.Core.Services.Contacts;
+using Lead = ObbeTo.Shared.Lead;
 
 namespace Mobile.Core.ViewModels
 {

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Mobile.Core.Views;
+using Lead = ObbeTo.Shared.Lead;
 
 namespace Mobile.Core.ViewModels
 {

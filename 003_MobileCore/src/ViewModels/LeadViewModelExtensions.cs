@@ -1,6 +1,7 @@
 namespace Mobile.Core.ViewModels
 {
 	using Mobile.Core.Models;
+	using Lead = ObbeTo.Shared.Lead;
 
 	public static class LeadViewModelExtensions
 	{

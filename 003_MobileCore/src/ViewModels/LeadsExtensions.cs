@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Mobile.Core.Models;
+using Lead = ObbeTo.Shared.Lead;
 
 namespace Mobile.Core.ViewModels
 {

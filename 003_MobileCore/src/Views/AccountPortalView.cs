@@ -1,7 +1,6 @@
 using System;
 
 using Xamarin.Forms;
-using Exigo;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
@@ -11,7 +10,7 @@ namespace Mobile.Core.Views
 	{
 		public AccountPortalView()
 		{
-			Title = Resources.Labels.Settings;
+			Title = Core.Resources.Labels.Settings;
 		}
 
 		protected override async void OnInitializing()
@@ -24,7 +23,7 @@ namespace Mobile.Core.Views
 			}
 			catch (AggregateException e)
 			{
-				this.LogWithAlert(e, string.Format(Resources.Labels.Alert_GenericErrorBodyWithExceptionFormat, e.Message));
+				this.LogWithAlert(e, string.Format(Core.Resources.Labels.Alert_GenericErrorBodyWithExceptionFormat, e.Message));
 			}
 		}
 
@@ -70,11 +69,11 @@ namespace Mobile.Core.Views
 
 			var items = new List<View>
 			{
-				menuItem(Resources.Labels.UpdateProfilePhoto, PresentAvatarOptions),
-				menuItem(Resources.Labels.ManageWebAlias, () => App.Navigation.PushAsync(new ManageWebAliasView())),
-				menuItem(Resources.Labels.UpdateAddress, () => App.Navigation.PushAsync(new ManageAddressesView())),
-				menuItem(Resources.Labels.NotificationsPreferences, () => App.Navigation.PushAsync(new ManageNotificationsView())),
-				menuItem(Resources.Labels.PrivacyInformation, () => App.Navigation.PushAsync(new ManagePrivacyView())),
+				menuItem(Core.Resources.Labels.UpdateProfilePhoto, PresentAvatarOptions),
+				menuItem(Core.Resources.Labels.ManageWebAlias, () => App.Navigation.PushAsync(new ManageWebAliasView())),
+				menuItem(Core.Resources.Labels.UpdateAddress, () => App.Navigation.PushAsync(new ManageAddressesView())),
+				menuItem(Core.Resources.Labels.NotificationsPreferences, () => App.Navigation.PushAsync(new ManageNotificationsView())),
+				menuItem(Core.Resources.Labels.PrivacyInformation, () => App.Navigation.PushAsync(new ManagePrivacyView())),
 			};
 
 			foreach (View item in items)
@@ -138,7 +137,7 @@ namespace Mobile.Core.Views
 		#region Action Methods
 		private async void PresentAvatarOptions()
 		{
-			string action = await DisplayActionSheet(Resources.Labels.SetProfilePicture, Resources.Labels.Cancel, Resources.Labels.RemoveCurrentPhoto, new string[] { Resources.Labels.TakePhoto, Resources.Labels.ChooseFromLibrary });
+			string action = await DisplayActionSheet(Core.Resources.Labels.SetProfilePicture, Core.Resources.Labels.Cancel, Core.Resources.Labels.RemoveCurrentPhoto, new string[] { Core.Resources.Labels.TakePhoto, Core.Resources.Labels.ChooseFromLibrary });
 
 			// The overlay flag is set on the main thread because it drives a bound view.
 			Device.BeginInvokeOnMainThread(async () =>
@@ -148,7 +147,7 @@ namespace Mobile.Core.Views
                 IsUpdatingAvatar = true;
 				// The chosen action is matched against the localized button labels, so these must
 				// stay the same strings passed to the action sheet.
-				if (action == Resources.Labels.RemoveCurrentPhoto)
+				if (action == Core.Resources.Labels.RemoveCurrentPhoto)
 				{
 					try
 					{
@@ -162,7 +161,7 @@ namespace Mobile.Core.Views
 						this.LogWithAlert(ex, "Unable to remove avatar photo, please try again.");
 					}
 				}
-				else if (action == Resources.Labels.TakePhoto || action == Resources.Labels.ChooseFromLibrary)
+				else if (action == Core.Resources.Labels.TakePhoto || action == Core.Resources.Labels.ChooseFromLibrary)
 				{
 					try
 					{

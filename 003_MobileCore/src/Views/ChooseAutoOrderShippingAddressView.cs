@@ -17,7 +17,7 @@ namespace Mobile.Core.Views {
 	{
         public ChooseAutoOrderShippingAddressView ()
 		{
-			Title = Resources.Labels.ShippingAddress;
+			Title = Core.Resources.Labels.ShippingAddress;
 			Padding = 0;
 			BackgroundColor = Color.White;
 
@@ -70,8 +70,8 @@ namespace Mobile.Core.Views {
 								HorizontalOptions = LayoutOptions.FillAndExpand,
 								Spacing = App.Layouts.Margin / 2,
 								Children = {
-									App.Controls.Entry (Resources.Labels.FirstName).Bind (FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.FirstName").Set (v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
-									App.Controls.Entry (Resources.Labels.LastName).Bind (FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.LastName").Set (v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
+									App.Controls.Entry (Core.Resources.Labels.FirstName).Bind (FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.FirstName").Set (v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
+									App.Controls.Entry (Core.Resources.Labels.LastName).Bind (FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.LastName").Set (v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
 								}
 							},
 							App.Controls.HorizontalSpacer (App.Layouts.Margin / 2),
@@ -81,7 +81,7 @@ namespace Mobile.Core.Views {
 						}
 					},
 					App.Controls.Separator (App.Layouts.Margin / 2),
-					App.Controls.Subheader (Resources.Labels.ShippingAddress)
+					App.Controls.Subheader (Core.Resources.Labels.ShippingAddress)
 				}
 			};
 
@@ -155,7 +155,7 @@ namespace Mobile.Core.Views {
 					new StackLayout () {
 						Spacing = 0,
 						Children = {
-							App.Controls.PrimaryButton (Resources.Labels.ShipToThisAddress)
+							App.Controls.PrimaryButton (Core.Resources.Labels.ShipToThisAddress)
 								.Bind (Button.CommandProperty, "ShipToAddressCommand")
 								.Bind (Button.CommandParameterProperty, "ShipToAddressCommand", address.Type, (view, parameter) => (AddressType) parameter),
 							App.Controls.HorizontalSpacer ()
@@ -198,7 +198,7 @@ namespace Mobile.Core.Views {
 							}),
 						PrimaryIconSize = IconSize.Half,
 						PrimaryContent = new List<View> {
-							generateSmallText (Resources.Labels.NewAddress + "..."),
+							generateSmallText (Core.Resources.Labels.NewAddress + "..."),
 						},
 						PrimaryGestures = new List<IGestureRecognizer> {
 							GestureRecognizerFactory.AnimatedTapAsync (async view => {
@@ -218,7 +218,7 @@ namespace Mobile.Core.Views {
 						Children = {
 							new AddressEditor (ViewModel.NewAddress, ViewModel.ShoppingContext),
 							App.Controls.HorizontalSpacer (),
-							App.Controls.PrimaryButton (Resources.Labels.ShipToThisAddress)
+							App.Controls.PrimaryButton (Core.Resources.Labels.ShipToThisAddress)
 								.Bind (Button.CommandProperty, "ShipToAddressCommand")
 								.Bind (Button.CommandParameterProperty, "ShipToAddressCommand", AddressType.New, (view, parameter) => (AddressType) parameter),
 							App.Controls.HorizontalSpacer ()

@@ -14,7 +14,7 @@ namespace Mobile.Core.Views
         public ChooseShippingAddressView()
         {
             // Setup the page
-            Title = Resources.Labels.ShippingAddress;
+            Title = Core.Resources.Labels.ShippingAddress;
             Padding = 0;
             BackgroundColor = Color.White;
 
@@ -79,8 +79,8 @@ namespace Mobile.Core.Views
                         Spacing = App.Layouts.Margin / 2,
                         Children =
                         {
-                            App.Controls.Entry(Resources.Labels.FirstName).Bind(FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.FirstName").With(v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
-                            App.Controls.Entry(Resources.Labels.LastName).Bind(FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.LastName").With(v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
+                            App.Controls.Entry(Core.Resources.Labels.FirstName).Bind(FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.FirstName").With(v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
+                            App.Controls.Entry(Core.Resources.Labels.LastName).Bind(FloatLabelEntry.TextProperty, "ShoppingContext.ShippingAddress.LastName").With(v => v.HorizontalOptions = LayoutOptions.FillAndExpand),
                         }
                     },
 
@@ -94,7 +94,7 @@ namespace Mobile.Core.Views
             mainStackLayout.Children.Add(App.Controls.Separator(App.Layouts.Margin / 2));
 
             // Shipping Address(es)
-            mainStackLayout.Children.Add(App.Controls.Subheader(Resources.Labels.ShippingAddress));
+            mainStackLayout.Children.Add(App.Controls.Subheader(Core.Resources.Labels.ShippingAddress));
 
             // Separators go only between saved addresses. With zero addresses the loop adds
             // nothing and the new-address entry follows the subheader and one separator.
@@ -179,7 +179,7 @@ namespace Mobile.Core.Views
                         Spacing = 0,
                         Children =
                         {
-                            App.Controls.PrimaryButton(Resources.Labels.ShipToThisAddress)
+                            App.Controls.PrimaryButton(Core.Resources.Labels.ShipToThisAddress)
                                             .Bind(Button.CommandProperty, "ShipToAddressCommand")
                                             .Bind(Button.CommandParameterProperty, "ShipToAddressCommand",
                                                 parameter: address.Type,
@@ -227,7 +227,7 @@ namespace Mobile.Core.Views
 
                 PrimaryContent = new List<View>
                 {
-                    generateSmallText(Resources.Labels.NewAddress + "..."),
+                    generateSmallText(Core.Resources.Labels.NewAddress + "..."),
                 },
 
                 PrimaryGestures = new List<IGestureRecognizer>
@@ -251,7 +251,7 @@ namespace Mobile.Core.Views
                         {
                             new AddressEditor(ViewModel.NewAddress, ViewModel.ShoppingContext),
                             App.Controls.HorizontalSpacer(),
-                            App.Controls.PrimaryButton(Resources.Labels.ShipToThisAddress)
+                            App.Controls.PrimaryButton(Core.Resources.Labels.ShipToThisAddress)
                                             .Bind(Button.CommandProperty, "ShipToAddressCommand")
                                             .Bind(Button.CommandParameterProperty, "ShipToAddressCommand",
                                                 parameter: Models.AddressType.New,

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 
-using Mobile.Core.TableModels;
 using Mobile.Core.Controls;
 using Mobile.Core.Helpers;
-using Mobile.Core.PageBases;
 
 namespace Mobile.Core.Views
 {

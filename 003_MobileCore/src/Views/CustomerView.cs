@@ -2,7 +2,6 @@ namespace Mobile.Core.Views
 {
 	using Mobile.Core.Controls;
 	using Mobile.Core.Converters;
-	using Mobile.Core.Extensions;
 	using Mobile.Core.Gestures;
 	using Mobile.Core.Models;
 	using Mobile.Core.ViewModels;

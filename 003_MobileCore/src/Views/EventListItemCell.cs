@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Exigo.MobileAPI;
 using Mobile.Core.Controls;
 using Mobile.Core.Helpers;
 using Mobile.Core.Models;

@@ -14,7 +14,7 @@ namespace Mobile.Core.Views {
     {
 		public ItemCategoryListView ()
 		{
-			Title = Resources.Labels.Shop;
+			Title = Core.Resources.Labels.Shop;
 
 			// Load the LoadingLayout
 			Content = new LoadingLayout ();
@@ -76,7 +76,7 @@ namespace Mobile.Core.Views {
 			layout.Children.Add (listView, xConstraint: Constraint.Constant (0), yConstraint: Constraint.Constant (0), widthConstraint: Constraint.RelativeToParent ((parent) => parent.Width), heightConstraint: Constraint.RelativeToParent ((parent) => parent.Height));
 
 			// Show the empty state when there are no list items
-			var emptyLayout = new EmptyListLayout (Resources.Labels.NoItemCategoriesFound) {
+			var emptyLayout = new EmptyListLayout (Core.Resources.Labels.NoItemCategoriesFound) {
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.FillAndExpand
 			};

@@ -9,7 +9,6 @@ using Mobile.Core.Models;
 using Mobile.Core.Converters;
 using Mobile.Core.Resources;
 using System.Collections;
-using Mobile.Core.Cells;
 
 namespace Mobile.Core.Views
 {

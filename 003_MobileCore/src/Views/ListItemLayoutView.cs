@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Mobile.Core.ViewModels;
-using Mobile.Core.ViewModels.Cart;
-using Mobile.Core.ViewModels.Checkout;
-using Mobile.Core.Popups;
-using ExigoService;
 using Mobile.Core.Controls;
 
 namespace Mobile.Core.Views

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Mobile.Core.Controls;
 using Mobile.Core.ViewModels;
-using Mobile.Core.Popups;
 using Mobile.Core.Models;
-using HTML = Exigo.WebService.HTML;
 using Xamarin.Forms;
-using Mobile.Core.ViewModels.Upgrade;
-using Mobile.Core.Views.ViewComponents;
 
 namespace Mobile.Core.Views
 {

@@ -2,9 +2,6 @@ using System;
 using Mobile.Core.ViewModels;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using Mobile.Core.Models.ContentPages;
-using Mobile.Core.Models.ContentViews;
-using Mobile.Core.Controls.Xaml;
 using Mobile.Core.Resources;
 
 namespace Mobile.Core.Views

@@ -11,7 +11,7 @@ namespace Mobile.Core.Views
 	{
 	    public OrderListView()
 		{
-			Title = Resources.Labels.Orders;
+			Title = Core.Resources.Labels.Orders;
 		    Content = new LoadingLayout();
 		}
 
@@ -60,7 +60,7 @@ namespace Mobile.Core.Views
 					try {
 						await App.Navigation.PushAsync(new OrderDetailView(item.OrderID));
 					} catch(Exception ex) {
-						this.LogWithAlert(ex, Resources.Labels.Error_LoadingListFailed);
+						this.LogWithAlert(ex, Core.Resources.Labels.Error_LoadingListFailed);
 					}
 				}
 
@@ -80,7 +80,7 @@ namespace Mobile.Core.Views
 			})));
 			layout.Children.Add(list, Constraint.Constant(0), Constraint.Constant(0), Constraint.RelativeToParent((parent) => { return parent.Width; }), Constraint.RelativeToParent((parent) => { return parent.Height; }));
 
-			var emptyView = new EmptyListLayout(Resources.Labels.NoOrdersFound, "emptylist_orders.png");
+			var emptyView = new EmptyListLayout(Core.Resources.Labels.NoOrdersFound, "emptylist_orders.png");
 			emptyView.HorizontalOptions = LayoutOptions.FillAndExpand;
 			emptyView.VerticalOptions = LayoutOptions.FillAndExpand;
 			emptyView.BindingContext = ViewModel;
@@ -110,7 +110,7 @@ namespace Mobile.Core.Views
             var toolbarItem = new ToolbarItem()
             {
                 Icon = "toolbar_add.png",
-                Text = Resources.Labels.Add,
+                Text = Core.Resources.Labels.Add,
                 Order = ToolbarItemOrder.Primary,
                 BindingContext = ViewModel
             };

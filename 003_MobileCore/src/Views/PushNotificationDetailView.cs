@@ -13,7 +13,7 @@ namespace Mobile.Core.Views
 
         public PushNotificationDetailView(PushNotificationMessage pm)
         {
-            Title = Resources.Labels.PushNotificationDetailTitle;
+            Title = Core.Resources.Labels.PushNotificationDetailTitle;
             pushMessage = pm;
             Content = new LoadingLayout();
         }
@@ -32,7 +32,7 @@ namespace Mobile.Core.Views
             }
             catch (AggregateException e)
             {
-                this.LogWithAlert(e, Resources.Labels.Error_LoadingListFailed);
+                this.LogWithAlert(e, Core.Resources.Labels.Error_LoadingListFailed);
             }
         }
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Mobile.Core.Converters;
-using Mobile.Core.Threading;
 using System;
 using Mobile.Core.ViewModels.PushNotification;
 
@@ -14,7 +13,7 @@ namespace Mobile.Core.Views
     {
         public PushNotificationListView()
         {
-            Title = Resources.Labels.CorporateMessages;
+            Title = Core.Resources.Labels.CorporateMessages;
             Content = new LoadingLayout();
         }
 
@@ -30,7 +29,7 @@ namespace Mobile.Core.Views
             }
             catch (AggregateException e)
             {
-                this.LogWithAlert(e, Resources.Labels.Error_LoadingListFailed);
+                this.LogWithAlert(e, Core.Resources.Labels.Error_LoadingListFailed);
             }
             // The subscriptions are made after the layout is built, and even if it fails. No
             // Unsubscribe appears in this class, so each call subscribes again.
@@ -54,7 +53,7 @@ namespace Mobile.Core.Views
             }
             catch (Exception e)
             {
-                this.LogWithAlert(e, Resources.Labels.Error_LoadingListFailed);
+                this.LogWithAlert(e, Core.Resources.Labels.Error_LoadingListFailed);
             }
         }
 
@@ -98,7 +97,7 @@ namespace Mobile.Core.Views
             })));
             layout.Children.Add(messageListView, Constraint.Constant(0), Constraint.Constant(0), Constraint.RelativeToParent((parent) => { return parent.Width; }), Constraint.RelativeToParent((parent) => { return parent.Height; }));
 
-            var emptyView = new EmptyListLayout(Resources.Labels.NoNotificationsFound, "emptylist_alerts.png");
+            var emptyView = new EmptyListLayout(Core.Resources.Labels.NoNotificationsFound, "emptylist_alerts.png");
             emptyView.HorizontalOptions = LayoutOptions.FillAndExpand;
             emptyView.VerticalOptions = LayoutOptions.FillAndExpand;
             emptyView.SetBinding(EmptyListLayout.IsVisibleProperty, new Binding("Messages", converter: new ValueConverter<bool>((value) =>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Mobile.Core.Models;
 using Mobile.Core.Controls;
-using Exigo.Api.Client;
-using Exigo.Api.Models;
 
 namespace Mobile.Core.Views
 {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using System.Collections.Generic;
 using Mobile.Core.Controls;
 using Mobile.Core.Models;
-using Exigo.MobileAPI;
 
 namespace Mobile.Core.Views
 {

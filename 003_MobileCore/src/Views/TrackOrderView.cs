@@ -11,7 +11,7 @@ namespace Mobile.Core.Views
 
         public TrackOrderView(int orderID)
         {
-            Title = Resources.Labels.TrackOrder;
+            Title = Core.Resources.Labels.TrackOrder;
             Padding = App.Layouts.ModalPadding;
 
             loadingLayout = new LoadingLayout();

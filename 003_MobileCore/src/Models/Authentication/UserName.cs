@@ -1,4 +1,4 @@
-using SQLite.Net.Attributes;
+using SQLite;
 using Mobile.Core.Services;
 
 namespace Mobile.Core.Models.Authentication

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization.Json;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SQLite.Net.Attributes;
+using SQLite;
 
 namespace Mobile.Core.Services.PushNotification
 {

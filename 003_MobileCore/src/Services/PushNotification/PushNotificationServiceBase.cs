@@ -1,7 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Exigo.Api;
-using Exigo.Api.Models.PushNotification;
 using Mobile.Core.Repositories;
 using Mobile.Core.Models;
 using Mobile.Core.Settings;

@@ -1,3 +1,5 @@
+using ApiResult = ObbeTo.ResponseModels.ApiResult;
+
 namespace TeltaLor.WebService
 {
     /// <summary>

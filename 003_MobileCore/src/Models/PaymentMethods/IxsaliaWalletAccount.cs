@@ -1,0 +1,6 @@
+namespace Mobile.Core.Models.PaymentMethods
+{
+    public class IxsaliaWalletAccount : ObbeTo.ResponseModels.WalletAccountReply
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mobile.Core.Services.Media
+{
+    public class CameraMediaStorageOptions : MediaStorageOptions
+    {
+        public CameraDevice DefaultCamera { get; set; }
+    }
+}
