@@ -65,6 +65,7 @@ namespace Mobile
             Cache = new DataCacheService();
             ShoppingCartRepository = new ShoppingCartRepository();
 
+            DataService = new ApiDataService();
             Identity = Sqlite.GetIdentity();
             var jwt = Sqlite.GetJwt();
             if (jwt != null)
