@@ -46,6 +46,11 @@ namespace Mobile.Core.Services
         static readonly byte[] DefaultAvatar = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGPYCwAAvwC+p6qWKwAAAABJRU5ErkJggg==");
 
+        /// <summary>
+        /// The report type whose reports are the recordings GetAudioFilesAsync lists.
+        /// </summary>
+        const int AudioReportTypeID = 3;
+
         static IApiManager Api { get { return App.ExigoMobileApi; } }
 
         /// <summary>
@@ -562,8 +567,10 @@ namespace Mobile.Core.Services
         public async Task<Rank> GetCustomerPaidRankAsync(int customerID, int periodTypeID, int? periodID = null)
         {
             var period = await PeriodOrCurrent(periodTypeID, periodID);
-            var progress = (await Api.RanksService.GetCustomerRanksProgress(customerID, periodTypeID, period)).FirstOrDefault();
-            return progress == null ? Rank.Default : await GetRankAsync(progress.PaidRankId);
+            // One row a rank; the paid rank is the highest one fully qualified for (score 100).
+            var paid = (await Api.RanksService.GetCustomerRanksProgress(customerID, periodTypeID, period))
+                .Where(p => p.Score >= 100).OrderBy(p => p.PaidRankId).LastOrDefault();
+            return paid == null ? Rank.Default : await GetRankAsync(paid.PaidRankId);
         }
 
         public async Task<CustomerRankQualification> GetCustomerRankQualificationsAsync(int customerID, int rankID)
@@ -764,7 +771,7 @@ namespace Mobile.Core.Services
             return string.Format(ApiSettings.ReplicatedSiteURL, App.Identity.WebAlias);
         }
 
-        static WebViewContent Page(string title, string url, bool enableNavButtons = true)
+        static WebViewContent WebPage(string title, string url, bool enableNavButtons = true)
         {
             return new WebViewContent { Title = title, Url = url, EnableNavButtons = enableNavButtons, EnableShareBar = false, EnableNavAway = false };
         }
@@ -776,31 +783,31 @@ namespace Mobile.Core.Services
 
         public WebViewContent GetEnrollmentContentByType(EnrollmentType enrollmentType)
         {
-            return Page(enrollmentType == EnrollmentType.IndependentExecutive ? Labels.CustomerTypeIE : Labels.CustomerTypePC, string.Format(ApiSettings.EnrollmentURL, enrollmentType));
+            return WebPage(enrollmentType == EnrollmentType.IndependentExecutive ? Labels.CustomerTypeIE : Labels.CustomerTypePC, string.Format(ApiSettings.EnrollmentURL, enrollmentType));
         }
 
-        public WebViewContent GetEventsContent() { return Page("Events", ApiSettings.EventsURL); }
-        public WebViewContent GetPersonalCustomersContent() { return Page("Personal Customers", Backoffice("customers")); }
-        public WebViewContent GetGenealogyContent() { return Page("Genealogy", Backoffice("genealogy")); }
-        public WebViewContent GetShopNowContent() { return Page(Labels.Shop, ApiSettings.ShopURL); }
-        public WebViewContent GetViewEZOrderContent() { return Page("EZ Order", Backoffice("autoorders")); }
-        public WebViewContent GetEditEZOrderContent(int orderID) { return Page("EZ Order", Backoffice("autoorders/" + orderID)); }
-        public WebViewContent GetContactUsContent() { return Page("Contact Us", ApiSettings.ContactUsURL); }
-        public WebViewContent GetReportsContent(int customerID) { return Page("Reports", FormatReportUrl(ApiSettings.ReportsURL, customerID)); }
-        public WebViewContent GetSkinCareContent() { return Page("Skin Care", Backoffice("skincare")); }
-        public WebViewContent GetProspectingContent() { return Page("Prospecting", ApiSettings.ProspectingURL); }
+        public WebViewContent GetEventsContent() { return WebPage("Events", ApiSettings.EventsURL); }
+        public WebViewContent GetPersonalCustomersContent() { return WebPage("Personal Customers", Backoffice("customers")); }
+        public WebViewContent GetGenealogyContent() { return WebPage("Genealogy", Backoffice("genealogy")); }
+        public WebViewContent GetShopNowContent() { return WebPage(Labels.Shop, ApiSettings.ShopURL); }
+        public WebViewContent GetViewEZOrderContent() { return WebPage("EZ Order", Backoffice("autoorders")); }
+        public WebViewContent GetEditEZOrderContent(int orderID) { return WebPage("EZ Order", Backoffice("autoorders/" + orderID)); }
+        public WebViewContent GetContactUsContent() { return WebPage("Contact Us", ApiSettings.ContactUsURL); }
+        public WebViewContent GetReportsContent(int customerID) { return WebPage("Reports", FormatReportUrl(ApiSettings.ReportsURL, customerID)); }
+        public WebViewContent GetSkinCareContent() { return WebPage("Skin Care", Backoffice("skincare")); }
+        public WebViewContent GetProspectingContent() { return WebPage("Prospecting", ApiSettings.ProspectingURL); }
 
         public WebViewContent GetProspectingDetailContent(string url)
         {
-            var content = Page("Prospecting", url);
+            var content = WebPage("Prospecting", url);
             content.EnableShareBar = true;
             return content;
         }
 
-        public WebViewContent GetOrderListContent() { return Page(Labels.Orders, Backoffice("orders")); }
-        public WebViewContent GetLibraryContent() { return Page("Library", ApiSettings.LibraryURL); }
-        public WebViewContent GetStarterKitContent() { return Page("Starter Kit", Backoffice("starterkit")); }
-        public WebViewContent GetBeforeAndAfterContent() { return Page("Before and After", Backoffice("beforeandafter")); }
+        public WebViewContent GetOrderListContent() { return WebPage(Labels.Orders, Backoffice("orders")); }
+        public WebViewContent GetLibraryContent() { return WebPage("Library", ApiSettings.LibraryURL); }
+        public WebViewContent GetStarterKitContent() { return WebPage("Starter Kit", Backoffice("starterkit")); }
+        public WebViewContent GetBeforeAndAfterContent() { return WebPage("Before and After", Backoffice("beforeandafter")); }
 
         public async Task<HomePageBanner[]> GetHomePageBanners(int languageID = 0)
         {
@@ -837,8 +844,6 @@ namespace Mobile.Core.Services
             var reports = await GetReportsAsync(AudioReportTypeID);
             return reports.Select(r => new StreamingAudioFile { Title = r.Title, Url = r.Url }).ToArray();
         }
-
-        const int AudioReportTypeID = 3;
 
         #endregion
     }
