@@ -10,6 +10,7 @@ using Mobile.Core.Settings;
 using Mobile.Core.Styles.Colors;
 using Mobile.Core.Styles.Fonts;
 using Mobile.Core.Styles.Layouts;
+using Mobile.Core.Views;
 using SyraRio;
 using SyraRio.Interfaces;
 using Xamarin.Forms;
@@ -42,7 +43,8 @@ namespace Mobile
 
         /// <summary>
         /// Sets up the shared members; the platform's DependencyService registrations must be in
-        /// place first. A saved sign-in comes back with its identity and API token.
+        /// place first. A saved sign-in comes back with its identity and API token, and the first
+        /// page is chosen.
         /// </summary>
         public App()
         {
@@ -71,6 +73,9 @@ namespace Mobile
             {
                 ExigoMobileApi = new SolneniaMobileApi(jwt.Token, ApiSettings.ApiUrlBase);
             }
+
+            // A saved sign-in only has its API version checked again; otherwise the member signs in.
+            MainPage = Identity != null && jwt != null ? (Page)new ReauthenticateView() : new LoginView();
         }
     }
 }

@@ -1,8 +1,13 @@
 // Stands in for the phone's renderers and dialogs: sets up the platform services and the system
 // styles that Xamarin.Forms asks the phone for, marks every page that is shown as rendered, and
-// answers alerts, action sheets and prompts as a person would. Nothing is drawn.
+// answers alerts, action sheets and prompts as a person would; registers the device services the app
+// gets from DependencyService (the files beside this one). Nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
+using Mobile.Core;
+using Mobile.Core.Helpers.Interfaces;
+using Mobile.Core.Services.Contacts;
+using Mobile.Core.Services.Media;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -10,6 +15,9 @@ namespace Phone
 {
     // One alert, action sheet or prompt that a page showed, with the answer it got.
     public record Dialog(string Kind, string Title, string Message, string[] Buttons, string Answer);
+
+    // One thing the app asked the phone itself to do (call, SMS, email, navigation, share, launch, photo).
+    public record PhoneAction(string Kind, string Detail);
 
     public static class PhoneStandIn
     {
@@ -26,6 +34,9 @@ namespace Phone
         // button (or null) and a prompt null, so flows go on along their safe side.
         public static Queue<string> Answers { get; } = new Queue<string>();
 
+        // Every call, message, mail, route, share, launched address and photo the app asked for, oldest first.
+        public static List<PhoneAction> Actions { get; } = new List<PhoneAction>();
+
         public static void Init()
         {
             lock (Subscriber)
@@ -37,6 +48,11 @@ namespace Phone
                 Device.Info = new PlatformServices.Screen();
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
+                DependencyService.RegisterSingleton<IDeviceFactory>(new PhoneDevice());
+                DependencyService.RegisterSingleton<ILocalize>(new Localize());
+                DependencyService.RegisterSingleton<IMediaPicker>(new MediaPicker());
+                DependencyService.RegisterSingleton<IResizeImageHelper>(new ResizeImageHelper());
+                DependencyService.RegisterSingleton<IContactService>(new ContactService());
                 MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, a) =>
                     a.SetResult(Show("alert", a.Title, a.Message, new[] { a.Cancel, a.Accept }, null) is string s && s == a.Accept));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, a) =>
@@ -44,6 +60,15 @@ namespace Phone
                 MessagingCenter.Subscribe<Page, PromptArguments>(Subscriber, Page.PromptSignalName, (page, a) =>
                     a.SetResult(Show("prompt", a.Title, a.Message, new[] { a.Cancel, a.Accept }, null)));
             }
+        }
+
+        // Records what the app asked the phone to do and tells the person on the console.
+        public static void Act(string kind, params string[] values)
+        {
+            var detail = string.Join(" | ", values.Where(v => v != null));
+            lock (Actions)
+                Actions.Add(new PhoneAction(kind, detail));
+            System.Console.WriteLine($"[phone] {kind} {detail}");
         }
 
         static string Show(string kind, string title, string message, string[] buttons, string fallback)

@@ -34,7 +34,7 @@ namespace Mobile.Core.Views
 			}
 			catch (Exception ex)
 			{
-				ExceptionExtensions.LogWithAlert(this, ex, string.Format(Resources.Error_CustomerIdNotFound, ViewModel.CustomerID));
+				ExceptionExtensions.LogWithAlert(this, ex, string.Format(Core.Resources.Labels.Error_CustomerIdNotFound, ViewModel.CustomerID));
 			}
 
 			// On a failed load the page keeps the LoadingLayout and the rest is not built.
@@ -111,7 +111,7 @@ namespace Mobile.Core.Views
 			}
 			else
 			{
-				var layoutLoadingListEmpty = new EmptyListLayout(Resources.Error_NoCustomerFound, "emptylist_user.png", false)
+				var layoutLoadingListEmpty = new EmptyListLayout(Core.Resources.Labels.Error_NoCustomerFound, "emptylist_user.png", false)
 				{
 					HorizontalOptions = LayoutOptions.FillAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand
@@ -204,7 +204,7 @@ namespace Mobile.Core.Views
 								}
 								catch (Exception ex)
 								{
-									ExceptionExtensions.LogWithAlert(this, ex, Resources.Error_UnableToStartPhoneService);
+									ExceptionExtensions.LogWithAlert(this, ex, Core.Resources.Labels.Error_UnableToStartPhoneService);
 								}
 							}
 						})
@@ -214,7 +214,7 @@ namespace Mobile.Core.Views
 
 			if (!string.IsNullOrEmpty(ViewModel.Customer.Phone))
 			{
-				var primary = generateNumberLayout(Resources.Home, ViewModel.Customer.Phone);
+				var primary = generateNumberLayout(Core.Resources.Labels.Home, ViewModel.Customer.Phone);
 				// Overwritten at the end if this row ends up first.
 				primary.PrimaryIcon = new Image { Source = "icon_phone.png" };
 				primary.SecondaryIcon = new Image { Source = "icon_sms.png" };
@@ -230,7 +230,7 @@ namespace Mobile.Core.Views
 
 			if (!string.IsNullOrEmpty(ViewModel.Customer.Phone2))
 			{
-				var phone2Info = generateNumberLayout(Resources.Work, ViewModel.Customer.Phone2);
+				var phone2Info = generateNumberLayout(Core.Resources.Labels.Work, ViewModel.Customer.Phone2);
 				phone2Info.SecondaryIcon = new Image { Source = "icon_sms.png" };
 				phone2Info.SecondaryGestures.Add(GestureRecognizerFactory.AnimatedTap(view =>
 				{
@@ -244,7 +244,7 @@ namespace Mobile.Core.Views
 
 			if (!string.IsNullOrEmpty(ViewModel.Customer.MobilePhone))
 			{
-				var mobileInfo = generateNumberLayout(Resources.Mobile, ViewModel.Customer.MobilePhone);
+				var mobileInfo = generateNumberLayout(Core.Resources.Labels.Mobile, ViewModel.Customer.MobilePhone);
 				// The SMS action on the mobile row is offered only when a phone service exists.
 				if (App.Device.PhoneService != null)
 				{
@@ -295,7 +295,7 @@ namespace Mobile.Core.Views
 							}
 							catch (Exception ex)
 							{
-								ExceptionExtensions.LogWithAlert(this, ex, Resources.Error_UnableToStartEmailService);
+								ExceptionExtensions.LogWithAlert(this, ex, Core.Resources.Labels.Error_UnableToStartEmailService);
 							}
 						})
 					}
@@ -344,7 +344,7 @@ namespace Mobile.Core.Views
 							}
 							catch (Exception ex)
 							{
-								ExceptionExtensions.LogWithAlert(this, ex, Resources.Error_UnableToStartNavigationService);
+								ExceptionExtensions.LogWithAlert(this, ex, Core.Resources.Labels.Error_UnableToStartNavigationService);
 							}
 						})
 					}
@@ -396,18 +396,18 @@ namespace Mobile.Core.Views
 			// When both exist and share an ID, they collapse into one combined row.
 			if (ViewModel.Customer.Enroller != null && ViewModel.Customer.Sponsor != null && ViewModel.Customer.EnrollerID == ViewModel.Customer.SponsorID)
 			{
-				sections.Add(generateCustomerLayout(Resources.EnrollerAndSponsor, ViewModel.Customer.Enroller));
+				sections.Add(generateCustomerLayout(Core.Resources.Labels.EnrollerAndSponsor, ViewModel.Customer.Enroller));
 			}
 			else
 			{
 				if (ViewModel.Customer.Enroller != null)
 				{
-					sections.Add(generateCustomerLayout(Resources.Enroller, ViewModel.Customer.Enroller));
+					sections.Add(generateCustomerLayout(Core.Resources.Labels.Enroller, ViewModel.Customer.Enroller));
 				}
 
 				if (ViewModel.Customer.Sponsor != null)
 				{
-					sections.Add(generateCustomerLayout(Resources.Sponsor, ViewModel.Customer.Sponsor));
+					sections.Add(generateCustomerLayout(Core.Resources.Labels.Sponsor, ViewModel.Customer.Sponsor));
 				}
 			}
 
@@ -442,7 +442,7 @@ namespace Mobile.Core.Views
 			// The rank row is skipped for customer type 1 or status 2.
 			if (ViewModel.Customer.CustomerTypeID != 1 && ViewModel.Customer.CustomerStatusID != 2)
 			{
-				var rank = generateLayout(Resources.RanksProgress, ViewModel.Customer.Rank.RankDescription, new RankListView(ViewModel.CustomerID, ViewModel.Customer.FirstName));
+				var rank = generateLayout(Core.Resources.Labels.RanksProgress, ViewModel.Customer.Rank.RankDescription, new RankListView(ViewModel.CustomerID, ViewModel.Customer.FirstName));
 				rank.PrimaryIcon = new Image { Source = "icon_text.png" };
 				rank.PrimaryIconSize = IconSize.Half;
 				sections.Add(rank);

@@ -250,13 +250,13 @@ namespace Mobile.Core.Views
                                 error = login.Result.Error;
                                 break;
                             case AuthenticationStatus.InvalidCredentials:
-                                error = Resources.Labels.Error_InvalidLoginCredentials;
+                                error = Core.Resources.Labels.Error_InvalidLoginCredentials;
                                 break;
                             case AuthenticationStatus.Forbidden:
-                                error = Resources.Labels.Error_ForbiddenLogin;
+                                error = Core.Resources.Labels.Error_ForbiddenLogin;
                                 break;
                             case AuthenticationStatus.RequestTimeout:
-                                error = Resources.Labels.Error_RequestTimeoutLogin;
+                                error = Core.Resources.Labels.Error_RequestTimeoutLogin;
                                 break;
                             case AuthenticationStatus.RetailRedirect:
                                 try
@@ -272,7 +272,7 @@ namespace Mobile.Core.Views
                                 {
                                     // The WebView URI supplied is incorrect or malformed
                                     var retailUrl = ApiSettings.WebViewBaseBackofficeURL;
-                                    await DisplayAlert(Resources.Labels.Error_GenericLoginFailure, "Please visit " + retailUrl, Resources.Labels.OK);
+                                    await DisplayAlert(Core.Resources.Labels.Error_GenericLoginFailure, "Please visit " + retailUrl, Core.Resources.Labels.OK);
                                 }
 
                                 syncError = false;
@@ -281,7 +281,7 @@ namespace Mobile.Core.Views
 
                         if (syncError)
                         {
-                            await DisplayAlert(Resources.Labels.Error_GenericLoginFailure, error, Resources.Labels.OK);
+                            await DisplayAlert(Core.Resources.Labels.Error_GenericLoginFailure, error, Core.Resources.Labels.OK);
                             return;
                         }
                     }
@@ -325,13 +325,13 @@ namespace Mobile.Core.Views
                 }
                 else
                 {
-                    await DisplayAlert(Resources.Labels.Alert_GenericErrorTitle, ViewModel.ValidationErrors, Resources.Labels.OK);
+                    await DisplayAlert(Core.Resources.Labels.Alert_GenericErrorTitle, ViewModel.ValidationErrors, Core.Resources.Labels.OK);
                 }
             }
             catch (Exception ex)
             {
                 // Not awaited; the alert is shown without blocking the catch.
-                DisplayAlert(Resources.Labels.Alert_GenericErrorTitle, ex.GetBaseException().Message, Resources.Labels.OK);
+                DisplayAlert(Core.Resources.Labels.Alert_GenericErrorTitle, ex.GetBaseException().Message, Core.Resources.Labels.OK);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace Mobile.Core.Views
             };
             Label label = new Label
             {
-                Text = Resources.Labels.AuthenticatingMessage,
+                Text = Core.Resources.Labels.AuthenticatingMessage,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = App.Colors.Muted
             };

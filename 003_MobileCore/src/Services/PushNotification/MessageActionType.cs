@@ -7,6 +7,7 @@ namespace Mobile.Core.Services.PushNotification
     {
         defaultAction,
         orderAction,
-        urlAction
+        urlAction,
+        none
     }
 }

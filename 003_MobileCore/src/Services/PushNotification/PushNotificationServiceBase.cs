@@ -185,7 +185,7 @@ namespace Mobile.Core.Services.PushNotification
                     
                     if (message.IsBusinessActivity)
                     {
-                        await App.Navigation.PushAsync(new BusinessActivitiesView());
+                        await App.Navigation.PushAsync(new CustomerWallListView());
                     }
                     else
                     { 
