@@ -34,6 +34,9 @@ namespace Phone
         // button (or null) and a prompt null, so flows go on along their safe side.
         public static Queue<string> Answers { get; } = new Queue<string>();
 
+        // Every page the app put on screen as its main page, oldest first.
+        public static List<Page> MainPages { get; } = new List<Page>();
+
         // Every call, message, mail, route, share, launched address and photo the app asked for, oldest first.
         public static List<PhoneAction> Actions { get; } = new List<PhoneAction>();
 
@@ -111,6 +114,8 @@ namespace Phone
             {
                 if (e.PropertyName == nameof(Application.MainPage) && app.MainPage != null)
                 {
+                    lock (MainPages)
+                        MainPages.Add(app.MainPage);
                     Enable(app.MainPage);
                     app.MainPage.SendAppearing();
                 }
