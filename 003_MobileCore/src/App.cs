@@ -68,6 +68,14 @@ namespace Mobile
             ShoppingCartRepository = new ShoppingCartRepository();
 
             DataService = new ApiDataService();
+
+            // The phone's push service registers the device once a member signs in ("Authenticated").
+            var push = DependencyService.Get<Core.Services.PushNotification.IPushNotificationService>();
+            if (push != null && !PushNotificationServiceBase.IsInitialized)
+            {
+                push.Init();
+            }
+
             Identity = Sqlite.GetIdentity();
             var jwt = Sqlite.GetJwt();
             if (jwt != null)

@@ -1,13 +1,14 @@
 // Stands in for the phone's renderers and dialogs: sets up the platform services and the system
 // styles that Xamarin.Forms asks the phone for, marks every page that is shown as rendered, and
 // answers alerts, action sheets and prompts as a person would; registers the device services the app
-// gets from DependencyService (the files beside this one). Nothing is drawn.
+// gets from DependencyService (the files beside this one), the push service among them. Nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 using Mobile.Core;
 using Mobile.Core.Helpers.Interfaces;
 using Mobile.Core.Services.Contacts;
 using Mobile.Core.Services.Media;
+using Mobile.Core.Services.PushNotification;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -25,6 +26,9 @@ namespace Phone
         static bool _ready;
 
         public static PlatformServices Services { get; } = new PlatformServices();
+
+        // The phone's push service: its hub registration and the messages delivered to the app.
+        public static PushService Push { get; } = new PushService();
 
         // Every dialog shown, oldest first.
         public static List<Dialog> Dialogs { get; } = new List<Dialog>();
@@ -56,6 +60,7 @@ namespace Phone
                 DependencyService.RegisterSingleton<IMediaPicker>(new MediaPicker());
                 DependencyService.RegisterSingleton<IResizeImageHelper>(new ResizeImageHelper());
                 DependencyService.RegisterSingleton<IContactService>(new ContactService());
+                DependencyService.RegisterSingleton<IPushNotificationService>(Push);
                 MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, a) =>
                     a.SetResult(Show("alert", a.Title, a.Message, new[] { a.Cancel, a.Accept }, null) is string s && s == a.Accept));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, a) =>

@@ -1,9 +1,12 @@
+using Mobile.Core.Resources;
+using Mobile.Core.ViewModels.PushNotification;
 using Xamarin.Forms;
 
 namespace Mobile.Core.Views
 {
     /// <summary>
-    /// A row of the corporate messages: title and message; MessageID is the stored message's Id.
+    /// A row of the corporate messages: title and message; MessageID is the stored message's Id, which
+    /// its Delete action removes.
     /// </summary>
     public class PushNotificationListItemCell : ViewCell
     {
@@ -18,6 +21,11 @@ namespace Mobile.Core.Views
 
         public PushNotificationListItemCell()
         {
+            // The list's view model removes the message of this row.
+            var delete = new MenuItem { Text = Labels.Delete, IsDestructive = true };
+            delete.Clicked += (sender, e) => ((Parent as ListView)?.BindingContext as PushNotificationViewModel)?.DeleteMessage(MessageID);
+            ContextActions.Add(delete);
+
             View = new StackLayout
             {
                 Padding = App.Layouts.Margin,

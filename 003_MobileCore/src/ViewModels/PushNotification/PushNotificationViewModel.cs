@@ -38,5 +38,17 @@ namespace Mobile.Core.ViewModels.PushNotification
                 IsBusy = false;
             }
         }
+
+        /// <summary>
+        /// Removes a stored message; the list shown reloads on the "Refresh" message.
+        /// </summary>
+        public void DeleteMessage(int id)
+        {
+            using (var repository = new PushNotificationRepository(DependencyService.Get<ISqliteService>()))
+            {
+                repository.Delete(id);
+            }
+            MessagingCenter.Send(this, "Refresh");
+        }
     }
 }
