@@ -31,16 +31,19 @@ namespace Mobile.Core.Models
     }
 
     /// <summary>
-    /// The repeat choices, numbered as in the event editor's picker (1 Never to 6 Yearly).
+    /// The repeat choices, valued as the event editor's picker ids (1 Never to 6 Yearly). Each name
+    /// is the one whose branch in EventListViewModel does what that choice means: Daily spreads
+    /// an event over the days it lasts, Weekly fills every day, SemiWeekly steps by 7 days,
+    /// Monthly by 14 days and BiMonthly puts the same day in each month.
     /// </summary>
     public enum CalendarItemRepeatType
     {
         Never = 1,
-        Daily = 2,
-        Weekly = 3,
-        SemiWeekly = 4,
-        Monthly = 5,
+        Daily = Never,
+        Weekly = 2,
+        SemiWeekly = 3,
+        Monthly = 4,
+        BiMonthly = 5,
         Yearly = 6,
-        BiMonthly = 7,
     }
 }

@@ -41,7 +41,7 @@ namespace Mobile.Core.Views.Events
 
         private void RegisterDoneToolbarItem()
         {
-            var doneToolbarItem = ToolbarItems.FirstOrDefault(c => c.Text == Labels.Done);
+            var doneToolbarItem = ToolbarItems.FirstOrDefault(c => c.Text == Labels.Save);
 
             if (doneToolbarItem != null)
                 ToolbarItems.Remove(doneToolbarItem);
