@@ -208,8 +208,9 @@ namespace Mobile.Core.ViewModels
                 var events = await App.DataService.GetCalendarItemsAsync(identity.CustomerID, startDateMonth, finalDateMonth);
                 await this.ExpandRepeatEvents(events);
                 // Items without a StartDate are grouped under default(DateTime) instead of being
-                // dropped.
+                // dropped; repeating events fetched from an earlier month show only their repeats.
                 Events = events
+                    .Where(e => !e.StartDate.HasValue || e.StartDate.Value.BeginningOfMonth() == startDateMonth)
                     .OrderBy(e => e.StartDate)
                     .GroupBy(c => c.StartDate.HasValue ? c.StartDate.Value.BeginningOfDay() : new DateTime(), (day, items) => new CalendarDay
                     {

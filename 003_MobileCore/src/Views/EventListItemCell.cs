@@ -16,6 +16,8 @@ namespace Mobile.Core.Views
 			// Assumes the binding context is always a CalendarDay; any other object makes this
 			// cast throw.
 			var context = (CalendarDay)BindingContext;
+			// The list unhooks a cell it no longer shows by clearing its binding context.
+			if (context == null) return;
 
 			var layout = new ListItemLayout();
 
