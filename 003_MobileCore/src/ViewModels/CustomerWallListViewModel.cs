@@ -106,8 +106,8 @@ namespace Mobile.Core.ViewModels
 
             var list = items.ToList();
 
-            // Each fetch replaces WallItems rather than appending to it.
-            WallItems = list;
+            // Each fetch adds its page to WallItems.
+            WallItems = WallItems.Concat(list).ToList();
 
             // A short page means no more data, so cell-appearing paging is no longer listened for.
             if (items.Count != RowCount)

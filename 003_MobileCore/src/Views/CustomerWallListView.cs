@@ -152,9 +152,9 @@ namespace Mobile.Core.Views
             (this, "CellAppearing", async (sender, id) =>
             {
                 // Both checks must hold: the appearing cell's ID equals the last loaded ID and
-                // also RowCount. For example, with 20 rows loaded and the twentieth cell's ID at
-                // 20, the next page is requested.
-                if (id == ViewModel.LastID && id == ViewModel.RowCount)
+                // the pages loaded so far are all full. For example, with 25 rows loaded and the
+                // twenty-fifth cell appearing, the next page is requested.
+                if (id == ViewModel.LastID && ViewModel.WallItems.Count % ViewModel.RowCount == 0)
                 {
                     try
                     {

@@ -19,6 +19,8 @@ namespace Mobile.Core.Views
             return new List<INavigationListItem>
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
+                new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
+                new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
             };
         }
 
