@@ -16,7 +16,9 @@ namespace Mobile.Core.Views
         {
             base.OnBindingContextChanged();
 
-            // Views are rebuilt on every binding change, so recycled cells show the new item.
+            // Views are rebuilt on every binding change, so recycled cells show the new item; a
+            // cell the list lets go of (when the next page comes in) is unbound and keeps its views.
+            if (BindingContext == null) return;
             var wallItem = (CustomerWallItem)BindingContext;
             var text = App.Controls.PrimaryContentLabel(wallItem.Text, 1, true);
 			// Time shown is relative to the device clock at binding time and is not refreshed
