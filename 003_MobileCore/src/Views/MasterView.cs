@@ -21,6 +21,8 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
                 new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
                 new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
+                new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
+                new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
             };
         }
 
