@@ -95,7 +95,7 @@ namespace Mobile.Core.Helpers
 
 		public static async Task<bool> SetNewAvatar(byte[] croppedImage)
 		{
-			var result = await TeltaLorService.SetCustomerAvatar(croppedImage);
+			var result = await App.ExigoMobileApi.ImageService.SetAvatar(croppedImage);
 
 			return result;
 		}

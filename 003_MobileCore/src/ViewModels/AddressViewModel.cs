@@ -207,6 +207,7 @@ namespace Mobile.Core.ViewModels
             State = address.State;
             Zip = address.Zip;
             Country = address.Country;
+            Type = address.Type;
         }
 
         public async Task<bool> GetCountriesAsync()
@@ -291,7 +292,7 @@ namespace Mobile.Core.ViewModels
         /// Every Country change starts a region load that is not awaited; its errors go through
         /// SetDataError inside GetRegionsAsync.
         /// </summary>
-        protected override void OnPropertyChanged(string name)
+        protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string name = null)
         {
             base.OnPropertyChanged(name);
             if (name == nameof(Country))
@@ -300,7 +301,7 @@ namespace Mobile.Core.ViewModels
 
         public AuthenticatedContentPage GetEditor()
         {
-            return new AddressView(this);
+            return new ManageAddressView(this);
         }
 
         /// <summary>

@@ -146,7 +146,7 @@ namespace Mobile.Core.ViewModels
                 // Local identity and the message are updated only after the remote update
                 // completes without throwing.
                 await App.DataService.UpdateCustomerAsync(request);
-                var sqlite = new SqliteService();
+                var sqlite = App.Sqlite;
 
                 // Email and phone are sent to the service but not copied to the local identity
                 // row.

@@ -42,6 +42,7 @@ namespace Mobile.Core.ViewModels
             viewModel.State = address.State;
             viewModel.Zip = address.Zip;
             viewModel.Country = address.Country;
+            viewModel.Type = address.Type;
             return viewModel;
         }
     }

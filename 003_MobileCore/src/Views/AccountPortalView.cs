@@ -70,6 +70,8 @@ namespace Mobile.Core.Views
 			var items = new List<View>
 			{
 				menuItem(Core.Resources.Labels.UpdateProfilePhoto, PresentAvatarOptions),
+				menuItem("Profile", () => App.Navigation.PushAsync(new ManageProfileView())),
+				menuItem(Core.Resources.Labels.PaymentMethod, () => App.Navigation.PushAsync(new Account.ManagePaymentMethodView())),
 				menuItem(Core.Resources.Labels.ManageWebAlias, () => App.Navigation.PushAsync(new ManageWebAliasView())),
 				menuItem(Core.Resources.Labels.UpdateAddress, () => App.Navigation.PushAsync(new ManageAddressesView())),
 				menuItem(Core.Resources.Labels.NotificationsPreferences, () => App.Navigation.PushAsync(new ManageNotificationsView())),
@@ -151,7 +153,7 @@ namespace Mobile.Core.Views
 				{
 					try
 					{
-						await Services.TeltaLorService.SetDefaultCustomerAvatar(App.Identity.CustomerID);
+						await App.DataService.SetDefaultCustomerAvatar(App.Identity.CustomerID);
 						// Other views listening for "AvatarUpdated" refresh the photo after the
 						// change.
 						MessagingCenter.Send(this, "AvatarUpdated");

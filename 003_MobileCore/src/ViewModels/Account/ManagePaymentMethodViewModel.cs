@@ -3,7 +3,6 @@ namespace Mobile.Core.ViewModels.Account
     #region Namespaces
 
     using TeltaLor.Extensions;
-    using TeltaLor.Payments;
     using TeltaLor.WebService;
 
     using Mobile.Core.Controls;
@@ -406,8 +405,7 @@ namespace Mobile.Core.ViewModels.Account
                 // sent with this request.
                 if (PaymentMethodType == PaymentMethodType.PrimaryCreditCard || PaymentMethodType == PaymentMethodType.SecondaryCreditCard)
                 {
-                    ExigoPaymentService service = new ExigoPaymentService();
-                    var cardToken = service.GenerateCreditCardToken(CardNumber, ExpirationMonth, ExpirationYear);
+                    var cardToken = await App.ExigoMobileApi.PaymentService.GenerateCreditCardTokenAsync(CardNumber, ExpirationMonth, ExpirationYear);
 
                     var request = new SetAccountCreditCardTokenRequest
                     {
