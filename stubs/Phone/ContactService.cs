@@ -12,12 +12,12 @@ namespace Phone
 
         public IEnumerable<Contact> GetContacts()
         {
-            yield return Person("Nora", "Quinn", "555-0141", "nora.quinn@example.com", "12 Elm Street", "Springfield", "IL", "62701");
-            yield return Person("Omar", "Haddad", "555-0177", "omar@example.org", null, null, null, null);
-            yield return Person("Grace", "Liu", null, "grace.liu@example.net", "400 Harbor Way", "Portland", "OR", "97201");
+            yield return Person("Nora", "Quinn", "555-0141", "nora.quinn@example.com", "12 Elm Street", "Springfield", "IL", "62701", "Elm Street Yoga");
+            yield return Person("Omar", "Haddad", "555-0177", "omar@example.org", null, null, null, null, "Haddad Imports");
+            yield return Person("Grace", "Liu", null, "grace.liu@example.net", "400 Harbor Way", "Portland", "OR", "97201", null);
         }
 
-        static Contact Person(string first, string last, string phone, string email, string street, string city, string region, string zip)
+        static Contact Person(string first, string last, string phone, string email, string street, string city, string region, string zip, string company)
         {
             var contact = new Contact { FirstName = first, LastName = last, DisplayName = first + " " + last };
             if (phone != null)
@@ -25,6 +25,8 @@ namespace Phone
             contact.Emails.Add(new ContactEmail { Type = EmailType.Home, Address = email });
             if (street != null)
                 contact.Addresses.Add(new ContactAddress { Type = ContactAddressType.Home, StreetAddress = street, City = city, Region = region, PostalCode = zip, Country = "US" });
+            if (company != null)
+                contact.Organizations.Add(new ContactOrganization { Type = OrganizationType.Work, Name = company });
             return contact;
         }
     }

@@ -50,7 +50,7 @@ namespace Mobile.Core.ViewModels
             }
         }
 
-        private readonly ICommand _tapCommand;
+        private readonly ICommand _tapCommand = new Command<ContactViewModel>(contact => contact.IsSelected = !contact.IsSelected);
         public ICommand TapCommand
         {
             get
@@ -161,7 +161,7 @@ namespace Mobile.Core.ViewModels
                 if (await contactService.RequestPermission())
                 {
                     // Drops contacts with no phone, and any contact with a number containing "#".
-                    var contacts = contactService.GetContacts().Where(i => i.phones.Count > 0 && !i.phones.Any(p => p.Number.Contains("#")));
+                    var contacts = contactService.GetContacts().Where(i => i.Phones.Count > 0 && !i.Phones.Any(p => p.Number.Contains("#")));
 
                     Contacts = new ObservableCollection<ContactViewModel>(contacts.ToContactViewModels());
 

@@ -26,6 +26,7 @@ namespace Mobile.Core.ViewModels
                 FullName = string.Format("{0} {1}", lead.FirstName, lead.LastName),
                 FirstName = lead.FirstName,
                 LastName = lead.LastName,
+                Company = lead.Company,
                 Email = lead.Email,
                 MainAddress = new AddressViewModel()
                 {
