@@ -19,8 +19,12 @@ namespace Mobile.Core.Views
             return new List<INavigationListItem>
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
+                new NavigationListItem { Name = Labels.Leads, Page = () => new LeadListView() },
                 new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
                 new NavigationListItem { Name = Labels.CorporateMessages, Page = () => new PushNotificationListView() },
+                new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
+                new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
+                new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
             };
         }
 
