@@ -773,7 +773,7 @@ namespace Mobile.Core.Services
 
         static WebViewContent WebPage(string title, string url, bool enableNavButtons = true)
         {
-            return new WebViewContent { Title = title, Url = url, EnableNavButtons = enableNavButtons, EnableShareBar = false, EnableNavAway = false };
+            return new WebViewContent { Title = title, Url = url, EnableNavButtons = enableNavButtons, EnableShareBar = false, EnableNavAway = true };
         }
 
         static string Backoffice(string path)

@@ -20,6 +20,7 @@ namespace Mobile.Core.Views
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
                 new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
+                new NavigationListItem { Name = Labels.Reports, Page = () => new Reports.ReportListView() },
             };
         }
 

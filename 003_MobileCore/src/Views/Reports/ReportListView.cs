@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Mobile.Core.Models;
 using Mobile.Core.Resources;
 using Mobile.Core.ViewModels.Reports;
@@ -7,14 +8,14 @@ using Xamarin.Forms;
 namespace Mobile.Core.Views.Reports
 {
     /// <summary>
-    /// The member's reports; a tapped one opens in the in-app browser.
+    /// The member's reports; a tapped one opens in its report page.
     /// </summary>
     public class ReportListView : AuthenticatedContentPage
     {
         /// <summary>
-        /// The API's report type of a member's own reports.
+        /// The API's report types of a member's reports (type 3 is the audio recordings).
         /// </summary>
-        private const int MemberReportTypeID = 1;
+        private static readonly int[] ReportTypeIDs = { 1, 2 };
 
         public ReportListView()
         {
@@ -27,15 +28,17 @@ namespace Mobile.Core.Views.Reports
             base.OnInitializing();
             try
             {
+                var reports = new List<ReportDefinition>();
+                foreach (var reportTypeID in ReportTypeIDs)
+                    reports.AddRange(await App.DataService.GetReportsAsync(reportTypeID));
                 var list = new ListView
                 {
                     ItemTemplate = new DataTemplate(typeof(ReportDefinitionCell)),
-                    ItemsSource = await App.DataService.GetReportsAsync(MemberReportTypeID)
+                    ItemsSource = reports
                 };
                 list.ItemTapped += async (sender, e) =>
                 {
-                    var report = (ReportDefinition)e.Item;
-                    await App.Navigation.PushAsync(new ExternalWebView(report.Title, App.DataService.FormatReportUrl(report.Url, App.Identity.CustomerID)));
+                    await App.Navigation.PushAsync(new ReportView((ReportDefinition)e.Item));
                 };
                 Content = list;
             }

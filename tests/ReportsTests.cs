@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using Mobile.Core;
+using Mobile.Core.Models;
+using Mobile.Core.Resources;
+using Mobile.Core.Settings;
+using Mobile.Core.Views;
+using Mobile.Core.Views.Reports;
+using Mobile.Tests.Support;
+using Phone;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Mobile.Tests
+{
+    [Collection(AppFixture.Collection)]
+    public class ReportsTests : IClassFixture<AppFixture>
+    {
+        readonly AppFixture _app;
+
+        public ReportsTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public async Task ReportsListsTheSeededReportsAndOpeningOneShowsItsAddressForTheMemberAndKeepsOneVisitOnceLoaded()
+        {
+            var master = await _app.SignInToMasterAsync();
+            var api = await _app.Server.SignInAsync();
+            var seeded = (await api.ReportingService.GetReports(1)).Concat(await api.ReportingService.GetReports(2)).ToList();
+
+            var page = Assert.IsType<ReportListView>(master.OpenMenu(Labels.Reports));
+            await AppHarness.WaitUntilAsync(() => page.Content is ListView);
+            var list = (ListView)page.Content;
+            Assert.Equal(seeded.Select(r => r.Title), list.TemplatedItems.Select(c => c.Descendants<Label>().Single().Text));
+
+            var report = seeded.Last();
+            list.NotifyRowTapped(seeded.Count - 1, list.TemplatedItems[seeded.Count - 1]);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ReportView);
+            var view = (ReportView)master.CurrentPage();
+
+            var id = App.Identity.CustomerID;
+            var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(id.ToString()))).ToLowerInvariant();
+            var address = ((UrlWebViewSource)view.WebView.Source).Url;
+            Assert.Equal($"{report.Url}?customerID={id}&hash={hash}", address);
+            Assert.Equal(report.Title, view.Title);
+
+            int Visits() => App.Sqlite.Query<RecentActivityReportRecord>(db => db.Table<RecentActivityReportRecord>()
+                .Where(r => r.CustomerID == id && r.Name == report.Title)).Count;
+            var before = Visits();
+            Assert.False(view.IsLoaded);
+
+            // The phone's web view reports the report page, then a link followed inside it.
+            var web = (IWebViewController)view.WebView;
+            web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, view.WebView.Source, address, WebNavigationResult.Success));
+            web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, view.WebView.Source, report.Url + "/detail", WebNavigationResult.Success));
+
+            Assert.Equal(before + 1, Visits());
+            Assert.Contains(App.Sqlite.GetRecentReportActivity(id), r => r.Name == report.Title && r.Page == typeof(ReportView).AssemblyQualifiedName);
+        }
+
+        [Fact]
+        public async Task HomesPreferredCustomerEnrolmentOpensItsAddressAndTheEmailShareOfThePageReachesThePhone()
+        {
+            var view = await OpenEnrolmentAsync(Labels.CustomerTypePC);
+
+            var address = string.Format(ApiSettings.EnrollmentURL, EnrollmentType.PreferredCustomer);
+            Assert.Equal(address, ((UrlWebViewSource)view.WebView.Source).Url);
+            Assert.Equal(Labels.CustomerTypePC, view.Title);
+
+            var args = Navigate(view, $"app://share/email/?contentUrl={address}&contentTitle=Join us&contentDescription=Your discount");
+
+            Assert.True(args.Cancel);
+            Assert.Equal(new PhoneAction("email share", $"Join us | Your discount{Environment.NewLine}{Environment.NewLine}{address}"), PhoneStandIn.Actions.Last());
+        }
+
+        [Fact]
+        public async Task ThePagesOtherShareLinksReachTheirShareOnThePhoneAndAShareWithoutItsTitleOrLinkIsRefused()
+        {
+            var view = await OpenEnrolmentAsync(Labels.CustomerTypeIE);
+            var address = string.Format(ApiSettings.EnrollmentURL, EnrollmentType.IndependentExecutive);
+            var query = $"?contentUrl={address}&contentTitle=Join&contentDescription=Grow&via=brand&thumbnail=https://cdn.example.com/t.png";
+
+            Assert.True(Navigate(view, "app://share/facebook/" + query).Cancel);
+            Assert.Equal(new PhoneAction("facebook share", $"{address} | Join | Grow | https://cdn.example.com/t.png"), PhoneStandIn.Actions.Last());
+            Navigate(view, "app://share/twitter/" + query);
+            Assert.Equal(new PhoneAction("twitter share", $"Join | {address} | brand"), PhoneStandIn.Actions.Last());
+            Navigate(view, "app://share/whatsapp/" + query);
+            Assert.Equal(new PhoneAction("whatsapp share", $"Join | {address}"), PhoneStandIn.Actions.Last());
+            Navigate(view, "app://share/sms/" + query);
+            Assert.Equal(new PhoneAction("sms share", $"{address}{Environment.NewLine}Join"), PhoneStandIn.Actions.Last());
+
+            // A site's own sharer page goes to the phone instead of loading here.
+            var sharer = "https://www.facebook.com/sharer/sharer.php?u=" + Uri.EscapeDataString(address);
+            Assert.True(Navigate(view, sharer).Cancel);
+            Assert.Equal(new PhoneAction("launch", sharer), PhoneStandIn.Actions.Last());
+
+            var actions = PhoneStandIn.Actions.Count;
+            Assert.True(Navigate(view, $"app://share/email/?contentUrl={address}").Cancel);
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.LastOrDefault()?.Message == Labels.Error_UnsupportedURLFormat);
+            Assert.Equal(actions, PhoneStandIn.Actions.Count);
+        }
+
+        async Task<ExternalWebView> OpenEnrolmentAsync(string customerType)
+        {
+            var master = await _app.SignInToMasterAsync();
+            var home = (HomeView)master.CurrentPage();
+            home.Descendants<Button>().Single(b => Equals(b.CommandParameter, customerType)).SendClicked();
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ExternalWebView);
+            return (ExternalWebView)master.CurrentPage();
+        }
+
+        /// <summary>
+        /// The phone's web view asks the page whether to follow a link from the content.
+        /// </summary>
+        static WebNavigatingEventArgs Navigate(ExternalWebView view, string url)
+        {
+            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, view.WebView.Source, url);
+            ((IWebViewController)view.WebView).SendNavigating(args);
+            return args;
+        }
+    }
+}
