@@ -22,6 +22,7 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Leads, Page = () => new LeadListView() },
                 new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
                 new NavigationListItem { Name = Labels.CorporateMessages, Page = () => new PushNotificationListView() },
+                new NavigationListItem { Name = Labels.Reports, Page = () => new Reports.ReportListView() },
                 new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
                 new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
                 new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
