@@ -44,8 +44,9 @@ namespace MobileApi
             builder.Configuration.AddInMemoryCollection(Defaults).AddInMemoryCollection(settings ?? new Dictionary<string, string>());
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.UseUrls(url);
+            var store = new Store(builder.Configuration["SeedPath"]);
+            builder.Services.AddSingleton(store); // lets an in-process test look at what the server holds
             var app = builder.Build();
-            var store = new Store(app.Configuration["SeedPath"]);
             new Api(store, app.Configuration["Sha256Key"], Version.Parse(app.Configuration["MinimumVersion"])).Map(app);
             app.StartAsync().GetAwaiter().GetResult();
             return app;

@@ -36,8 +36,8 @@ namespace Mobile.Core.Views.Account
                     Padding = new Thickness(App.Layouts.Margin),
                     Children =
                     {
-                        new FloatLabelPicker<PaymentMethodType> { Placeholder = Labels.PaymentMethod, ItemsSource = types }
-                            .Bind(FloatLabelPicker<PaymentMethodType>.SelectedValueProperty, nameof(_viewModel.PaymentMethodType)),
+                        new ListPicker<PaymentMethodType> { Title = Labels.PaymentMethod, ItemsSource = types }
+                            .Bind(ListPicker<PaymentMethodType>.SelectedValueProperty, nameof(_viewModel.PaymentMethodType)),
                         App.Controls.Entry(Labels.NameOnBankAccount).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.NameOnAccount)),
                         new StackLayout
                         {
@@ -61,12 +61,12 @@ namespace Mobile.Core.Views.Account
                         App.Controls.SubheaderLabel(Labels.BillingAddress),
                         App.Controls.Entry(Labels.Address1).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingAddressLine1)),
                         App.Controls.Entry(Labels.Address2).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingAddressLine2)),
-                        new FloatLabelPicker<string> { Placeholder = Labels.Country }
-                            .Bind(FloatLabelPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingCountry))
-                            .Bind(FloatLabelPicker<string>.ItemsSourceProperty, nameof(_viewModel.Countries)),
-                        new FloatLabelPicker<string> { Placeholder = Labels.State }
-                            .Bind(FloatLabelPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingState))
-                            .Bind(FloatLabelPicker<string>.ItemsSourceProperty, nameof(_viewModel.Regions)),
+                        new ListPicker<string> { Title = Labels.Country }
+                            .Bind(ListPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingCountry))
+                            .Bind(ListPicker<string>.ItemsSourceProperty, nameof(_viewModel.Countries)),
+                        new ListPicker<string> { Title = Labels.State }
+                            .Bind(ListPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingState))
+                            .Bind(ListPicker<string>.ItemsSourceProperty, nameof(_viewModel.Regions)),
                         App.Controls.Entry(Labels.City).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingCity)),
                         App.Controls.Entry(Labels.Zip).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingZip))
                     }
