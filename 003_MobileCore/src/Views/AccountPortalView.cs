@@ -70,7 +70,7 @@ namespace Mobile.Core.Views
 			var items = new List<View>
 			{
 				menuItem(Core.Resources.Labels.UpdateProfilePhoto, PresentAvatarOptions),
-				menuItem("Profile", () => App.Navigation.PushAsync(new ManageProfileView())),
+				menuItem(Core.Resources.Labels.Profile, () => App.Navigation.PushAsync(new ManageProfileView())),
 				menuItem(Core.Resources.Labels.PaymentMethod, () => App.Navigation.PushAsync(new Account.ManagePaymentMethodView())),
 				menuItem(Core.Resources.Labels.ManageWebAlias, () => App.Navigation.PushAsync(new ManageWebAliasView())),
 				menuItem(Core.Resources.Labels.UpdateAddress, () => App.Navigation.PushAsync(new ManageAddressesView())),

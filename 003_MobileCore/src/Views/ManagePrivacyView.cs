@@ -19,7 +19,7 @@ namespace Mobile.Core.Views
                 Padding = new Thickness(App.Layouts.Margin),
                 Children =
                 {
-                    App.Controls.PrimaryContentLabel("Activity logging").With(l => l.HorizontalOptions = LayoutOptions.FillAndExpand),
+                    App.Controls.PrimaryContentLabel(Labels.ActivityLogging).With(l => l.HorizontalOptions = LayoutOptions.FillAndExpand),
                     new Switch().Bind(Switch.IsToggledProperty, nameof(ViewModel.AllowActivityLogging))
                 }
             };

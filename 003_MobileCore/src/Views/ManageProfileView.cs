@@ -12,7 +12,7 @@ namespace Mobile.Core.Views
     {
         public ManageProfileView()
         {
-            Title = "Profile";
+            Title = Labels.Profile;
             ToolbarItems.Add(new ToolbarItem { Text = Labels.Done, Command = ViewModel.DoneCommand, CommandParameter = this });
 
             Content = new ScrollView
@@ -24,7 +24,7 @@ namespace Mobile.Core.Views
                     {
                         App.Controls.Entry(Labels.FirstName).Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.FirstName)),
                         App.Controls.Entry(Labels.LastName).Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.LastName)),
-                        App.Controls.Entry("Company").Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.Company)),
+                        App.Controls.Entry(Labels.Company).Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.Company)),
                         App.Controls.EmailEntry().Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.Email)),
                         App.Controls.PhoneEntry().Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.Phone))
                     }

@@ -20,7 +20,7 @@ namespace Mobile.Core.Views
                 Padding = new Thickness(App.Layouts.Margin),
                 Children =
                 {
-                    App.Controls.Entry("Web alias").Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.WebAlias)),
+                    App.Controls.Entry(Labels.ManageWebAlias).Bind(FloatLabelEntry.TextProperty, nameof(ViewModel.WebAlias)),
                     App.Controls.SecondaryContentLabel().Bind(Label.TextProperty, nameof(ViewModel.WebAlias_URL))
                 }
             };

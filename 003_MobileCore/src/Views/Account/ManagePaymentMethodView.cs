@@ -43,18 +43,18 @@ namespace Mobile.Core.Views.Account
                         {
                             Children =
                             {
-                                App.Controls.Entry("Card number", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CardNumber)),
+                                App.Controls.Entry(Labels.CardNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CardNumber)),
                                 App.Controls.MonthsPicker().Bind(FloatLabelPicker.SelectedValueProperty, nameof(_viewModel.ExpirationMonth)),
                                 App.Controls.YearsPicker(null, 0, 10).Bind(FloatLabelPicker.SelectedValueProperty, nameof(_viewModel.ExpirationYear)),
-                                App.Controls.Entry("CVV", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CVV))
+                                App.Controls.Entry(Labels.CVV, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CVV))
                             }
                         }.Bind(IsVisibleProperty, nameof(_viewModel.PaymentMethodType), isCard),
                         new StackLayout
                         {
                             Children =
                             {
-                                App.Controls.Entry("Bank name").Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BankName)),
-                                App.Controls.Entry("Account number", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.AccountNumber)),
+                                App.Controls.Entry(Labels.BankName).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BankName)),
+                                App.Controls.Entry(Labels.AccountNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.AccountNumber)),
                                 App.Controls.Entry(Labels.BankRoutingNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.RoutingNumber))
                             }
                         }.Bind(IsVisibleProperty, nameof(_viewModel.PaymentMethodType), value => !isCard(value)),
