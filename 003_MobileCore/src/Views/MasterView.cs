@@ -25,6 +25,7 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
                 new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
                 new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
+                new NavigationListItem { Name = Labels.Settings, Page = () => new AccountPortalView() },
             };
         }
 
