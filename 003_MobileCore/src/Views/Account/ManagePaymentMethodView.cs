@@ -36,37 +36,37 @@ namespace Mobile.Core.Views.Account
                     Padding = new Thickness(App.Layouts.Margin),
                     Children =
                     {
-                        new FloatLabelPicker<PaymentMethodType> { Placeholder = Labels.PaymentMethod, ItemsSource = types }
-                            .Bind(FloatLabelPicker<PaymentMethodType>.SelectedValueProperty, nameof(_viewModel.PaymentMethodType)),
+                        new ListPicker<PaymentMethodType> { Title = Labels.PaymentMethod, ItemsSource = types }
+                            .Bind(ListPicker<PaymentMethodType>.SelectedValueProperty, nameof(_viewModel.PaymentMethodType)),
                         App.Controls.Entry(Labels.NameOnBankAccount).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.NameOnAccount)),
                         new StackLayout
                         {
                             Children =
                             {
-                                App.Controls.Entry("Card number", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CardNumber)),
+                                App.Controls.Entry(Labels.CardNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CardNumber)),
                                 App.Controls.MonthsPicker().Bind(FloatLabelPicker.SelectedValueProperty, nameof(_viewModel.ExpirationMonth)),
                                 App.Controls.YearsPicker(null, 0, 10).Bind(FloatLabelPicker.SelectedValueProperty, nameof(_viewModel.ExpirationYear)),
-                                App.Controls.Entry("CVV", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CVV))
+                                App.Controls.Entry(Labels.CVV, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.CVV))
                             }
                         }.Bind(IsVisibleProperty, nameof(_viewModel.PaymentMethodType), isCard),
                         new StackLayout
                         {
                             Children =
                             {
-                                App.Controls.Entry("Bank name").Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BankName)),
-                                App.Controls.Entry("Account number", Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.AccountNumber)),
+                                App.Controls.Entry(Labels.BankName).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BankName)),
+                                App.Controls.Entry(Labels.AccountNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.AccountNumber)),
                                 App.Controls.Entry(Labels.BankRoutingNumber, Keyboard.Numeric).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.RoutingNumber))
                             }
                         }.Bind(IsVisibleProperty, nameof(_viewModel.PaymentMethodType), value => !isCard(value)),
                         App.Controls.SubheaderLabel(Labels.BillingAddress),
                         App.Controls.Entry(Labels.Address1).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingAddressLine1)),
                         App.Controls.Entry(Labels.Address2).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingAddressLine2)),
-                        new FloatLabelPicker<string> { Placeholder = Labels.Country }
-                            .Bind(FloatLabelPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingCountry))
-                            .Bind(FloatLabelPicker<string>.ItemsSourceProperty, nameof(_viewModel.Countries)),
-                        new FloatLabelPicker<string> { Placeholder = Labels.State }
-                            .Bind(FloatLabelPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingState))
-                            .Bind(FloatLabelPicker<string>.ItemsSourceProperty, nameof(_viewModel.Regions)),
+                        new ListPicker<string> { Title = Labels.Country }
+                            .Bind(ListPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingCountry))
+                            .Bind(ListPicker<string>.ItemsSourceProperty, nameof(_viewModel.Countries)),
+                        new ListPicker<string> { Title = Labels.State }
+                            .Bind(ListPicker<string>.SelectedValueProperty, nameof(_viewModel.BillingState))
+                            .Bind(ListPicker<string>.ItemsSourceProperty, nameof(_viewModel.Regions)),
                         App.Controls.Entry(Labels.City).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingCity)),
                         App.Controls.Entry(Labels.Zip).Bind(FloatLabelEntry.TextProperty, nameof(_viewModel.BillingZip))
                     }
