@@ -43,6 +43,7 @@ namespace Mobile.Tests
         {
             var page = await OpenAsync<ManageWebAliasView>(Labels.ManageWebAlias);
             var alias = page.Descendants<FloatLabelEntry>().Single();
+            await AppHarness.WaitUntilAsync(() => alias.Text != null);
             Assert.Equal(Member.WebAlias, alias.Text);
 
             alias.Text = "elena-renewed";
