@@ -109,9 +109,13 @@ namespace Phone
             public override double ScalingFactor => 3;
         }
 
-        // Frame clock for animations: a real timer at about 60 frames a second.
+        // Frame clock for animations: a real timer at about 60 frames a second. Nothing is drawn, so the
+        // phone has its animations switched off: each one goes to its end at once, on the caller's
+        // thread, and no timer thread touches Xamarin.Forms' animation tables while the app adds to them.
         class TimerTicker : Ticker
         {
+            public override bool SystemEnabled => false;
+
             Timer _timer;
 
             protected override void EnableTimer() => _timer = new Timer(_ => SendSignals(), null, 16, 16);

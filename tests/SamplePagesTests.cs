@@ -1,0 +1,33 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Mobile.Core.Views;
+using Mobile.Tests.Support;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Mobile.Tests
+{
+    [Collection(AppFixture.Collection)]
+    public class SamplePagesTests : IClassFixture<AppFixture>
+    {
+        readonly AppFixture _app;
+
+        public SamplePagesTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public async Task TestWebViewShowsTheHtmlItsTemplateRendersFromTheModel()
+        {
+            var master = await _app.SignInToMasterAsync();
+            var page = new TestWebView();
+            await App.Navigation.PushAsync(page);
+            await AppHarness.WaitUntilAsync(() => page.Descendants<WebView>().Any());
+
+            var source = Assert.IsType<HtmlWebViewSource>(page.Descendants<WebView>().Single().Source);
+            Assert.Contains("<h1>Hello, Joe!</h1>", source.Html);
+            Assert.Same(page, master.CurrentPage());
+        }
+    }
+}
