@@ -23,7 +23,7 @@ namespace Mobile.Tests
             var master = await _app.SignInToMasterAsync();
             var page = new TestWebView();
             await App.Navigation.PushAsync(page);
-            await AppHarness.WaitUntilAsync(() => page.Descendants<WebView>().Any());
+            await AppHarness.WaitUntilAsync(() => page.Content is StackLayout);
 
             var source = Assert.IsType<HtmlWebViewSource>(page.Descendants<WebView>().Single().Source);
             Assert.Contains("<h1>Hello, Joe!</h1>", source.Html);

@@ -99,7 +99,10 @@ namespace Mobile.Tests.Support
         /// </summary>
         public static IEnumerable<T> Descendants<T>(this Element root) where T : Element
         {
-            foreach (var child in ((IElementController)root).LogicalChildren.ToList())
+            // A page's content is read where the app puts it: the app sets it on a background thread,
+            // and Xamarin.Forms lists it among the page's children only a moment after.
+            var children = root is ContentPage page ? new Element[] { page.Content }.Where(c => c != null) : ((IElementController)root).LogicalChildren.ToList();
+            foreach (var child in children)
             {
                 if (child is T found)
                     yield return found;
