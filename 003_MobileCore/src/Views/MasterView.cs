@@ -19,6 +19,7 @@ namespace Mobile.Core.Views
             return new List<INavigationListItem>
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
+                new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
             };
         }
 
