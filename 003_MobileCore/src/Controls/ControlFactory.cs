@@ -502,6 +502,8 @@ namespace Mobile.Core.Controls
                     Value = i
                 });
 
+            picker.ItemsSource = items;
+
             return picker;
         }
 

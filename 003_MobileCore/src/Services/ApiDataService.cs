@@ -367,7 +367,17 @@ namespace Mobile.Core.Services
 
         public async Task<CalculatedOrder> CalculcateOrderAsync(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID = null, int? customerID = null)
         {
-            var request = new CalculateOrderMobileRequest
+            return As<CalculatedOrder>(await Api.OrdersService.CalculateOrder(OrderRequest<CalculateOrderMobileRequest>(configuration, items, address, shipMethodID)));
+        }
+
+        /// <summary>
+        /// The order request of the market's configuration, the cart's lines and the ship-to
+        /// address, as calculated and as created (CreateOrderMobileRequest adds the contact).
+        /// </summary>
+        public static T OrderRequest<T>(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID)
+            where T : CalculateOrderMobileRequest, new()
+        {
+            return new T
             {
                 WarehouseId = configuration.WarehouseID,
                 CurrencyCode = configuration.CurrencyCode,
@@ -381,7 +391,6 @@ namespace Mobile.Core.Services
                 Country = address.Country,
                 Details = items.Select(i => new OrderDetailMobileRequest { ItemCode = i.ItemCode, Quantity = i.Quantity, ParentItemCode = i.ParentItemCode }).ToArray()
             };
-            return As<CalculatedOrder>(await Api.OrdersService.CalculateOrder(request));
         }
 
         public async Task<WebCategory[]> GetItemCategoriesAsync(int categoryID)

@@ -18,7 +18,7 @@ namespace Mobile.Core.ViewModels
 
 		public ChooseShippingAddressViewModel()
 		{
-			SelectedAddressType = ShoppingContext.ShippingAddress.Type;
+			SelectedAddressType = ((Address)ShoppingContext.ShippingAddress).Type;
             Addresses = new List<Address>();
             NewAddress = new Address();
 
@@ -26,7 +26,7 @@ namespace Mobile.Core.ViewModels
 
 			// A previously entered new address is loaded for editing; otherwise the form starts
 			// empty.
-			if(ShoppingContext.ShippingAddress.Type == AddressType.New)
+			if(ShoppingContext.ShippingAddress.Type == ShippingAddressType.New)
 			{
 				NewAddress = ShoppingContext.ShippingAddress;
 			}
@@ -100,9 +100,9 @@ namespace Mobile.Core.ViewModels
 	                case AddressType.New:
 	                    address.SetAddress(NewAddress);
 	                    break;
-	                case AddressType.Customer:
-	                case AddressType.Preferred:
-	                case AddressType.Shipping:
+	                case AddressType.Main:
+	                case AddressType.Mail:
+	                case AddressType.Other:
 	                    // Addresses must already hold an address of the chosen type; First throws
 	                    // otherwise.
 	                    address.SetAddress(Addresses.First(a => a.Type == addressType));
@@ -136,7 +136,7 @@ namespace Mobile.Core.ViewModels
 			IsBusy = true;
 			try
 			{
-				await App.DataService.GetCustomerAsync(ShoppingContext.CustomerID, loadRates: false, retrieveFromServer: false)
+				await App.DataService.GetCustomerAsync(ShoppingContext.CustomerID, includeEnroller: false, includeSponsor: false)
 					.ContinueWith(t =>
 					{
 						if(t.IsFaulted)

@@ -11,7 +11,7 @@ namespace Mobile.Core.ViewModels
     /// <summary>
     /// The shop's categories under the market's root category; a tapped category opens its items.
     /// </summary>
-    public class ItemCategoryListViewModel : ViewModel, IListViewViewModel
+    public class ItemCategoryListViewModel : ShoppingViewModel<OrderSession>, IListViewViewModel
     {
         private List<WebCategoryViewModel> _listItems;
 

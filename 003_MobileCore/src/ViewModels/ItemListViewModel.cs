@@ -11,7 +11,7 @@ namespace Mobile.Core.ViewModels
     /// <summary>
     /// The items of one web category; a tapped item opens its page.
     /// </summary>
-    public class ItemListViewModel : ViewModel, IListViewViewModel
+    public class ItemListViewModel : ShoppingViewModel<OrderSession>, IListViewViewModel
     {
         private WebCategory _webCategory;
         private List<WebItemViewModel> _listItems;

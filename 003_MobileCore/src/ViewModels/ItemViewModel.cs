@@ -7,7 +7,7 @@ namespace Mobile.Core.ViewModels
     /// <summary>
     /// One item priced for the signed-in member's market, and the adding of it to the order cart.
     /// </summary>
-    public class ItemViewModel : ViewModel
+    public class ItemViewModel : ShoppingViewModel<OrderSession>
     {
         private Item _item;
 

@@ -19,7 +19,7 @@ namespace Mobile.Core.ViewModels
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler<DisplayAlertArgs> OnDisplayAlert;
 
-        public Page Page { get; set; }
+        public virtual Page Page { get; set; }
 
         public bool IsBusy
         {

@@ -371,7 +371,7 @@ namespace Mobile.Core.Views
                 },
                 PrimaryGestures = new List<IGestureRecognizer>
                 {
-                    GestureRecognizerFactory.TapCommand(nameof(ItemCategoryListView.ViewProductCommand), item.ItemID),
+                    GestureRecognizerFactory.TapCommand(nameof(CartViewModel.ViewProductCommand), item.ItemID),
                 },
             };
             itemSupportingXLayout.Children.Add(itemLayout);

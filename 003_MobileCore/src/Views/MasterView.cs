@@ -20,6 +20,7 @@ namespace Mobile.Core.Views
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
                 new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
+                new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
             };
         }
 

@@ -1,0 +1,28 @@
+using System.Windows.Input;
+using Mobile.Core.Views;
+using Xamarin.Forms;
+
+namespace Mobile.Core.ViewModels
+{
+    /// <summary>
+    /// The order just placed; a new order starts over in the shop, on a new navigation stack.
+    /// </summary>
+    public class OrderCompleteViewModel : ViewModel
+    {
+        private ICommand _createNewItemClicked;
+
+        public int OrderID { get; set; }
+
+        public ICommand CreateNewItemClicked
+        {
+            get
+            {
+                return _createNewItemClicked ?? (_createNewItemClicked = new Command(() =>
+                {
+                    App.MasterPage.Detail = new NavigationPage(new ItemCategoryListView());
+                    App.Navigation = App.MasterPage.Detail.Navigation;
+                }));
+            }
+        }
+    }
+}
