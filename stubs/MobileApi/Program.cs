@@ -303,7 +303,8 @@ namespace MobileApi
                     OrderID = o.OrderID, CustomerID = o.CustomerID, OrderDate = o.OrderDate, OrderStatus = o.Status, OrderType = o.OrderType, CurrencyCode = o.CurrencyCode,
                     ShipMethodID = o.ShipMethodID, TrackingNumber = o.Status == OrderStatusType.Shipped ? $"1Z{o.ShipMethodID:D3}{o.OrderID:D10}" : null,
                     SubTotal = o.SubTotal, ShippingTotal = o.ShippingTotal, TaxTotal = o.TaxTotal, Total = o.Total, BusinessVolumeTotal = o.BVTotal, CommissionableVolumeTotal = o.CVTotal,
-                    Details = Details(o)
+                    Details = Details(o), Address1 = o.ShipTo?.Address1, Address2 = o.ShipTo?.Address2, City = o.ShipTo?.City, State = o.ShipTo?.State, Zip = o.ShipTo?.Zip, Country = o.ShipTo?.Country,
+                    ShipMethod = Pricing.ShipMethod(_s, o.WarehouseId, o.ShipMethodID) is ShipMethodDef m ? new ShipMethod { ShipMethodID = m.ShipMethodID, ShipMethodDescription = m.Description, ShipCarrier = new ShipCarrier { ShipCarrierDescription = m.Carrier } } : null
                 };
             });
             Map(app, "GET", "v2/Orders/summaries", c =>

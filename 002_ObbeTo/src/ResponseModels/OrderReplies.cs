@@ -51,6 +51,17 @@ namespace ObbeTo.ResponseModels
         public decimal BusinessVolumeTotal { get; set; }
         public decimal CommissionableVolumeTotal { get; set; }
         public OrderDetailReply[] Details { get; set; }
+
+        /// <summary>
+        /// Where the order ships, and the ship method with its carrier.
+        /// </summary>
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public string Country { get; set; }
+        public ShipMethod ShipMethod { get; set; }
     }
 
     public class OrderDetailReply

@@ -22,6 +22,7 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
                 new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
                 new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
+                new NavigationListItem { Name = Labels.Orders, Page = () => new OrderListView() },
             };
         }
 

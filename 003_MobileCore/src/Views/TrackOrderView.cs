@@ -2,15 +2,20 @@ using System;
 using Xamarin.Forms;
 using Mobile.Core.Controls;
 using System.Threading.Tasks;
+using Mobile.Core.Models;
+using Mobile.Core.Resources;
 
 namespace Mobile.Core.Views
 {
     public class TrackOrderView : AuthenticatedContentPage
     {
         private LoadingLayout loadingLayout;
+        private readonly int orderID;
+        private Order order;
 
         public TrackOrderView(int orderID)
         {
+            this.orderID = orderID;
             Title = Core.Resources.Labels.TrackOrder;
             Padding = App.Layouts.ModalPadding;
 
@@ -25,7 +30,7 @@ namespace Mobile.Core.Views
         }
 
         /// <summary>
-        /// After loading, the loading layout is replaced with an empty vertical stack.
+        /// After loading, the loading layout is replaced with the order's shipment rows.
         /// </summary>
         public async Task Initialize()
         {
@@ -37,6 +42,13 @@ namespace Mobile.Core.Views
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     Orientation = StackOrientation.Vertical,
                     Padding = new Thickness(0),
+                    Children = {
+                        Row(Labels.Order, string.Format(Labels.OrderIDFormat, order.OrderID)),
+                        Row(Labels.OrderStatus, order.OrderStatus.ToString()),
+                        Row(Labels.ShipMethod, order.ShipMethod?.ShipMethodDescription),
+                        Row(Labels.Carrier, order.ShipMethod?.ShipCarrier?.ShipCarrierDescription),
+                        Row(Labels.TrackingNumber, order.TrackingNumber),
+                    },
                     Spacing = (double)0
                 };
             });
@@ -44,10 +56,22 @@ namespace Mobile.Core.Views
         }
 
         /// <summary>
-        /// No awaits, so this completes synchronously.
+        /// Reads the order, whose shipment data the page shows.
         /// </summary>
         public async Task Load()
         {
+            order = await App.DataService.GetCustomerOrderAsync(App.Identity.CustomerID, orderID);
+        }
+
+        /// <summary>
+        /// A row of a label and its value, as the order pages show them.
+        /// </summary>
+        internal static DefinitionListLayout Row(string label, string value)
+        {
+            var row = new DefinitionListLayout();
+            row.Label.Text = label;
+            row.Value.Text = value;
+            return row;
         }
     }
 }
