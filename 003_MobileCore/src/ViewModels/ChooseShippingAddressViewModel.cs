@@ -9,7 +9,15 @@ using Xamarin.Forms;
 
 namespace Mobile.Core.ViewModels
 {
-	public class ChooseShippingAddressViewModel : ShoppingViewModel<OrderSession>
+	public class ChooseShippingAddressViewModel : ChooseShippingAddressViewModel<OrderSession>
+	{
+	}
+
+	/// <summary>
+	/// Choosing the ship-to of a session of type TSession: the order's, or the autoship's.
+	/// </summary>
+	public class ChooseShippingAddressViewModel<TSession> : ShoppingViewModel<TSession>
+		where TSession : OrderSession, new()
 	{
 		AddressType _selectedAddressType;
 		List<Address> _addresses = new List<Address>();

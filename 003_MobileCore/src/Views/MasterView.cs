@@ -23,6 +23,7 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
                 new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
                 new NavigationListItem { Name = Labels.Orders, Page = () => new OrderListView() },
+                new NavigationListItem { Name = Labels.MyAutoship, Page = () => new MyAutoshipView() },
             };
         }
 
