@@ -145,7 +145,7 @@ namespace Mobile.Core.Controls
                 // changes the postal code keyboard.
                 Zip = App.Controls.Entry(Labels.Zip).Bind(FloatLabelEntry.TextProperty, "Zip").Bind(FloatLabelEntry.KeyboardProperty, "Country", value =>
                 {
-                    return InputHelper.GetZipCodeKeyboard(value.ToString());
+                    return InputHelper.GetZipCodeKeyboard(value as string);
                 });
                 return Zip;
             });

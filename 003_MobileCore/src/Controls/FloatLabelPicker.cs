@@ -13,7 +13,6 @@ namespace Mobile.Core.Controls
 
         public FloatLabelPicker()
         {
-            Padding = 0;
             BackgroundColor = Color.Transparent;
             HasShadow = false;
             
@@ -45,6 +44,9 @@ namespace Mobile.Core.Controls
             stackLayout.Children.Add(_label);
             stackLayout.Children.Add(_picker);
             Content = stackLayout;
+            // Set last: a padding change lays the frame out, which runs the label animation, so
+            // the label and picker must exist by then.
+            Padding = 0;
         }
 
         public static BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(FloatLabelPicker<T>), null);

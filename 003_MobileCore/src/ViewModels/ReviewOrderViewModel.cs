@@ -46,14 +46,6 @@ namespace Mobile.Core.ViewModels
             get { return _onCheckoutClicked ?? (_onCheckoutClicked = new Command(async () => await PlaceOrderAsync())); }
         }
 
-        /// <summary>
-        /// No ship method chosen yet (0) leaves the market's default to the calculation.
-        /// </summary>
-        private int? ShipMethodID
-        {
-            get { return ShoppingContext.ShipMethodID != 0 ? ShoppingContext.ShipMethodID : (int?)null; }
-        }
-
         private static ShoppingCart Cart()
         {
             return new ShoppingCart(App.Identity.CustomerID, ShoppingCartItemType.Order);
@@ -71,9 +63,14 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var configuration = ShoppingContext.GetConfiguration();
+                // Until a ship method is chosen, the market's default is the session's.
+                if (ShoppingContext.ShipMethodID == 0)
+                {
+                    ShoppingContext.ShipMethodID = configuration.DefaultShipMethodID;
+                }
                 var lines = Cart().Items.ToArray();
                 var items = await CartItemViewModel.GetItemsAsync(lines, configuration);
-                Order = await App.DataService.CalculcateOrderAsync(configuration, lines, ShoppingContext.ShippingAddress, ShipMethodID, ShoppingContext.CustomerID);
+                Order = await App.DataService.CalculcateOrderAsync(configuration, lines, ShoppingContext.ShippingAddress, ShoppingContext.ShipMethodID, ShoppingContext.CustomerID);
 
                 ItemsUpdated?.Invoke(this, items);
                 if (Order.ShipMethods != null)
@@ -103,7 +100,7 @@ namespace Mobile.Core.ViewModels
             {
                 var cart = Cart();
                 var address = ShoppingContext.ShippingAddress;
-                var request = ApiDataService.OrderRequest<CreateOrderMobileRequest>(ShoppingContext.GetConfiguration(), cart.Items.ToArray(), address, ShipMethodID);
+                var request = ApiDataService.OrderRequest<CreateOrderMobileRequest>(ShoppingContext.GetConfiguration(), cart.Items.ToArray(), address, ShoppingContext.ShipMethodID);
                 request.FirstName = address.FirstName;
                 request.LastName = address.LastName;
                 request.Company = address.Company;
