@@ -21,6 +21,14 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
                 new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
                 new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
+                new NavigationListItem { Name = Labels.Leads, Page = () => new LeadListView() },
+                new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
+                new NavigationListItem { Name = Labels.CorporateMessages, Page = () => new PushNotificationListView() },
+                new NavigationListItem { Name = Labels.Reports, Page = () => new Reports.ReportListView() },
+                new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
+                new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
+                new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
+                new NavigationListItem { Name = Labels.Settings, Page = () => new AccountPortalView() },
             };
         }
 
