@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Mobile.Core.Models;
@@ -11,12 +9,9 @@ namespace Mobile.Core.ViewModels
     /// <summary>
     /// The items of one web category; a tapped item opens its page.
     /// </summary>
-    public class ItemListViewModel : ShoppingViewModel<OrderSession>, IListViewViewModel
+    public class ItemListViewModel : ShopListViewModel<WebItemViewModel, ItemListItemCell>
     {
         private WebCategory _webCategory;
-        private List<WebItemViewModel> _listItems;
-
-        public event EventHandler<ItemTappedEventArgs> ListItemTapped;
 
         public WebCategory WebCategory
         {
@@ -29,52 +24,23 @@ namespace Mobile.Core.ViewModels
             }
         }
 
-        public List<WebItemViewModel> ListItems
+        public Task GetListItemsAsync()
         {
-            get { return _listItems; }
-            set
-            {
-                if (Equals(_listItems, value)) return;
-                _listItems = value;
-                OnPropertyChanged();
-            }
-        }
-
-        public async Task GetListItemsAsync()
-        {
-            IsBusy = true;
-            try
+            return LoadAsync(async () =>
             {
                 var items = await App.DataService.GetItemSummariesAsync(WebCategory.WebCategoryID);
-                ListItems = items.Select(i => new WebItemViewModel
+                return items.Select(i => new WebItemViewModel
                 {
                     ItemID = i.ItemID,
                     ItemDescription = i.ItemDescription,
                     ImageUrl = i.ImageUrl
                 }).ToList();
-            }
-            catch (Exception exception)
-            {
-                await SetDataError(exception);
-            }
-            finally
-            {
-                IsBusy = false;
-            }
+            });
         }
 
-        public DataTemplate GetListViewDataTemplate()
+        protected override Page PageFor(WebItemViewModel row)
         {
-            return new DataTemplate(typeof(ItemListItemCell));
-        }
-
-        public async void OnListItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            var item = e.Item as WebItemViewModel;
-            if (item == null) return;
-
-            ListItemTapped?.Invoke(this, e);
-            await App.Navigation.PushAsync(new ItemView(item.ItemID));
+            return new ItemView(row.ItemID);
         }
     }
 
