@@ -85,6 +85,7 @@ namespace Mobile.Tests
 
             // The seeded San Diego address, then the saved bank account.
             var addresses = Assert.IsType<ChooseShippingAddressView>(await ShownAfterAsync(master, () => Tap(review, Labels.ShippingAddress)));
+            Assert.Empty(addresses.ToolbarItems); // no cart while choosing
             await AppHarness.WaitUntilAsync(() => addresses.Descendants<Button>().Any(b => AddressType.Other.Equals(b.CommandParameter) && b.Command != null));
             await RecalculatedAfterAsync(review, () => addresses.Descendants<Button>().Single(b => AddressType.Other.Equals(b.CommandParameter)).SendClicked());
             Assert.Same(review, master.CurrentPage());

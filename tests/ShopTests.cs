@@ -76,6 +76,12 @@ namespace Mobile.Tests
             Assert.Equal(1, line.ItemID);
             Assert.Equal("SK100", line.ItemCode);
             Assert.Equal(2, line.Quantity);
+
+            // The shop's cart toolbar item opens the cart, which holds the two.
+            itemView.ToolbarItems.Single(t => t.Text == Labels.YourCart).Command.Execute(null);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is CartView);
+            var cartView = (CartView)master.CurrentPage();
+            await AppHarness.WaitUntilAsync(() => cartView.Descendants<Label>().Any(l => l.Text == string.Format(Labels.CartSummaryFormat, 2, Labels.Items.ToLowerInvariant())));
         });
 
         [Fact]

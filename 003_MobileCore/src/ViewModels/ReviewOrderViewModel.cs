@@ -91,7 +91,8 @@ namespace Mobile.Core.ViewModels
         /// <summary>
         /// Creates the order from the cart and the session, pays it with the session's payment
         /// method on file, then empties the cart, starts a new session and shows the new order.
-        /// A refused order or payment is shown to the member and changes nothing here.
+        /// A refused order, or a refused payment of the created order, is shown to the member and
+        /// keeps the cart and the session.
         /// </summary>
         private async Task PlaceOrderAsync()
         {
@@ -144,10 +145,11 @@ namespace Mobile.Core.ViewModels
                 case PaymentMethodType.NewWallet:
                     return (await payments.ChargeWalletAccountOnFile(new ChargeWalletAccountOnFileMobileRequest { OrderId = orderID })).Result;
                 default:
+                    var secondary = ShoppingContext.PaymentMethod.PaymentMethodType == PaymentMethodType.SecondaryCreditCard;
                     return (await payments.ChargeCreditCardTokenOnFile(new ChargeCreditCardTokenOnFileMobileRequest
                     {
                         OrderId = orderID,
-                        CreditCardAccountType = ShoppingContext.PaymentMethod.PaymentMethodType == PaymentMethodType.SecondaryCreditCard ? ObbeTo.Shared.AccountCreditCardType.Secondary : ObbeTo.Shared.AccountCreditCardType.Primary
+                        CreditCardAccountType = secondary ? ObbeTo.Shared.AccountCreditCardType.Secondary : ObbeTo.Shared.AccountCreditCardType.Primary
                     })).Result;
             }
         }
