@@ -24,6 +24,14 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
                 new NavigationListItem { Name = Labels.Orders, Page = () => new OrderListView() },
                 new NavigationListItem { Name = Labels.MyAutoship, Page = () => new MyAutoshipView() },
+                new NavigationListItem { Name = Labels.Leads, Page = () => new LeadListView() },
+                new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
+                new NavigationListItem { Name = Labels.CorporateMessages, Page = () => new PushNotificationListView() },
+                new NavigationListItem { Name = Labels.Reports, Page = () => new Reports.ReportListView() },
+                new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
+                new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
+                new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
+                new NavigationListItem { Name = Labels.Settings, Page = () => new AccountPortalView() },
             };
         }
 
