@@ -19,7 +19,6 @@ namespace Mobile.Core.Views
             return new List<INavigationListItem>
             {
                 new NavigationListItem { Name = Labels.Home, Page = () => new HomeView() },
-                new NavigationListItem { Name = Labels.Commissions, Page = () => new CommissionsListView() },
                 new NavigationListItem { Name = Labels.Shop, Page = () => new ItemCategoryListView() },
                 new NavigationListItem { Name = Labels.YourCart, Page = () => new CartView() },
                 new NavigationListItem { Name = Labels.Orders, Page = () => new OrderListView() },
