@@ -23,7 +23,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TheAutoshipShowsItsItemsNextRunAndTotalAndEditOpensItsWebPageThenReloads()
+        public void TheAutoshipShowsItsItemsNextRunAndTotalAndEditOpensItsWebPageThenReloads() => MainThread.Run(async () =>
         {
             var (master, page) = await OpenAutoshipAsync();
             var api = await _app.Server.SignInAsync();
@@ -45,14 +45,14 @@ namespace Mobile.Tests
             await App.Navigation.PopAsync();
             await AppHarness.WaitUntilAsync(() => page.ViewModel.AutoOrder != shown && !page.ViewModel.IsBusy);
             Assert.Equal(autoship.AutoOrderID, page.ViewModel.AutoOrder.AutoOrderID);
-        }
+        });
 
         [Fact]
-        public async Task ChoosingAnotherSavedAddressLeavesItOnTheAutoshipSessionOnly()
+        public void ChoosingAnotherSavedAddressLeavesItOnTheAutoshipSessionOnly() => MainThread.Run(async () =>
         {
             var (master, page) = await OpenAutoshipAsync();
             Button(page, Labels.ShippingAddress).SendClicked();
-            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ChooseAutoOrderShippingAddressView p && p.Content is ScrollView);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ChooseAutoOrderShippingAddressView p && p.Descendants<Button>().Any());
             var chooser = (ChooseAutoOrderShippingAddressView)master.CurrentPage();
             var other = chooser.ViewModel.Addresses.First(a => a.Address1 != chooser.ViewModel.ShoppingContext.ShippingAddress.Address1);
 
@@ -63,10 +63,10 @@ namespace Mobile.Tests
             var sessions = new ShoppingCartSessionRepository();
             Assert.Equal((other.Address1, other.City), (sessions.GetCurrentSession<AutoOrderSession>().ShippingAddress.Address1, sessions.GetCurrentSession<AutoOrderSession>().ShippingAddress.City));
             Assert.NotEqual(other.Address1, sessions.GetCurrentSession<OrderSession>().ShippingAddress.Address1);
-        }
+        });
 
         [Fact]
-        public async Task AMemberWithoutAnAutoshipSeesTheEmptyState()
+        public void AMemberWithoutAnAutoshipSeesTheEmptyState() => MainThread.Run(async () =>
         {
             var (_, page) = await OpenAutoshipAsync("100002", "demo-priya");
 
@@ -75,13 +75,13 @@ namespace Mobile.Tests
             Assert.True(empty.IsVisible);
             Assert.Contains(empty.Descendants<Label>(), l => l.Text == Labels.NoAutoshipFound);
             Assert.False(Button(page, Labels.Edit).ParentView.IsVisible);
-        }
+        });
 
         async Task<(MasterView, MyAutoshipView)> OpenAutoshipAsync(string login = ApiServerFixture.MemberLogin, string password = ApiServerFixture.MemberPassword)
         {
             var master = await _app.SignInToMasterAsync(login, password);
             var page = Assert.IsType<MyAutoshipView>(master.OpenMenu(Labels.MyAutoship));
-            await AppHarness.WaitUntilAsync(() => page.Content is ScrollView && !page.ViewModel.IsBusy);
+            await AppHarness.WaitUntilAsync(() => page.Descendants<EmptyListLayout>().Any() && !page.ViewModel.IsBusy);
             return (master, page);
         }
 

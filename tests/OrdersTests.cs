@@ -23,7 +23,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TheHistoryShowsTheFirstPageLoadingMoreAddsTheNextAndRefreshStartsOver()
+        public void TheHistoryShowsTheFirstPageLoadingMoreAddsTheNextAndRefreshStartsOver() => MainThread.Run(async () =>
         {
             var (_, page, list) = await OpenOrdersAsync();
             var api = await _app.Server.SignInAsync();
@@ -44,10 +44,10 @@ namespace Mobile.Tests
             list.RefreshCommand.Execute(null);
             await AppHarness.WaitUntilAsync(() => !page.ViewModel.IsBusy && Shown(list).Length == firstPage.Length);
             Assert.Equal(firstPage.Select(o => o.OrderID), Shown(list));
-        }
+        });
 
         [Fact]
-        public async Task AShippedOrderShowsItsLinesTotalsAndShipToAndItsTrackingNumber()
+        public void AShippedOrderShowsItsLinesTotalsAndShipToAndItsTrackingNumber() => MainThread.Run(async () =>
         {
             var (master, _, list) = await OpenOrdersAsync();
             var api = await _app.Server.SignInAsync();
@@ -58,7 +58,7 @@ namespace Mobile.Tests
             Assert.NotNull(order.TrackingNumber);
 
             list.NotifyRowTapped(shown.IndexOf(summary), list.TemplatedItems[shown.IndexOf(summary)]);
-            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is OrderDetailView detailPage && detailPage.Content is ScrollView);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is OrderDetailView detailPage && detailPage.Descendants<Button>().Any());
             var detail = master.CurrentPage();
 
             Assert.Equal(Money(order.Total, order.CurrencyCode), Value(detail, Labels.Total));
@@ -68,16 +68,16 @@ namespace Mobile.Tests
             Assert.Contains(detail.Descendants<Label>(), l => l.Text == order.Address1 + " " + order.Address2);
 
             detail.Descendants<Button>().Single(b => b.Text == Labels.TrackOrder.ToUpperInvariant()).SendClicked();
-            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is TrackOrderView trackPage && trackPage.Content is StackLayout);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is TrackOrderView trackPage && trackPage.Descendants<DefinitionListLayout>().Any());
             var track = master.CurrentPage();
 
             Assert.Equal(order.TrackingNumber, Value(track, Labels.TrackingNumber));
             Assert.Equal(order.ShipMethod.ShipCarrier.ShipCarrierDescription, Value(track, Labels.Carrier));
             Assert.Equal(OrderStatusType.Shipped.ToString(), Value(track, Labels.OrderStatus));
-        }
+        });
 
         [Fact]
-        public async Task AMemberWithNoOrdersSeesNoOrdersFoundAndAddStartsInTheShop()
+        public void AMemberWithNoOrdersSeesNoOrdersFoundAndAddStartsInTheShop() => MainThread.Run(async () =>
         {
             var (master, page, list) = await OpenOrdersAsync("100002", "demo-priya");
 
@@ -88,13 +88,13 @@ namespace Mobile.Tests
 
             page.ToolbarItems.Single(t => t.Text == Labels.Add).Command.Execute(null);
             await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ItemCategoryListView);
-        }
+        });
 
         async Task<(MasterView, OrderListView, LazyListView)> OpenOrdersAsync(string login = ApiServerFixture.MemberLogin, string password = ApiServerFixture.MemberPassword)
         {
             var master = await _app.SignInToMasterAsync(login, password);
             var page = Assert.IsType<OrderListView>(master.OpenMenu(Labels.Orders));
-            await AppHarness.WaitUntilAsync(() => page.Content is RelativeLayout);
+            await AppHarness.WaitUntilAsync(() => page.Descendants<LazyListView>().Any());
             return (master, page, page.Descendants<LazyListView>().Single());
         }
 
