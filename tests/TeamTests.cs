@@ -37,7 +37,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task WallShowsTheFirstPageAndScrollingToItsEndLoadsTheNext()
+        public void WallShowsTheFirstPageAndScrollingToItsEndLoadsTheNext() => MainThread.Run(async () =>
         {
             var api = await _fixture.Server.SignInAsync();
             var seeded = (await api.CustomerService.GetCustomerWallItems()).CustomerWallItems.Select(i => i.CustomerWallItemID).ToList();
@@ -50,10 +50,10 @@ namespace Mobile.Tests
             ((ITemplatedItemsView<Cell>)list).TemplatedItems[24].SendAppearing();
             await AppHarness.WaitUntilAsync(() => Shown(list).Count > 25);
             Assert.Equal(seeded, Shown(list).Select(i => i.CustomerWallItemID));
-        }
+        });
 
         [Fact]
-        public async Task TappingAnEnrollmentOpensTheMembersCardWhoseCallActionDialsTheirPhone()
+        public void TappingAnEnrollmentOpensTheMembersCardWhoseCallActionDialsTheirPhone() => MainThread.Run(async () =>
         {
             var (master, list) = await OpenWallAsync();
             var entry = Shown(list).First(i => i.Field1 == "enroll");
@@ -78,10 +78,10 @@ namespace Mobile.Tests
             rankRow.PrimaryGestures.OfType<TapGestureRecognizer>().Single().SendTapped(rankRow);
             await AppHarness.WaitUntilAsync(() => master.CurrentPage() is RankListView ranks && ranks.Content is ListView);
             Assert.StartsWith(seeded.FirstName, master.CurrentPage().Title);
-        }
+        });
 
         [Fact]
-        public async Task MenuRankProgressShowsTheMembersProgressForEachRank()
+        public void MenuRankProgressShowsTheMembersProgressForEachRank() => MainThread.Run(async () =>
         {
             var master = await _fixture.SignInToMasterAsync();
             var ranks = (RankListView)master.OpenMenu(Labels.RanksProgress);
@@ -100,6 +100,6 @@ namespace Mobile.Tests
                 Assert.Contains(seeded[i].RankDescription, texts);
                 Assert.Contains(string.Format("{0:0}%", seeded[i].Score), texts);
             }
-        }
+        });
     }
 }
