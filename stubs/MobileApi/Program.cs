@@ -177,14 +177,18 @@ namespace MobileApi
             Map(app, "POST", "account/setchecking", c =>
             {
                 var r = c.Read<SetAccountCheckingMobileRequest>();
+                if (string.IsNullOrEmpty(r.BankAccountNumber))
+                    return false;
                 c.C.Bank = new BankDef { BankAccountType = r.BankAccountType, NameOnAccount = r.NameOnAccount, BankName = r.BankName, BankAccountNumber = r.BankAccountNumber, BankRoutingNumber = r.BankRoutingNumber, BillingAddress = r.BillingAddress, BillingAddress2 = r.BillingAddress2, BillingCity = r.BillingCity, BillingState = r.BillingState, BillingZip = r.BillingZip, BillingCountry = r.BillingCountry };
-                return !string.IsNullOrEmpty(r.BankAccountNumber);
+                return true;
             });
             Map(app, "POST", "account/setdirectdeposit", c =>
             {
                 var r = c.Read<SetAccountDirectDepositMobileRequest>();
+                if (string.IsNullOrEmpty(r.BankAccountNumber))
+                    return false;
                 c.C.DirectDeposit = new BankDef { DepositAccountType = r.DepositAccountType, NameOnAccount = r.NameOnAccount, BankName = r.BankName, BankAccountNumber = r.BankAccountNumber, BankRoutingNumber = r.BankRoutingNumber };
-                return !string.IsNullOrEmpty(r.BankAccountNumber);
+                return true;
             });
             Map(app, "GET", "account/directdeposit", c =>
             {
@@ -194,9 +198,11 @@ namespace MobileApi
             Map(app, "POST", "account/setwallet", c =>
             {
                 var r = c.Read<SetAccountWalletMobileRequest>();
+                if (string.IsNullOrEmpty(r.WalletAccount))
+                    return false;
                 c.C.Wallets.RemoveAll(w => w.Type == (int)r.WalletAccountType);
                 c.C.Wallets.Add(new WalletDef { Type = (int)r.WalletAccountType, WalletType = r.WalletType, WalletAccount = r.WalletAccount });
-                return !string.IsNullOrEmpty(r.WalletAccount);
+                return true;
             });
 
             // Company
