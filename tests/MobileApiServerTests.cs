@@ -191,6 +191,13 @@ namespace Mobile.Tests
             var created = await api.OrdersService.CreateOrder((CreateOrderMobileRequest)Cart(new CreateOrderMobileRequest(), "UT"));
             var total = (await api.OrdersService.GetCustomerOrder(created.OrderId)).Total;
 
+            // The card pays it all, so the debit after it can't be paid: the whole transaction is refused.
+            var both = new TransactionalMobileRequest();
+            both.TransactionRequests.Add(new ChargeCreditCardTokenOnFileMobileRequest { CreditCardAccountType = AccountCreditCardType.Primary, OrderId = created.OrderId });
+            both.TransactionRequests.Add(new DebitBankAccountOnFileMobileRequest { OrderId = created.OrderId });
+            Assert.Equal(ResultStatus.Failure, (await api.TransactionService.ProcessTransaction(both)).Result.Status);
+            Assert.Equal(OrderStatusType.Pending, (await api.OrdersService.GetCustomerOrder(created.OrderId)).OrderStatus);
+
             var tx = new TransactionalMobileRequest();
             tx.TransactionRequests.Add(new ChargeCreditCardTokenOnFileMobileRequest { CreditCardAccountType = AccountCreditCardType.Primary, OrderId = created.OrderId, MaxAmount = 50 });
             tx.TransactionRequests.Add(new DebitBankAccountOnFileMobileRequest { OrderId = created.OrderId });

@@ -693,11 +693,24 @@ namespace MobileApi
             return (ApiResponse)JObject.FromObject(new { payment.Amount, payment.AuthorizationCode, payment.PaymentId, Result = Success }).ToObject(ReplyType(request));
         }
 
-        /// <summary>All the charges and debits are checked first; only when each can be paid are they applied, in order.</summary>
+        /// <summary>
+        /// All the charges and debits are checked first, each after what the ones before it would
+        /// pay; only when each can be paid are they applied, in order.
+        /// </summary>
         object ProcessTransaction(CustomerRec c, TransactionalMobileRequest request)
         {
             var requests = request?.TransactionRequests ?? new List<ApiRequest>();
-            var errors = requests.Select(r => Resolve(c, r).Error).Where(e => e != null).ToList();
+            var errors = new List<string>();
+            var held = new List<(OrderRec Order, PaymentRec Hold)>();
+            foreach (var p in requests.Select(r => Resolve(c, r)))
+                if (p.Error != null)
+                    errors.Add(p.Error);
+                else
+                {
+                    held.Add((p.Order, new PaymentRec { Amount = p.Amount }));
+                    p.Order.Payments.Add(held[^1].Hold);
+                }
+            held.ForEach(h => h.Order.Payments.Remove(h.Hold));
             var reply = new ProcessTransactionReply();
             if (errors.Count > 0 || requests.Count == 0)
                 reply.Result = Failure(requests.Count == 0 ? new[] { "The transaction is empty." } : errors);
