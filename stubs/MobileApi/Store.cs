@@ -185,7 +185,6 @@ namespace MobileApi
 
         public int NextId() => ++_nextId;
         public CustomerRec Customer(int id) => Data.Customers.FirstOrDefault(c => c.CustomerID == id);
-        public IEnumerable<OrderRec> AllOrders => Data.Customers.SelectMany(c => c.Orders);
         public Market MarketOf(CustomerRec c) => Data.Markets.FirstOrDefault(m => m.Country == c.MainAddress?.Country) ?? Data.Markets[0];
 
         /// <summary>Retail customers buy at retail prices, preferred customers at preferred prices, the others at wholesale.</summary>
