@@ -644,8 +644,7 @@ namespace Mobile.Core.Services
 
         public async Task<HistoricalCommissionBonus[]> GetCustomerHistoricalCommissionBonusesAsync(int customerID, int commissionRunID)
         {
-            var bonuses = await Api.CommissionsService.GetCustomerHistoricalCommissionBonuses(commissionRunID);
-            return bonuses.Select(b => new HistoricalCommissionBonus { BonusID = b.BonusId, BonusDescription = b.BonusDescription, Amount = b.Amount, CommissionRunID = b.CommissionRunId }).ToArray();
+            return As<HistoricalCommissionBonus[]>(await Api.CommissionsService.GetCustomerHistoricalCommissionBonuses(commissionRunID));
         }
 
         public Task<Period[]> GetCustomerPeriodsAsync(List<Period> periodTypeID)
