@@ -415,20 +415,7 @@ namespace Mobile.Core.Services
 
         public async Task<Item[]> GetItemsAsync(int[] itemIDs, IOrderConfiguration configuration)
         {
-            var request = new GetItemsMobileRequest
-            {
-                ItemIds = itemIDs,
-                Configuration = new OrderConfiguration
-                {
-                    WarehouseId = configuration.WarehouseID,
-                    CurrencyCode = configuration.CurrencyCode,
-                    PriceTypeId = configuration.PriceTypeID,
-                    LanguageId = configuration.LanguageID,
-                    DefaultCountryCode = configuration.DefaultCountryCode,
-                    DefaultShipMethodId = configuration.DefaultShipMethodID,
-                    CategoryId = configuration.CategoryID
-                }
-            };
+            var request = new GetItemsMobileRequest { ItemIds = itemIDs, Configuration = As<OrderConfiguration>(configuration) };
             return As<Item[]>(await Api.ItemsService.GetItems(request));
         }
 
