@@ -1,10 +1,11 @@
-// Stands in for the phone's renderers and dialogs: sets up the platform services and the system
-// styles that Xamarin.Forms asks the phone for, marks every page that is shown as rendered, and
+// Stands in for the phone's renderers and dialogs: sets up the platform services, the screen size and
+// the system styles that Xamarin.Forms asks the phone for, marks every page that is shown as rendered, and
 // answers alerts, action sheets and prompts as a person would; registers the device services the app
 // gets from DependencyService (the files beside this one), the push service among them. Nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 using Mobile.Core;
+using Mobile.Core.Helpers;
 using Mobile.Core.Helpers.Interfaces;
 using Mobile.Core.Services.Contacts;
 using Mobile.Core.Services.Media;
@@ -53,6 +54,7 @@ namespace Phone
                     return;
                 _ready = true;
                 Device.Info = new PlatformServices.Screen();
+                Metrics.Current = Device.Info.ScaledScreenSize;
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
                 DependencyService.RegisterSingleton<IDeviceFactory>(new PhoneDevice());
