@@ -781,14 +781,14 @@ namespace Mobile.Core.Services
             return WebPage(enrollmentType == EnrollmentType.IndependentExecutive ? Labels.CustomerTypeIE : Labels.CustomerTypePC, string.Format(ApiSettings.EnrollmentURL, enrollmentType));
         }
 
-        public WebViewContent GetEventsContent() { return WebPage("Events", ApiSettings.EventsURL); }
+        public WebViewContent GetEventsContent() { return WebPage(Labels.Events, ApiSettings.EventsURL); }
         public WebViewContent GetPersonalCustomersContent() { return WebPage("Personal Customers", Backoffice("customers")); }
         public WebViewContent GetGenealogyContent() { return WebPage("Genealogy", Backoffice("genealogy")); }
         public WebViewContent GetShopNowContent() { return WebPage(Labels.Shop, ApiSettings.ShopURL); }
         public WebViewContent GetViewEZOrderContent() { return WebPage("EZ Order", Backoffice("autoorders")); }
         public WebViewContent GetEditEZOrderContent(int orderID) { return WebPage("EZ Order", Backoffice("autoorders/" + orderID)); }
         public WebViewContent GetContactUsContent() { return WebPage("Contact Us", ApiSettings.ContactUsURL); }
-        public WebViewContent GetReportsContent(int customerID) { return WebPage("Reports", FormatReportUrl(ApiSettings.ReportsURL, customerID)); }
+        public WebViewContent GetReportsContent(int customerID) { return WebPage(Labels.Reports, FormatReportUrl(ApiSettings.ReportsURL, customerID)); }
         public WebViewContent GetSkinCareContent() { return WebPage("Skin Care", Backoffice("skincare")); }
         public WebViewContent GetProspectingContent() { return WebPage("Prospecting", ApiSettings.ProspectingURL); }
 
@@ -800,7 +800,7 @@ namespace Mobile.Core.Services
         }
 
         public WebViewContent GetOrderListContent() { return WebPage(Labels.Orders, Backoffice("orders")); }
-        public WebViewContent GetLibraryContent() { return WebPage("Library", ApiSettings.LibraryURL); }
+        public WebViewContent GetLibraryContent() { return WebPage(Labels.Library, ApiSettings.LibraryURL); }
         public WebViewContent GetStarterKitContent() { return WebPage("Starter Kit", Backoffice("starterkit")); }
         public WebViewContent GetBeforeAndAfterContent() { return WebPage("Before and After", Backoffice("beforeandafter")); }
 
