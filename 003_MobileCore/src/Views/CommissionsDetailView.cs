@@ -17,13 +17,13 @@ namespace Mobile.Core.Views
             Title = commission.Period == null ? Labels.Commissions : commission.Period.PeriodDescription;
             Padding = App.Layouts.ModalPadding;
 
-            var realTime = Row(Labels.Total, new Binding("RealTimeCommission.Total", converter: new CurrencySignConverter()));
+            var realTime = DefinitionListLayout.Row(Labels.Total, new Binding("RealTimeCommission.Total", converter: new CurrencySignConverter()));
             realTime.SetBinding(IsVisibleProperty, "IsRealTimeCommission");
 
-            var historical = Row(Labels.Total, new Binding("HistoricalCommission.Total", converter: new CurrencySignConverter()));
+            var historical = DefinitionListLayout.Row(Labels.Total, new Binding("HistoricalCommission.Total", converter: new CurrencySignConverter()));
             historical.SetBinding(IsVisibleProperty, "IsHistoricalCommission");
 
-            var paidRank = Row(Labels.PaidRank, new Binding("PaidRank.RankDescription"));
+            var paidRank = DefinitionListLayout.Row(Labels.PaidRank, new Binding("PaidRank.RankDescription"));
             var paidRankBusy = new ActivityIndicator();
             paidRankBusy.SetBinding(ActivityIndicator.IsRunningProperty, "IsPaidRankBusy");
             paidRankBusy.SetBinding(IsVisibleProperty, "IsPaidRankBusy");
@@ -56,14 +56,6 @@ namespace Mobile.Core.Views
             base.OnInitializing();
 
             await ViewModel.GetCommissionsDetailsAsync();
-        }
-
-        private static DefinitionListLayout Row(string label, Binding value)
-        {
-            var row = new DefinitionListLayout();
-            row.Label.Text = label;
-            row.Value.SetBinding(Label.TextProperty, value);
-            return row;
         }
     }
 }

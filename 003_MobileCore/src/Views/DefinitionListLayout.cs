@@ -29,5 +29,27 @@ namespace Mobile.Core.Views
 
             Children.Add(Value = new Label());
         }
+
+        /// <summary>
+        /// A row of a label and its value, as the order pages show them.
+        /// </summary>
+        internal static DefinitionListLayout Row(string label, string value)
+        {
+            var row = new DefinitionListLayout();
+            row.Label.Text = label;
+            row.Value.Text = value;
+            return row;
+        }
+
+        /// <summary>
+        /// A row of a label and a value bound to the page's view model.
+        /// </summary>
+        internal static DefinitionListLayout Row(string label, BindingBase value)
+        {
+            var row = new DefinitionListLayout();
+            row.Label.Text = label;
+            row.Value.SetBinding(Label.TextProperty, value);
+            return row;
+        }
     }
 }

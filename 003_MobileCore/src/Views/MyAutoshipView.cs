@@ -51,8 +51,8 @@ namespace Mobile.Core.Views
                 Children =
                 {
                     App.Controls.PrimaryContentLabel().Bind(Label.TextProperty, "AutoOrder.AutoOrderDescription"),
-                    Row(Labels.NextRunDate, new Binding("AutoOrder.NextRunDate", stringFormat: "{0:d}")),
-                    Row(Labels.Total, new Binding("AutoOrder.Total", converter: new CurrencySignConverter())),
+                    DefinitionListLayout.Row(Labels.NextRunDate, new Binding("AutoOrder.NextRunDate", stringFormat: "{0:d}")),
+                    DefinitionListLayout.Row(Labels.Total, new Binding("AutoOrder.Total", converter: new CurrencySignConverter())),
                     App.Controls.Subheader(Labels.Items),
                     lines,
                     App.Controls.PrimaryButton(Labels.Edit).Bind(Button.CommandProperty, nameof(MyAutoshipViewModel.EditCommand)),
@@ -81,14 +81,6 @@ namespace Mobile.Core.Views
             {
                 OnInitializingError(exception);
             }
-        }
-
-        private static DefinitionListLayout Row(string label, Binding value)
-        {
-            var row = new DefinitionListLayout();
-            row.Label.Text = label;
-            row.Value.SetBinding(Label.TextProperty, value);
-            return row;
         }
     }
 }

@@ -44,27 +44,27 @@ namespace Mobile.Core.Views
             {
                 Children =
                 {
-                    TrackOrderView.Row(Labels.Order, string.Format(Labels.OrderIDFormat, order.OrderID)),
-                    TrackOrderView.Row(Labels.OrderDate, order.OrderDate.ToString("d")),
-                    TrackOrderView.Row(Labels.OrderStatus, order.OrderStatus.ToString()),
+                    DefinitionListLayout.Row(Labels.Order, string.Format(Labels.OrderIDFormat, order.OrderID)),
+                    DefinitionListLayout.Row(Labels.OrderDate, order.OrderDate.ToString("d")),
+                    DefinitionListLayout.Row(Labels.OrderStatus, order.OrderStatus.ToString()),
                     App.Controls.Subheader(Labels.Items)
                 }
             };
             foreach (var line in order.Details ?? new ObbeTo.ResponseModels.OrderDetailReply[0])
-                layout.Children.Add(TrackOrderView.Row(line.ItemDescription, string.Format(Labels.ItemQuantityFormat, line.Quantity.ToString("N0")) + "  " + amount(line.PriceTotal)));
+                layout.Children.Add(DefinitionListLayout.Row(line.ItemDescription, string.Format(Labels.ItemQuantityFormat, line.Quantity.ToString("N0")) + "  " + amount(line.PriceTotal)));
 
             layout.Children.Add(App.Controls.Subheader(Labels.OrderTotal));
-            layout.Children.Add(TrackOrderView.Row(Labels.SubTotal, amount(order.SubTotal)));
-            layout.Children.Add(TrackOrderView.Row(Labels.ShippingTotal, amount(order.ShippingTotal)));
-            layout.Children.Add(TrackOrderView.Row(Labels.TaxTotal, amount(order.TaxTotal)));
-            layout.Children.Add(TrackOrderView.Row(Labels.Total, amount(order.Total)));
+            layout.Children.Add(DefinitionListLayout.Row(Labels.SubTotal, amount(order.SubTotal)));
+            layout.Children.Add(DefinitionListLayout.Row(Labels.ShippingTotal, amount(order.ShippingTotal)));
+            layout.Children.Add(DefinitionListLayout.Row(Labels.TaxTotal, amount(order.TaxTotal)));
+            layout.Children.Add(DefinitionListLayout.Row(Labels.Total, amount(order.Total)));
 
             var shipTo = new Address { Address1 = order.Address1, Address2 = order.Address2, City = order.City, State = order.State, Zip = order.Zip, Country = order.Country };
             layout.Children.Add(App.Controls.Subheader(Labels.ShippingAddress));
             layout.Children.Add(App.Controls.SecondaryContentLabel(shipTo.AddressDisplay));
             layout.Children.Add(App.Controls.SecondaryContentLabel(shipTo.CityStateZip));
             layout.Children.Add(App.Controls.SecondaryContentLabel(shipTo.Country));
-            layout.Children.Add(TrackOrderView.Row(Labels.ShipMethod, order.ShipMethod?.ShipMethodDescription));
+            layout.Children.Add(DefinitionListLayout.Row(Labels.ShipMethod, order.ShipMethod?.ShipMethodDescription));
 
             var track = App.Controls.PrimaryButton(Labels.TrackOrder);
             track.Clicked += async (sender, e) => await App.Navigation.PushAsync(new TrackOrderView(orderID));

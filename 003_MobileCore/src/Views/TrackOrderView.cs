@@ -43,11 +43,11 @@ namespace Mobile.Core.Views
                     Orientation = StackOrientation.Vertical,
                     Padding = new Thickness(0),
                     Children = {
-                        Row(Labels.Order, string.Format(Labels.OrderIDFormat, order.OrderID)),
-                        Row(Labels.OrderStatus, order.OrderStatus.ToString()),
-                        Row(Labels.ShipMethod, order.ShipMethod?.ShipMethodDescription),
-                        Row(Labels.Carrier, order.ShipMethod?.ShipCarrier?.ShipCarrierDescription),
-                        Row(Labels.TrackingNumber, order.TrackingNumber),
+                        DefinitionListLayout.Row(Labels.Order, string.Format(Labels.OrderIDFormat, order.OrderID)),
+                        DefinitionListLayout.Row(Labels.OrderStatus, order.OrderStatus.ToString()),
+                        DefinitionListLayout.Row(Labels.ShipMethod, order.ShipMethod?.ShipMethodDescription),
+                        DefinitionListLayout.Row(Labels.Carrier, order.ShipMethod?.ShipCarrier?.ShipCarrierDescription),
+                        DefinitionListLayout.Row(Labels.TrackingNumber, order.TrackingNumber),
                     },
                     Spacing = (double)0
                 };
@@ -61,17 +61,6 @@ namespace Mobile.Core.Views
         public async Task Load()
         {
             order = await App.DataService.GetCustomerOrderAsync(App.Identity.CustomerID, orderID);
-        }
-
-        /// <summary>
-        /// A row of a label and its value, as the order pages show them.
-        /// </summary>
-        internal static DefinitionListLayout Row(string label, string value)
-        {
-            var row = new DefinitionListLayout();
-            row.Label.Text = label;
-            row.Value.Text = value;
-            return row;
         }
     }
 }
