@@ -30,10 +30,16 @@ namespace Phone
         public bool QuitRequested { get; private set; }
 
         // There is no UI thread: work sent to the "main thread" runs at once on the caller's thread,
-        // so nothing waits on a loop that nobody pumps.
-        public bool IsInvokeRequired => false;
+        // so nothing waits on a loop that nobody pumps, but one caller at a time, as on the phone's
+        // one UI thread (Xamarin.Forms' animation tables, for one, are not safe across threads).
+        readonly object _mainThread = new object();
 
-        public void BeginInvokeOnMainThread(Action action) => action();
+        public bool IsInvokeRequired => !Monitor.IsEntered(_mainThread);
+
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            lock (_mainThread) action();
+        }
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
