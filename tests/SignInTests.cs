@@ -98,15 +98,31 @@ namespace Mobile.Tests
         public async Task RestartingAgainstAServerThatNeedsANewerAppShowsUpdateView()
         {
             await _app.SignInToMasterAsync();
+            var page = await AgainstAServerThatNeedsANewerAppAsync(() =>
+            {
+                _app.Restart();
+                return AppHarness.WaitForMainPageAsync<Page>(p => !(p is ReauthenticateView));
+            });
+
+            Assert.Equal("UpdateView", page.GetType().Name);
+            Assert.True(App.IsApiError);
+        }
+
+        [Fact]
+        public async Task SigningInThroughLoginViewAgainstAServerThatNeedsANewerAppShowsUpdateView()
+        {
+            var page = await AgainstAServerThatNeedsANewerAppAsync(() => _app.SignInOnLoginViewAsync());
+
+            Assert.Equal("UpdateView", page.GetType().Name);
+        }
+
+        async Task<Page> AgainstAServerThatNeedsANewerAppAsync(Func<Task<Page>> run)
+        {
             var newer = MobileApi.Program.Start("http://127.0.0.1:0", new Dictionary<string, string> { ["Sha256Key"] = GlobalSettings.Sha256Key, ["MinimumVersion"] = "99.0" });
             try
             {
                 ApiSettings.ApiUrlBase = newer.Urls.First().TrimEnd('/') + "/";
-                _app.Restart();
-                var page = await AppHarness.WaitForMainPageAsync<Page>(p => !(p is ReauthenticateView));
-
-                Assert.Equal("UpdateView", page.GetType().Name);
-                Assert.True(App.IsApiError);
+                return await run();
             }
             finally
             {

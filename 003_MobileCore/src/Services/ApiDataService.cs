@@ -160,6 +160,8 @@ namespace Mobile.Core.Services
                 App.Sqlite.SaveIdentity(identity);
                 App.Identity = App.Sqlite.GetIdentity();
                 App.ExigoMobileApi = api;
+                if (!await Helpers.ApiVersionHelper.CheckIsApiCompatible())
+                    App.IsApiError = true;
                 MessagingCenter.Send(App.Identity, "Authenticated");
 
                 return new LoginResponse { Result = new LoginResult { Status = AuthenticationStatus.Authorized }, Identity = App.Identity };
