@@ -68,8 +68,10 @@ namespace Mobile.Tests
             await LoadedAsync();
         }
 
-        [Fact]
-        public async Task AnEventIsCreatedEditedAndDeletedFromTheCalendar()
+        [Theory]
+        [InlineData(Device.Android)]
+        [InlineData(Device.iOS)]
+        public async Task AnEventIsCreatedEditedAndDeletedFromTheCalendar(string platform)
         {
             var (master, list) = await OpenCalendarAsync();
             var api = await _app.Server.SignInAsync();
@@ -103,8 +105,8 @@ namespace Mobile.Tests
             Assert.Equal(title + " (moved)", (await api.EventsService.GetCalendarItem(stored.CalendarItemId)).Title);
             Assert.Equal(stored.StartDate, (await api.EventsService.GetCalendarItem(stored.CalendarItemId)).StartDate);
 
-            // Delete it from the editor (the delete button is on the iPhone's editor).
-            PhoneStandIn.Services.RuntimePlatform = Device.iOS;
+            // Delete it from the editor: a toolbar item on Android, a button at the foot on the iPhone.
+            PhoneStandIn.Services.RuntimePlatform = platform;
             try
             {
                 editor = await ShownAfterAsync(master, () => Tap(detail, Labels.EditEvent));
@@ -113,7 +115,9 @@ namespace Mobile.Tests
             {
                 PhoneStandIn.Services.RuntimePlatform = Device.Android;
             }
-            Assert.Same(list, await ShownAfterAsync(master, () => editor.Descendants<Button>().Single(b => b.Text == Labels.DeleteEvent).SendClicked()));
+            Assert.Same(list, await ShownAfterAsync(master, platform == Device.iOS
+                ? () => editor.Descendants<Button>().Single(b => b.Text == Labels.DeleteEvent).SendClicked()
+                : () => Tap(editor, Labels.DeleteEvent)));
             Assert.DoesNotContain(App.Navigation.NavigationStack, p => p is EventDetailView);
             await WaitUntilAsync(() => !TitlesOn(list, DateTime.Today).Any(t => t.StartsWith(title)));
             Assert.Null(await StoredAsync(api, title));
@@ -126,9 +130,10 @@ namespace Mobile.Tests
             var title = "Early end " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var editor = await ShownAfterAsync(master, () => Tap(list, Labels.Add));
             Type(editor, Labels.EventTitle, title);
-            // Shown again after a page over it, the editor still has one Save item.
+            // Shown again after a page over it, the editor still has one Save item and one Delete item.
             await App.Navigation.PushModalAsync(new ContentPage());
             await App.Navigation.PopModalAsync();
+            Assert.Single(editor.ToolbarItems, t => t.Text == Labels.DeleteEvent);
 
             // A start day after the end day takes the end day with it; an end time before the start
             // time on that day ends the event where it starts.

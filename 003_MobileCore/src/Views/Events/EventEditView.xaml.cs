@@ -93,6 +93,12 @@ namespace Mobile.Core.Views.Events
 
                 layout.Children.Add(deleteButton);
             }
+            else if (ToolbarItems.All(c => c.Text != Labels.DeleteEvent))
+            {
+                var deleteToolbarItem = new ToolbarItem { Text = Labels.DeleteEvent, Order = ToolbarItemOrder.Secondary };
+                deleteToolbarItem.SetBinding(MenuItem.CommandProperty, "DeleteCommand");
+                ToolbarItems.Add(deleteToolbarItem);
+            }
 
             scrollView.Content = layout;
             Content = scrollView;
