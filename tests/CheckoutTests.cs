@@ -97,6 +97,21 @@ namespace Mobile.Tests
             Assert.Contains("88 Harbor Blvd", Texts(review));
             Assert.Contains(bank.ToString(), Texts(review));
 
+            // A new address without its first line is refused; back on the review, the former one stands.
+            addresses = Assert.IsType<ChooseShippingAddressView>(await ShownAfterAsync(master, () => Tap(review, Labels.ShippingAddress)));
+            await AppHarness.WaitUntilAsync(() => addresses.Descendants<Button>().Any(b => AddressType.New.Equals(b.CommandParameter) && b.Command != null));
+            Tap(addresses, Labels.NewAddress + "...");
+            var editor = addresses.Descendants<AddressEditor>().Single();
+            (editor.City.Text, editor.Zip.Text) = ("Albany", "12207");
+            var dialogs = PhoneStandIn.Dialogs.Count;
+            addresses.Descendants<Button>().Single(b => AddressType.New.Equals(b.CommandParameter)).SendClicked();
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Assert.Equal("Incomplete Address", PhoneStandIn.Dialogs.Last().Title);
+            Assert.Same(addresses, master.CurrentPage());
+            await RecalculatedAfterAsync(review, () => App.Navigation.PopAsync());
+            Assert.Contains("88 Harbor Blvd", Texts(review));
+            Assert.DoesNotContain(Texts(review), t => t?.Contains("12207") == true);
+
             // 2nd Day Air, from the ship method picker.
             var picker = review.Descendants<Picker>().Single();
             await RecalculatedAfterAsync(review, () => picker.SelectedIndex = picker.Items.IndexOf("2nd Day Air"));
@@ -112,6 +127,7 @@ namespace Mobile.Tests
             Assert.Equal(calculated.Total, order.Total);
             Assert.Equal(calculated.TaxTotal, order.TaxTotal);
             Assert.Equal(2, order.ShipMethodID);
+            Assert.Equal("88 Harbor Blvd", order.Address1);
             Assert.Equal(OrderStatusType.Accepted, order.OrderStatus); // paid in full by the bank account
             Assert.Equal(("SK100", 3m), (order.Details.Single().ItemCode, order.Details.Single().Quantity));
             Assert.Empty(Cart().Items);

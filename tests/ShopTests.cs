@@ -85,6 +85,15 @@ namespace Mobile.Tests
         });
 
         [Fact]
+        public void TheMexicanMembersCategoryListsItemsAtTheMarketsPrices() => MainThread.Run(async () =>
+        {
+            // Her own price type (2) has no Mexican prices; the app's Mexico settings ask for type 3 in mxp.
+            var master = await _app.SignInToMasterAsync("100021", "demo-lucia");
+            var itemView = await OpenItemAsync(master, "Cuidado de la piel", "Radiance Daily Serum");
+            Assert.Contains(itemView.Descendants<Button>(), b => b.Text == "$699.00");
+        });
+
+        [Fact]
         public void ACategoryWithoutItemsShowsTheEmptyListLayout() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();

@@ -238,7 +238,7 @@ namespace MobileApi
             {
                 var m = _s.MarketOf(c.C);
                 return _s.Data.Items.Where(i => i.Categories.Contains(c.QInt("categoryId")))
-                    .Select(i => ToReply(i, m.WarehouseId, Store.PriceTypeOf(c.C), m.CurrencyCode)).Where(i => i != null)
+                    .Select(i => ToReply(i, m.WarehouseId, m.PriceTypeId, m.CurrencyCode)).Where(i => i != null)
                     .Select(i => new ItemSummaryReply { ItemID = i.ItemID, ItemCode = i.ItemCode, ItemDescription = i.ItemDescription, ImageUrl = i.ImageUrl, Price = i.Price }).ToArray();
             });
 

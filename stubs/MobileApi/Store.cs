@@ -18,7 +18,7 @@ namespace MobileApi
         public string Country { get; set; }
     }
 
-    public class Market { public string Country; public int WarehouseId; public string CurrencyCode; }
+    public class Market { public string Country; public int WarehouseId; public string CurrencyCode; public int PriceTypeId; }
     public class ShipMethodDef { public int ShipMethodID; public string Description; public string Carrier; public int WarehouseId; public decimal Base; public decimal PerUnit; }
     public class CategoryDef { public int Id; public string Description; public int ParentId; }
     public class RankDef { public int RankID; public string RankDescription; public Dictionary<int, decimal> Requirements; }

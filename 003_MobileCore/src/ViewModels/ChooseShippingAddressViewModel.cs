@@ -36,7 +36,7 @@ namespace Mobile.Core.ViewModels
 			// empty.
 			if(ShoppingContext.ShippingAddress.Type == ShippingAddressType.New)
 			{
-				NewAddress = ShoppingContext.ShippingAddress;
+				NewAddress = new ShippingAddress(ShoppingContext.ShippingAddress);
 			}
 		}
 
@@ -100,9 +100,10 @@ namespace Mobile.Core.ViewModels
 	    {
 	        ShipToAddressCommand = new Command<AddressType>(async addressType =>
 	        {
-	            // This is the context's own ShippingAddress instance, so SetAddress acts on it
-	            // before the completeness check below runs.
-	            var address = ShoppingContext.ShippingAddress;
+	            // A new ShippingAddress with the session's contact: the session's own is replaced
+	            // only once SetShippingAddressAsync finds this one complete.
+	            var session = ShoppingContext.ShippingAddress;
+	            var address = new ShippingAddress { FirstName = session.FirstName, LastName = session.LastName, Company = session.Company, Email = session.Email, Phone = session.Phone };
 	            switch (addressType)
 	            {
 	                case AddressType.New:
