@@ -105,6 +105,29 @@ namespace Mobile.Tests
             Assert.Equal(actions, PhoneStandIn.Actions.Count);
         }
 
+        [Fact]
+        public async Task ProspectingFromTheMenuOpensADetailLinkWithTheShareBarWhoseEmailShareReachesThePhone()
+        {
+            var master = await _app.SignInToMasterAsync();
+            var page = Assert.IsType<ExternalWebView>(master.OpenMenu(Labels.Prospecting));
+            Assert.Equal(ApiSettings.ProspectingURL, ((UrlWebViewSource)page.WebView.Source).Url);
+
+            var content = "https://videos.example.com/start";
+            var link = $"https://www.prospecting-portal.example/mobile_app/prospecting_detail/7?contentUrl={content}&contentTitle=Welcome";
+            Assert.True(Navigate(page, link).Cancel);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() != page);
+            var detail = (ExternalWebView)master.CurrentPage();
+            Assert.Equal((link, Labels.Prospecting), (((UrlWebViewSource)detail.WebView.Source).Url, detail.Title));
+
+            // Once the detail page has loaded, the email button of its share bar shares the content it names.
+            ((IWebViewController)detail.WebView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, detail.WebView.Source, link, WebNavigationResult.Success));
+            var actions = PhoneStandIn.Actions.Count;
+            var email = detail.Descendants<Image>().Single(i => ((FileImageSource)i.Source).File == "icon_mail_white.png");
+            ((TapGestureRecognizer)email.GestureRecognizers.Single()).SendTapped(email);
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Actions.Count > actions);
+            Assert.Equal(new PhoneAction("email share", $"Welcome | {content}"), PhoneStandIn.Actions.Last());
+        }
+
         async Task<ExternalWebView> OpenEnrolmentAsync(string customerType)
         {
             var master = await _app.SignInToMasterAsync();

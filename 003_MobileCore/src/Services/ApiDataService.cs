@@ -782,19 +782,19 @@ namespace Mobile.Core.Services
         }
 
         public WebViewContent GetEventsContent() { return WebPage(Labels.Events, ApiSettings.EventsURL); }
-        public WebViewContent GetPersonalCustomersContent() { return WebPage("Personal Customers", Backoffice("customers")); }
-        public WebViewContent GetGenealogyContent() { return WebPage("Genealogy", Backoffice("genealogy")); }
+        public WebViewContent GetPersonalCustomersContent() { return WebPage(Labels.PersonalCustomers, Backoffice("customers")); }
+        public WebViewContent GetGenealogyContent() { return WebPage(Labels.Genealogy, Backoffice("genealogy")); }
         public WebViewContent GetShopNowContent() { return WebPage(Labels.Shop, ApiSettings.ShopURL); }
-        public WebViewContent GetViewEZOrderContent() { return WebPage("EZ Order", Backoffice("autoorders")); }
-        public WebViewContent GetEditEZOrderContent(int orderID) { return WebPage("EZ Order", Backoffice("autoorders/" + orderID)); }
-        public WebViewContent GetContactUsContent() { return WebPage("Contact Us", ApiSettings.ContactUsURL); }
+        public WebViewContent GetViewEZOrderContent() { return WebPage(Labels.EZOrder, Backoffice("autoorders")); }
+        public WebViewContent GetEditEZOrderContent(int orderID) { return WebPage(Labels.EZOrder, Backoffice("autoorders/" + orderID)); }
+        public WebViewContent GetContactUsContent() { return WebPage(Labels.ContactUs, ApiSettings.ContactUsURL); }
         public WebViewContent GetReportsContent(int customerID) { return WebPage(Labels.Reports, FormatReportUrl(ApiSettings.ReportsURL, customerID)); }
         public WebViewContent GetSkinCareContent() { return WebPage("Skin Care", Backoffice("skincare")); }
-        public WebViewContent GetProspectingContent() { return WebPage("Prospecting", ApiSettings.ProspectingURL); }
+        public WebViewContent GetProspectingContent() { return WebPage(Labels.Prospecting, ApiSettings.ProspectingURL); }
 
         public WebViewContent GetProspectingDetailContent(string url)
         {
-            var content = WebPage("Prospecting", url);
+            var content = WebPage(Labels.Prospecting, url);
             content.EnableShareBar = true;
             return content;
         }

@@ -30,6 +30,12 @@ namespace Mobile.Core.Views
                 new NavigationListItem { Name = Labels.Events, Page = () => new EventListView() },
                 new NavigationListItem { Name = Labels.BusinessActivities, Page = () => new CustomerWallListView() },
                 new NavigationListItem { Name = Labels.RanksProgress, Page = () => new RankListView(App.Identity.CustomerID, App.Identity.FirstName) },
+                new NavigationListItem { Name = Labels.Prospecting, Page = () => new ExternalWebView(App.DataService.GetProspectingContent()) },
+                new NavigationListItem { Name = Labels.Genealogy, Page = () => new ExternalWebView(App.DataService.GetGenealogyContent()) },
+                new NavigationListItem { Name = Labels.PersonalCustomers, Page = () => new ExternalWebView(App.DataService.GetPersonalCustomersContent()) },
+                new NavigationListItem { Name = Labels.EZOrder, Page = () => new ExternalWebView(App.DataService.GetViewEZOrderContent()) },
+                new NavigationListItem { Name = Labels.ShopNow, Page = () => new ExternalWebView(App.DataService.GetShopNowContent()) },
+                new NavigationListItem { Name = Labels.ContactUs, Page = () => new ExternalWebView(App.DataService.GetContactUsContent()) },
                 new NavigationListItem { Name = Labels.Settings, Page = () => new AccountPortalView() },
             };
         }
