@@ -786,7 +786,7 @@ namespace Mobile.Core.Services
         public WebViewContent GetEventsContent() { return WebPage(Labels.Events, ApiSettings.EventsURL); }
         public WebViewContent GetPersonalCustomersContent() { return WebPage(Labels.PersonalCustomers, Backoffice("customers")); }
         public WebViewContent GetGenealogyContent() { return WebPage(Labels.Genealogy, Backoffice("genealogy")); }
-        public WebViewContent GetShopNowContent() { return WebPage(Labels.Shop, ApiSettings.ShopURL); }
+        public WebViewContent GetShopNowContent() { return WebPage(Labels.ShopNow, ApiSettings.ShopURL); }
         public WebViewContent GetViewEZOrderContent() { return WebPage(Labels.EZOrder, Backoffice("autoorders")); }
         public WebViewContent GetEditEZOrderContent(int orderID) { return WebPage(Labels.EZOrder, Backoffice("autoorders/" + orderID)); }
         public WebViewContent GetContactUsContent() { return WebPage(Labels.ContactUs, ApiSettings.ContactUsURL); }
