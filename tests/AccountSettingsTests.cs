@@ -54,6 +54,24 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public async Task ARefusedWebAliasShowsTheAlertAndKeepsTheStoredAlias()
+        {
+            var page = await OpenAsync<ManageWebAliasView>(Labels.ManageWebAlias);
+            var alias = page.Descendants<FloatLabelEntry>().Single();
+            await AppHarness.WaitUntilAsync(() => alias.Text != null);
+            var api = await _app.Server.SignInAsync();
+            var before = (await api.CustomerService.GetCustomerSite()).WebAlias;
+            var dialogs = PhoneStandIn.Dialogs.Count;
+
+            alias.Text = "elena glow!";
+            Done(page);
+
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Assert.Equal(Labels.Error_SaveAddress, PhoneStandIn.Dialogs.Last().Message);
+            Assert.Equal(new[] { before, before }, new[] { (await api.CustomerService.GetCustomerSite()).WebAlias, App.Sqlite.GetIdentity().WebAlias });
+        }
+
+        [Fact]
         public async Task EditingTheMainAddressSavesItOnTheCustomer()
         {
             var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
@@ -110,6 +128,7 @@ namespace Mobile.Tests
             var page = await OpenPaymentMethodAsync();
             var year = DateTime.Today.Year + 2;
             FillCard(page, CardNumber, year);
+            PhoneStandIn.Answers.Enqueue(Labels.Yes); // autoship 7001 pays with the primary card
             Done(page);
 
             await AppHarness.WaitUntilAsync(() => _master.CurrentPage() is AccountPortalView);
@@ -119,6 +138,23 @@ namespace Mobile.Tests
             Assert.Equal(new object[] { "Card ending 4242", 11, year, "Elena Marsh", "5 Billing Lane" },
                 new object[] { card.Display, card.ExpirationMonth, card.ExpirationYear, card.BillingName, card.BillingAddress });
             Assert.DoesNotContain(CardNumber, JsonConvert.SerializeObject(Member));
+        }
+
+        [Fact]
+        public async Task AnsweringNoToTheAutoshipQuestionKeepsTheStoredCard()
+        {
+            var page = await OpenPaymentMethodAsync();
+            var api = await _app.Server.SignInAsync();
+            var card = JsonConvert.SerializeObject((await api.CustomerService.GetCustomerBilling()).PrimaryCreditCard);
+            var dialogs = PhoneStandIn.Dialogs.Count;
+            FillCard(page, CardNumber, DateTime.Today.Year + 2);
+            PhoneStandIn.Answers.Enqueue(Labels.No);
+            Done(page);
+
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Assert.Equal(string.Format(Labels.MethodAutoShipConfirm, 1), PhoneStandIn.Dialogs.Last().Message);
+            Assert.Same(page, _master.CurrentPage());
+            Assert.Equal(card, JsonConvert.SerializeObject((await api.CustomerService.GetCustomerBilling()).PrimaryCreditCard));
         }
 
         [Fact]

@@ -526,13 +526,13 @@ namespace Mobile.Core.Services
 
         public async Task<bool> UpdateWebAlias(string new_WebAlias)
         {
-            var saved = await Api.CustomerService.SetCustomerSite(new SetCustomerSiteMobileRequest { WebAlias = new_WebAlias });
-            if (saved && App.Identity != null)
+            Ensure(await Api.CustomerService.SetCustomerSite(new SetCustomerSiteMobileRequest { WebAlias = new_WebAlias }), "The web alias");
+            if (App.Identity != null)
             {
                 App.Identity.WebAlias = new_WebAlias;
                 App.Sqlite.SaveIdentity(App.Identity);
             }
-            return saved;
+            return true;
         }
 
         #endregion

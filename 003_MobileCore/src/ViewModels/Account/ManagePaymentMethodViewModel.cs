@@ -384,6 +384,21 @@ namespace Mobile.Core.ViewModels.Account
             return false;
         }
         #endregion
+        #region Get Auto Order IDs
+        // The auto orders the member's method of the chosen type pays for, which DoneCommand asks about.
+        public async Task GetAutoOrderIDsAsync()
+        {
+            try
+            {
+                var methods = await App.DataService.GetCustomerPaymentMethodsAsync(App.Identity.CustomerID);
+                AutoOrderIDs = methods.Where(m => m.PaymentMethodType == PaymentMethodType).OfType<IAutoOrderPaymentMethod>().FirstOrDefault()?.AutoOrderIDs;
+            }
+            catch (Exception ex)
+            {
+                await this.SetDataError(ex);
+            }
+        }
+        #endregion
         protected override void OnPropertyChanged(string name)
         {
             base.OnPropertyChanged(name);
@@ -393,6 +408,10 @@ namespace Mobile.Core.ViewModels.Account
                 // that finishes later. Its failures go through SetDataError, not back to the
                 // setter.
                 GetRegionsAsync(this.BillingCountry);
+            }
+            else if (name == "PaymentMethodType")
+            {
+                GetAutoOrderIDsAsync();
             }
         }
         #region Save

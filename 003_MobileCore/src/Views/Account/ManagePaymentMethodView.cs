@@ -77,6 +77,7 @@ namespace Mobile.Core.Views.Account
         protected override async void OnInitializing()
         {
             base.OnInitializing();
+            await _viewModel.GetAutoOrderIDsAsync();
             await _viewModel.GetCountriesAsync();
         }
     }
