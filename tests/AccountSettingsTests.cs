@@ -39,7 +39,7 @@ namespace Mobile.Tests
         CustomerRec Member => _app.Server.App.Services.GetRequiredService<Store>().Customer(App.Identity.CustomerID);
 
         [Fact]
-        public async Task ChangingTheWebAliasSavesItAndShowsTheNewReplicatedSite()
+        public void ChangingTheWebAliasSavesItAndShowsTheNewReplicatedSite() => MainThread.Run(async () =>
         {
             var page = await OpenAsync<ManageWebAliasView>(Labels.ManageWebAlias);
             var alias = page.Descendants<FloatLabelEntry>().Single();
@@ -51,10 +51,10 @@ namespace Mobile.Tests
 
             await AppHarness.WaitUntilAsync(() => page.Descendants<Label>().Any(l => l.Text == App.DataService.GetReplicatedSite() && l.Text.EndsWith("elena-renewed")));
             Assert.Equal("elena-renewed", Member.WebAlias);
-        }
+        });
 
         [Fact]
-        public async Task ARefusedWebAliasShowsTheAlertAndKeepsTheStoredAlias()
+        public void ARefusedWebAliasShowsTheAlertAndKeepsTheStoredAlias() => MainThread.Run(async () =>
         {
             var page = await OpenAsync<ManageWebAliasView>(Labels.ManageWebAlias);
             var alias = page.Descendants<FloatLabelEntry>().Single();
@@ -69,10 +69,10 @@ namespace Mobile.Tests
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
             Assert.Equal(Labels.Error_SaveAddress, PhoneStandIn.Dialogs.Last().Message);
             Assert.Equal(new[] { before, before }, new[] { (await api.CustomerService.GetCustomerSite()).WebAlias, App.Sqlite.GetIdentity().WebAlias });
-        }
+        });
 
         [Fact]
-        public async Task EditingTheMainAddressSavesItOnTheCustomer()
+        public void EditingTheMainAddressSavesItOnTheCustomer() => MainThread.Run(async () =>
         {
             var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
             await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
@@ -88,10 +88,10 @@ namespace Mobile.Tests
             Assert.Equal(new[] { before.City, before.State, before.Zip, before.Country },
                 new[] { Member.MainAddress.City, Member.MainAddress.State, Member.MainAddress.Zip, Member.MainAddress.Country });
             await AppHarness.WaitUntilAsync(() => _master.CurrentPage() == list && list.Descendants<Label>().Any(l => l.Text == "77 Harbour Road"));
-        }
+        });
 
         [Fact]
-        public async Task SwitchingActivityLoggingOffIsStored()
+        public void SwitchingActivityLoggingOffIsStored() => MainThread.Run(async () =>
         {
             var page = await OpenAsync<ManagePrivacyView>(Labels.PrivacyInformation);
             var toggle = page.Descendants<Switch>().Single();
@@ -102,10 +102,10 @@ namespace Mobile.Tests
 
             Assert.False(App.Sqlite.GetIdentity().Configuration.AllowActivityLogging);
             Assert.False(App.Identity.Configuration.AllowActivityLogging);
-        }
+        });
 
         [Fact]
-        public async Task ChangingTheProfilePhoneSavesItAndKeepsTheCart()
+        public void ChangingTheProfilePhoneSavesItAndKeepsTheCart() => MainThread.Run(async () =>
         {
             var page = await OpenAsync<ManageProfileView>(Labels.Profile);
             await AppHarness.WaitUntilAsync(() => Entry(page, Labels.FirstName).Text == Member.FirstName);
@@ -120,10 +120,10 @@ namespace Mobile.Tests
             Assert.Equal(Member.FirstName, App.Sqlite.GetIdentity().FirstName);
             // Saving the profile writes through the app's own database and leaves the cart alone.
             Assert.Equal("CART-1", App.ShoppingCartRepository.GetItems(id, ShoppingCartItemType.Order).Single().ItemCode);
-        }
+        });
 
         [Fact]
-        public async Task AddingAPrimaryCardStoresTheTokenMadeFromItNeverTheNumber()
+        public void AddingAPrimaryCardStoresTheTokenMadeFromItNeverTheNumber() => MainThread.Run(async () =>
         {
             var page = await OpenPaymentMethodAsync();
             var year = DateTime.Today.Year + 2;
@@ -138,10 +138,10 @@ namespace Mobile.Tests
             Assert.Equal(new object[] { "Card ending 4242", 11, year, "Elena Marsh", "5 Billing Lane" },
                 new object[] { card.Display, card.ExpirationMonth, card.ExpirationYear, card.BillingName, card.BillingAddress });
             Assert.DoesNotContain(CardNumber, JsonConvert.SerializeObject(Member));
-        }
+        });
 
         [Fact]
-        public async Task AnsweringNoToTheAutoshipQuestionKeepsTheStoredCard()
+        public void AnsweringNoToTheAutoshipQuestionKeepsTheStoredCard() => MainThread.Run(async () =>
         {
             var page = await OpenPaymentMethodAsync();
             var api = await _app.Server.SignInAsync();
@@ -155,10 +155,10 @@ namespace Mobile.Tests
             Assert.Equal(string.Format(Labels.MethodAutoShipConfirm, 1), PhoneStandIn.Dialogs.Last().Message);
             Assert.Same(page, _master.CurrentPage());
             Assert.Equal(card, JsonConvert.SerializeObject((await api.CustomerService.GetCustomerBilling()).PrimaryCreditCard));
-        }
+        });
 
         [Fact]
-        public async Task ACardNumberFailingTheLuhnCheckShowsTheAlertAndSavesNothing()
+        public void ACardNumberFailingTheLuhnCheckShowsTheAlertAndSavesNothing() => MainThread.Run(async () =>
         {
             var page = await OpenPaymentMethodAsync();
             var cards = JsonConvert.SerializeObject(Member.CreditCards);
@@ -170,10 +170,10 @@ namespace Mobile.Tests
             Assert.Equal(Labels.Error_MethodMissingCardNumber, PhoneStandIn.Dialogs.Last().Message);
             Assert.Same(page, _master.CurrentPage());
             Assert.Equal(cards, JsonConvert.SerializeObject(Member.CreditCards));
-        }
+        });
 
         [Fact]
-        public async Task APhotoTakenOnThePhoneBecomesTheAvatarAndRemovingItSetsTheDefault()
+        public void APhotoTakenOnThePhoneBecomesTheAvatarAndRemovingItSetsTheDefault() => MainThread.Run(async () =>
         {
             var portal = await OpenAsync<AccountPortalView>(null);
             byte[] photo;
@@ -193,7 +193,7 @@ namespace Mobile.Tests
             Tap(Row(portal, Labels.UpdateProfilePhoto));
             await AppHarness.WaitUntilAsync(() => !Member.Avatar.SequenceEqual(photo) && !portal.IsUpdatingAvatar);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Member.Avatar.Take(4));
-        }
+        });
 
         /// <summary>
         /// Signs in, opens Settings from the menu and, given a row's text, taps it and gives the page it opens.

@@ -22,7 +22,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TheListShowsTheRealTimeCommissionsAndTheFirstHistoricalPageAndLoadingMoreAddsTheNextPage()
+        public void TheListShowsTheRealTimeCommissionsAndTheFirstHistoricalPageAndLoadingMoreAddsTheNextPage() => MainThread.Run(async () =>
         {
             var (_, list) = await OpenListAsync();
             var api = await _app.Server.SignInAsync();
@@ -46,10 +46,10 @@ namespace Mobile.Tests
 
             Assert.Equal(firstPage.Concat(nextPage).Select(c => c.CommissionRunID),
                 list.ItemsSource.OfType<HistoricalCommission>().Select(c => c.CommissionRunID));
-        }
+        });
 
         [Fact]
-        public async Task AHistoricalCommissionShowsItsBonusesAndThePaidRankOfItsPeriod()
+        public void AHistoricalCommissionShowsItsBonusesAndThePaidRankOfItsPeriod() => MainThread.Run(async () =>
         {
             var (master, list) = await OpenListAsync();
             var api = await _app.Server.SignInAsync();
@@ -78,10 +78,10 @@ namespace Mobile.Tests
 
                 await App.Navigation.PopAsync();
             }
-        }
+        });
 
         [Fact]
-        public async Task ARealTimeCommissionShowsItsTotalAndBonuses()
+        public void ARealTimeCommissionShowsItsTotalAndBonuses() => MainThread.Run(async () =>
         {
             var (master, list) = await OpenListAsync();
             var api = await _app.Server.SignInAsync();
@@ -94,7 +94,7 @@ namespace Mobile.Tests
             Assert.Equal(Money(expected.CommissionTotal, expected.CurrencyCode), Value(detail, Labels.Total));
             Assert.Equal(expected.Bonuses.Select(b => (b.Description, Money(b.Amount, expected.CurrencyCode))),
                 Bonuses(detail));
-        }
+        });
 
         async Task<(MasterView, LazyListView)> OpenListAsync()
         {

@@ -31,7 +31,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TheMonthListsTheSeededEventsAndTheWeeklyOneOnEachOfItsWeeks()
+        public void TheMonthListsTheSeededEventsAndTheWeeklyOneOnEachOfItsWeeks() => MainThread.Run(async () =>
         {
             var (master, list) = await OpenCalendarAsync();
             var api = await _app.Server.SignInAsync();
@@ -50,10 +50,10 @@ namespace Mobile.Tests
             var next = month.AddMonths(1);
             await LoadedAsync();
             Assert.Equal(Weeks(weekly.StartDate.Value, next), DaysOf(list, weekly.Title));
-        }
+        });
 
         [Fact]
-        public async Task MonthsGoBackToJanuaryOfLastYearAndOnToDecemberOfNextYear()
+        public void MonthsGoBackToJanuaryOfLastYearAndOnToDecemberOfNextYear() => MainThread.Run(async () =>
         {
             var (_, list) = await OpenCalendarAsync();
             var buttons = list.Descendants<Button>().ToList();
@@ -66,12 +66,12 @@ namespace Mobile.Tests
                 next.SendClicked();
             Assert.Equal((12, DateTime.Now.Year + 1), (list.ViewModel.SelectedMonth, list.ViewModel.SelectedYear));
             await LoadedAsync();
-        }
+        });
 
         [Theory]
         [InlineData(Device.Android)]
         [InlineData(Device.iOS)]
-        public async Task AnEventIsCreatedEditedAndDeletedFromTheCalendar(string platform)
+        public void AnEventIsCreatedEditedAndDeletedFromTheCalendar(string platform) => MainThread.Run(async () =>
         {
             var (master, list) = await OpenCalendarAsync();
             var api = await _app.Server.SignInAsync();
@@ -121,10 +121,10 @@ namespace Mobile.Tests
             Assert.DoesNotContain(App.Navigation.NavigationStack, p => p is EventDetailView);
             await WaitUntilAsync(() => !TitlesOn(list, DateTime.Today).Any(t => t.StartsWith(title)));
             Assert.Null(await StoredAsync(api, title));
-        }
+        });
 
         [Fact]
-        public async Task AnEndBeforeTheStartIsMovedUpToTheStart()
+        public void AnEndBeforeTheStartIsMovedUpToTheStart() => MainThread.Run(async () =>
         {
             var (master, list) = await OpenCalendarAsync();
             var title = "Early end " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -146,7 +146,7 @@ namespace Mobile.Tests
             var stored = await StoredAsync(await _app.Server.SignInAsync(), title, DateTime.Today.AddDays(2));
             Assert.Equal(DateTime.Today.AddDays(2).AddHours(15), stored.StartDate);
             Assert.Equal(stored.StartDate, stored.EndDate);
-        }
+        });
 
         async Task<(MasterView, EventListView)> OpenCalendarAsync()
         {

@@ -32,7 +32,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TheLeadListShowsTheMembersLeadsByFirstNameAndASearchNarrowsIt()
+        public void TheLeadListShowsTheMembersLeadsByFirstNameAndASearchNarrowsIt() => MainThread.Run(async () =>
         {
             var (_, page) = await OpenLeadsAsync();
             var onServer = await (await _app.Server.SignInAsync()).LeadsService.GetLeads();
@@ -48,10 +48,10 @@ namespace Mobile.Tests
 
             search.Text = "";
             Assert.Equal(onServer.Length, list.ItemsSource.Cast<LeadViewModel>().Count());
-        }
+        });
 
         [Fact]
-        public async Task ImportingTwoPhoneContactsAddsThemAsLeadsOnTheServerAndToTheList()
+        public void ImportingTwoPhoneContactsAddsThemAsLeadsOnTheServerAndToTheList() => MainThread.Run(async () =>
         {
             var (master, page) = await OpenLeadsAsync();
             var api = await _app.Server.SignInAsync();
@@ -78,10 +78,10 @@ namespace Mobile.Tests
             Assert.Equal(new[] { "Elm Street Yoga", "Haddad Imports" }, added.Select(l => l.Company));
             Assert.Equal("Springfield", added[0].City);
             Assert.Contains(page.ViewModel.Leads, l => l.LeadID == added[1].LeadID && l.Company == "Haddad Imports");
-        }
+        });
 
         [Fact]
-        public async Task ALeadsDetailShowsItsDataAndItsNumbersCallAndTextThroughThePhone()
+        public void ALeadsDetailShowsItsDataAndItsNumbersCallAndTextThroughThePhone() => MainThread.Run(async () =>
         {
             var (master, page) = await OpenLeadsAsync();
             var list = page.Descendants<ListView>().Single();
@@ -112,6 +112,6 @@ namespace Mobile.Tests
             ((TapGestureRecognizer)row.SecondaryGestures.Single()).SendTapped(row);
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Actions.Count > actions + 1);
             Assert.Equal(new PhoneAction("sms", "385-555-0133"), PhoneStandIn.Actions.Last());
-        }
+        });
     }
 }

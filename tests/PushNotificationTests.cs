@@ -23,7 +23,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task SigningInRegistersTheDeviceForTheMember()
+        public void SigningInRegistersTheDeviceForTheMember() => MainThread.Run(async () =>
         {
             var push = FreshPhone();
 
@@ -33,10 +33,10 @@ namespace Mobile.Tests
             Assert.Equal((push.RegisteredDeviceId, int.Parse(PushNotificationSettings.CompanyId), App.Identity.CustomerID),
                 (push.Hub.DeviceId, push.Hub.CompanyId, push.Hub.CustomerId));
             Assert.Equal(ApiServerFixture.MemberLogin, push.RegisteredCustomerId);
-        }
+        });
 
         [Fact]
-        public async Task ADeliveredMessageIsListedWithItsTitleAndOpensItsDetail()
+        public void ADeliveredMessageIsListedWithItsTitleAndOpensItsDetail() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var text = "Team call tonight " + Guid.NewGuid();
@@ -53,10 +53,10 @@ namespace Mobile.Tests
             var shown = master.CurrentPage().Descendants<Label>().Select(l => l.Text).ToList();
             Assert.Contains(Labels.PushNotificationDefaultTitle, shown);
             Assert.Contains(text, shown);
-        }
+        });
 
         [Fact]
-        public async Task AUrlMessageOpensItsAddressWhenDeliveredAndFromItsDetail()
+        public void AUrlMessageOpensItsAddressWhenDeliveredAndFromItsDetail() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var url = "https://www.brand.example/news/" + Guid.NewGuid();
@@ -74,10 +74,10 @@ namespace Mobile.Tests
 
             Assert.Equal(opened + 2, PhoneStandIn.Services.OpenedUris.Count);
             Assert.Equal(new Uri(url), PhoneStandIn.Services.LastOpenedUri);
-        }
+        });
 
         [Fact]
-        public async Task DeletingAMessageFromTheListRemovesIt()
+        public void DeletingAMessageFromTheListRemovesIt() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var text = "Old news " + Guid.NewGuid();
@@ -91,10 +91,10 @@ namespace Mobile.Tests
             Assert.DoesNotContain(Messages(list), m => m.Message == text);
             var reopened = await ListShownAsync(master, Labels.CorporateMessages);
             Assert.DoesNotContain(Messages(reopened), m => m.Message == text);
-        }
+        });
 
         [Fact]
-        public async Task SwitchingNotificationsOffIsStoredAndUnregistersAndOnRegistersAgain()
+        public void SwitchingNotificationsOffIsStoredAndUnregistersAndOnRegistersAgain() => MainThread.Run(async () =>
         {
             var push = FreshPhone();
             await _app.SignInToMasterAsync();
@@ -116,10 +116,10 @@ namespace Mobile.Tests
             Assert.True(App.Sqlite.GetIdentity().Configuration.AllowPushNotifications);
             // The server's reply names the customer and company the device is registered under.
             Assert.Equal((int.Parse(ApiServerFixture.MemberLogin), 1), (push.Hub.CustomerId, push.Hub.CompanyId));
-        }
+        });
 
         [Fact]
-        public async Task AMessageThatArrivesBeforeSignInIsRoutedAfterIt()
+        public void AMessageThatArrivesBeforeSignInIsRoutedAfterIt() => MainThread.Run(async () =>
         {
             await _app.SignedOutAsync();
             var message = new PushNotificationMessage { Message = "Welcome back" };
@@ -131,7 +131,7 @@ namespace Mobile.Tests
             await ListShownAsync(master);
             // Routed once: LoginView clears it.
             await AppHarness.WaitUntilAsync(() => App.QueuedPushIntentMessage == null);
-        }
+        });
 
         /// <summary>The phone after a fresh install: no hub registration and no customer registered yet.</summary>
         static PushService FreshPhone()

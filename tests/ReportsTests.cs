@@ -27,7 +27,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task ReportsListsTheSeededReportsAndOpeningOneShowsItsAddressForTheMemberAndKeepsOneVisitOnceLoaded()
+        public void ReportsListsTheSeededReportsAndOpeningOneShowsItsAddressForTheMemberAndKeepsOneVisitOnceLoaded() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var api = await _app.Server.SignInAsync();
@@ -61,10 +61,10 @@ namespace Mobile.Tests
 
             Assert.Equal(before + 1, Visits());
             Assert.Contains(App.Sqlite.GetRecentReportActivity(id), r => r.Name == report.Title && r.Page == typeof(ReportView).AssemblyQualifiedName);
-        }
+        });
 
         [Fact]
-        public async Task HomesPreferredCustomerEnrolmentOpensItsAddressAndTheEmailShareOfThePageReachesThePhone()
+        public void HomesPreferredCustomerEnrolmentOpensItsAddressAndTheEmailShareOfThePageReachesThePhone() => MainThread.Run(async () =>
         {
             var view = await OpenEnrolmentAsync(Labels.CustomerTypePC);
 
@@ -76,10 +76,10 @@ namespace Mobile.Tests
 
             Assert.True(args.Cancel);
             Assert.Equal(new PhoneAction("email share", $"Join us | Your discount{Environment.NewLine}{Environment.NewLine}{address}"), PhoneStandIn.Actions.Last());
-        }
+        });
 
         [Fact]
-        public async Task ThePagesOtherShareLinksReachTheirShareOnThePhoneAndAShareWithoutItsTitleOrLinkIsRefused()
+        public void ThePagesOtherShareLinksReachTheirShareOnThePhoneAndAShareWithoutItsTitleOrLinkIsRefused() => MainThread.Run(async () =>
         {
             var view = await OpenEnrolmentAsync(Labels.CustomerTypeIE);
             var address = string.Format(ApiSettings.EnrollmentURL, EnrollmentType.IndependentExecutive);
@@ -103,10 +103,10 @@ namespace Mobile.Tests
             Assert.True(Navigate(view, $"app://share/email/?contentUrl={address}").Cancel);
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.LastOrDefault()?.Message == Labels.Error_UnsupportedURLFormat);
             Assert.Equal(actions, PhoneStandIn.Actions.Count);
-        }
+        });
 
         [Fact]
-        public async Task ProspectingFromTheMenuOpensADetailLinkWithTheShareBarWhoseEmailShareReachesThePhone()
+        public void ProspectingFromTheMenuOpensADetailLinkWithTheShareBarWhoseEmailShareReachesThePhone() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var page = Assert.IsType<ExternalWebView>(master.OpenMenu(Labels.Prospecting));
@@ -126,7 +126,7 @@ namespace Mobile.Tests
             ((TapGestureRecognizer)email.GestureRecognizers.Single()).SendTapped(email);
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Actions.Count > actions);
             Assert.Equal(new PhoneAction("email share", $"Welcome | {content}"), PhoneStandIn.Actions.Last());
-        }
+        });
 
         async Task<ExternalWebView> OpenEnrolmentAsync(string customerType)
         {

@@ -18,7 +18,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task TestWebViewShowsTheHtmlItsTemplateRendersFromTheModel()
+        public void TestWebViewShowsTheHtmlItsTemplateRendersFromTheModel() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var page = new TestWebView();
@@ -28,6 +28,6 @@ namespace Mobile.Tests
             var source = Assert.IsType<HtmlWebViewSource>(page.Descendants<WebView>().Single().Source);
             Assert.Contains("<h1>Hello, Joe!</h1>", source.Html);
             Assert.Same(page, master.CurrentPage());
-        }
+        });
     }
 }

@@ -25,7 +25,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task SigningInThroughLoginViewShowsHomeWithTheMembersFirstNameInMasterView()
+        public void SigningInThroughLoginViewShowsHomeWithTheMembersFirstNameInMasterView() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
 
@@ -36,10 +36,10 @@ namespace Mobile.Tests
             Assert.Contains(home.Descendants<Label>(), l => l.Text == string.Format(Labels.WelcomeFormat, member.FirstName));
             // The banners come from the server after Home appears, each shown as an ImageBannerView.
             await AppHarness.WaitUntilAsync(() => home.ViewModel.Banners?.Count > 0 && home.Descendants<ImageBannerView>().Count() == home.ViewModel.Banners.Count);
-        }
+        });
 
         [Fact]
-        public async Task AWrongPasswordShowsTheInvalidCredentialsAlertAndStaysOnLoginView()
+        public void AWrongPasswordShowsTheInvalidCredentialsAlertAndStaysOnLoginView() => MainThread.Run(async () =>
         {
             var page = await _app.SignInOnLoginViewAsync(password: "not-her-password");
 
@@ -48,10 +48,10 @@ namespace Mobile.Tests
             Assert.Equal(Labels.Error_GenericLoginFailure, alert.Title);
             Assert.Equal(Labels.Error_InvalidLoginCredentials, alert.Message);
             Assert.Null(App.Identity);
-        }
+        });
 
         [Fact]
-        public async Task AnEmptyPasswordShowsTheValidationAlertWithoutSigningIn()
+        public void AnEmptyPasswordShowsTheValidationAlertWithoutSigningIn() => MainThread.Run(async () =>
         {
             var page = await _app.SignInOnLoginViewAsync(password: "");
 
@@ -60,10 +60,10 @@ namespace Mobile.Tests
             Assert.Equal(Labels.Alert_GenericErrorTitle, alert.Title);
             Assert.Equal("Please enter a password", alert.Message);
             Assert.Null(App.Sqlite.GetJwt());
-        }
+        });
 
         [Fact]
-        public async Task ARetailCustomerIsSentToTheWebShopWithASilentLoginToken()
+        public void ARetailCustomerIsSentToTheWebShopWithASilentLoginToken() => MainThread.Run(async () =>
         {
             var page = await _app.SignInOnLoginViewAsync("100020", "demo-tom");
 
@@ -78,10 +78,10 @@ namespace Mobile.Tests
                 var content = aes.DecryptCbc(token.AsSpan(16), token.AsSpan(0, 16));
                 Assert.StartsWith("100020|", System.Text.Encoding.UTF8.GetString(content));
             }
-        }
+        });
 
         [Fact]
-        public async Task RestartingWithAStoredSignInGoesThroughReauthenticateViewToMasterView()
+        public void RestartingWithAStoredSignInGoesThroughReauthenticateViewToMasterView() => MainThread.Run(async () =>
         {
             await _app.SignInToMasterAsync();
 
@@ -92,10 +92,10 @@ namespace Mobile.Tests
 
             Assert.Equal(new[] { typeof(ReauthenticateView), typeof(MasterView) }, PhoneStandIn.MainPages.Skip(shown).Select(p => p.GetType()));
             Assert.IsType<HomeView>(master.CurrentPage());
-        }
+        });
 
         [Fact]
-        public async Task RestartingAgainstAServerThatNeedsANewerAppShowsUpdateView()
+        public void RestartingAgainstAServerThatNeedsANewerAppShowsUpdateView() => MainThread.Run(async () =>
         {
             await _app.SignInToMasterAsync();
             var page = await AgainstAServerThatNeedsANewerAppAsync(() =>
@@ -106,15 +106,15 @@ namespace Mobile.Tests
 
             Assert.Equal("UpdateView", page.GetType().Name);
             Assert.True(App.IsApiError);
-        }
+        });
 
         [Fact]
-        public async Task SigningInThroughLoginViewAgainstAServerThatNeedsANewerAppShowsUpdateView()
+        public void SigningInThroughLoginViewAgainstAServerThatNeedsANewerAppShowsUpdateView() => MainThread.Run(async () =>
         {
             var page = await AgainstAServerThatNeedsANewerAppAsync(() => _app.SignInOnLoginViewAsync());
 
             Assert.Equal("UpdateView", page.GetType().Name);
-        }
+        });
 
         async Task<Page> AgainstAServerThatNeedsANewerAppAsync(Func<Task<Page>> run)
         {
@@ -132,7 +132,7 @@ namespace Mobile.Tests
         }
 
         [Fact]
-        public async Task DashboardShowsTheCurrentMonthsPeriodVolumesAndPaidRank()
+        public void DashboardShowsTheCurrentMonthsPeriodVolumesAndPaidRank() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var home = (HomeView)master.CurrentPage();
@@ -148,10 +148,10 @@ namespace Mobile.Tests
             Assert.All(volumes.Volumes, v => Assert.Contains(v.Description, texts));
             var rank = await App.DataService.GetCustomerPaidRankAsync(App.Identity.CustomerID, 2, period.PeriodID);
             Assert.Contains(rank.RankDescription, texts);
-        }
+        });
 
         [Fact]
-        public async Task AMenuEntryReplacesTheDetailPageAndRepointsAppNavigation()
+        public void AMenuEntryReplacesTheDetailPageAndRepointsAppNavigation() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();
             var first = master.Detail;
@@ -162,6 +162,6 @@ namespace Mobile.Tests
             Assert.NotSame(first, master.Detail);
             Assert.Same(master.Detail.Navigation, App.Navigation);
             Assert.False(master.IsPresented);
-        }
+        });
     }
 }
