@@ -133,7 +133,8 @@ namespace MobileApi
         public Store(string seedPath)
         {
             Data = JsonConvert.DeserializeObject<Seed>(File.ReadAllText(seedPath));
-            var today = DateTime.Today;
+            var now = DateTime.Now;
+            var today = now.Date;
             var monday = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
             var month = new DateTime(today.Year, today.Month, 1);
             foreach (var t in Data.PeriodTypes)
@@ -148,7 +149,7 @@ namespace MobileApi
                 foreach (var o in c.Orders)
                 {
                     o.CustomerID = c.CustomerID;
-                    o.OrderDate = today.AddDays(o.SeedDay).AddHours(10);
+                    o.OrderDate = now.AddDays(o.SeedDay);
                     o.OrderType = OrderType.ShoppingCart;
                     Price(c, o, o.SeedItems());
                 }
@@ -164,7 +165,7 @@ namespace MobileApi
                 {
                     var lead = j.ToObject<Lead>();
                     lead.CustomerID = c.CustomerID;
-                    lead.CreatedDate = lead.LastModifiedDate = today.AddDays((int)j["Day"]).AddHours(12);
+                    lead.CreatedDate = lead.LastModifiedDate = now.AddDays((int)j["Day"]);
                     Leads.Add(lead);
                 }
                 foreach (var j in c.Events)
@@ -179,7 +180,7 @@ namespace MobileApi
                     Events.Add(e);
                 }
                 foreach (var w in c.Wall)
-                    Wall.Add(new CustomerWallItemReply { CustomerWallItemID = ++_nextId, CustomerID = c.CustomerID, EntryDate = today.AddDays((int)w[0]).AddHours(9 + Wall.Count % 8), Text = (string)w[1], Field1 = (string)w[2], Field2 = (string)w[3] });
+                    Wall.Add(new CustomerWallItemReply { CustomerWallItemID = ++_nextId, CustomerID = c.CustomerID, EntryDate = now.AddDays((int)w[0]).AddSeconds(Wall.Count % 8 - 8), Text = (string)w[1], Field1 = (string)w[2], Field2 = (string)w[3] });
             }
         }
 
