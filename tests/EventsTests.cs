@@ -53,6 +53,38 @@ namespace Mobile.Tests
         });
 
         [Fact]
+        public void RepeatsReachTheMonthsLastDayAndEventsCrossingTheYearEndShowOnEachOfTheirDays() => MainThread.Run(async () =>
+        {
+            var api = await _app.Server.SignInAsync();
+            var december = new DateTime(DateTime.Now.Year, 12, 1);
+            var tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            async Task<string> AddAsync(string title, DateTime start, DateTime end, CalendarItemRepeatType repeat)
+            {
+                await api.EventsService.InsertCalendarEvent(new ObbeTo.RequestModels.CalendarEventMobileRequest
+                    { Title = title + " " + tag, StartDate = start, EndDate = end, CalendarItemRepeatTypeId = (int)repeat });
+                return title + " " + tag;
+            }
+            var walk = await AddAsync("Morning walk", december.AddDays(-21).AddHours(7), december.AddDays(-21).AddHours(7.5), CalendarItemRepeatType.Weekly);
+            var retreat = await AddAsync("Retreat", december.AddDays(29).AddHours(10), december.AddDays(32).AddHours(16), CalendarItemRepeatType.Never);
+            var standUp = await AddAsync("Stand-up", december.AddDays(30).AddHours(8), december.AddDays(31).AddHours(9), CalendarItemRepeatType.SemiWeekly);
+            var (_, list) = await OpenCalendarAsync();
+            var next = list.Descendants<Button>().Single(b => b.Text == ">");
+            while (list.ViewModel.SelectedMonth != 12)
+                next.SendClicked();
+            await LoadedAsync();
+            Assert.Equal(Enumerable.Range(1, 31), DaysOf(list, walk));
+            Assert.Equal(new[] { 30, 31 }, DaysOf(list, retreat));
+            Assert.Equal(new[] { 31 }, DaysOf(list, standUp));
+
+            next.SendClicked();
+            await LoadedAsync();
+            Assert.Equal((1, december.Year + 1), (list.ViewModel.SelectedMonth, list.ViewModel.SelectedYear));
+            Assert.Equal(Enumerable.Range(1, 31), DaysOf(list, walk));
+            Assert.Equal(new[] { 1, 2 }, DaysOf(list, retreat));
+            Assert.Equal(new[] { 1, 7, 8, 14, 15, 21, 22, 28, 29 }, DaysOf(list, standUp));
+        });
+
+        [Fact]
         public void MonthsGoBackToJanuaryOfLastYearAndOnToDecemberOfNextYear() => MainThread.Run(async () =>
         {
             var (_, list) = await OpenCalendarAsync();

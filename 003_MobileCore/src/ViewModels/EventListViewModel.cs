@@ -249,9 +249,7 @@ namespace Mobile.Core.ViewModels
                 // first. Only StartDate moves; EndDate stays the original.
                 if (calendarItem.CalendarItemRepeatTypeID == (int)CalendarItemRepeatType.Daily && calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                 {
-                    // DayOfYear difference: a run from 30 Dec to 2 Jan gives 2 - 364 = -362, so no
-                    // copies are made when the event crosses a year.
-                    var repeatedEventDays = (calendarItem.EndDate.Value.DayOfYear - calendarItem.StartDate.Value.DayOfYear);
+                    var repeatedEventDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
                     for (int j = 1; j <= repeatedEventDays; j++)
                     {
                         var ci = new CalendarItem
@@ -271,11 +269,11 @@ namespace Mobile.Core.ViewModels
                 }
                 else if (calendarItem.CalendarItemRepeatTypeID == (int) CalendarItemRepeatType.Weekly)
                 {
-                    // Weekly items that start on or before the first of the month fill days 1 to
-                    // last-1; for a 31-day month that is 30 copies.
+                    // Weekly items that start on or before the first of the month fill each day
+                    // of the month.
                     if (calendarItem.StartDate.Value <= currentMonth.BeginningOfMonth())
                     {
-                        var repeatedEventWeekDays = (currentMonth.EndOfMonth().Day - currentMonth.BeginningOfMonth().Day);
+                        var repeatedEventWeekDays = currentMonth.EndOfMonth().Day;
                         for (int j = 1; j <= repeatedEventWeekDays; j++)
                         {
                             var ci = new CalendarItem
@@ -350,7 +348,7 @@ namespace Mobile.Core.ViewModels
                             {
                                 // Each stride gets the event's extra days; an event lasting from
                                 // the 1st to the 3rd adds two more days after each occurrence.
-                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.DayOfYear - calendarItem.StartDate.Value.DayOfYear);
+                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
                                 for (int j = 1; j <= repeatedEventMonthDays; j++)
                                 {
                                     var newCi = new CalendarItem
@@ -403,7 +401,7 @@ namespace Mobile.Core.ViewModels
                             
                             if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                             {
-                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.DayOfYear - calendarItem.StartDate.Value.DayOfYear);
+                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
                                 for (int j = 1; j <= repeatedEventMonthDays; j++)
                                 {
                                     var newCi = new CalendarItem
@@ -506,7 +504,7 @@ namespace Mobile.Core.ViewModels
                         }
                         if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                         {
-                            var repeatedEventMonthDays = (calendarItem.EndDate.Value.DayOfYear - calendarItem.StartDate.Value.DayOfYear);
+                            var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
                             for (int j = 1; j <= repeatedEventMonthDays; j++)
                             {
                                 var newCi = new CalendarItem
