@@ -128,6 +128,26 @@ namespace Mobile.Tests
             Assert.Equal(new PhoneAction("email share", $"Welcome | {content}"), PhoneStandIn.Actions.Last());
         });
 
+        [Fact]
+        public void PurgingReportVisitsKeepsTheMembersNewest100AndLeavesOtherMembersRows()
+        {
+            const int member = 900001, other = 900002;
+            var start = new DateTime(2026, 1, 1);
+            App.Sqlite.Execute<RecentActivityReportRecord>(db =>
+            {
+                for (var i = 0; i < 130; i++)
+                    db.Insert(new RecentActivityReportRecord { CustomerID = member, Name = "r" + i, Date = start.AddMinutes(i) });
+                for (var i = 0; i < 5; i++)
+                    db.Insert(new RecentActivityReportRecord { CustomerID = other, Name = "o" + i, Date = start });
+            });
+
+            App.Sqlite.PurgeRecentReportActivity(member);
+
+            var rows = App.Sqlite.Query<RecentActivityReportRecord>(db => db.Table<RecentActivityReportRecord>().Where(r => r.CustomerID == member || r.CustomerID == other));
+            Assert.Equal(Enumerable.Range(30, 100).Select(i => "r" + i).OrderBy(n => n), rows.Where(r => r.CustomerID == member).Select(r => r.Name).OrderBy(n => n));
+            Assert.Equal(5, rows.Count(r => r.CustomerID == other));
+        }
+
         async Task<ExternalWebView> OpenEnrolmentAsync(string customerType)
         {
             var master = await _app.SignInToMasterAsync();

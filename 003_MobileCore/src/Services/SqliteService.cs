@@ -361,12 +361,11 @@ namespace Mobile.Core.Services
         {
             Execute<RecentActivityReportRecord>(db => {
 
-                // Trims only when this customer has more than 100 rows. Every row after the first
-                // 100 in table order is deleted, whichever customer it belongs to. For example,
-                // 130 rows for a single customer leave 100.
+                // Trims only when this customer has more than 100 rows: the customer's newest 100
+                // stay and other customers' rows are untouched. For example, 130 rows leave 100.
                 if (db.Table<RecentActivityReportRecord>().Count(c => c.CustomerID == customerID) > 100)
                 {
-                    foreach (var row in db.Table<RecentActivityReportRecord>().Skip(100))
+                    foreach (var row in db.Table<RecentActivityReportRecord>().Where(c => c.CustomerID == customerID).OrderByDescending(c => c.Date).Skip(100).ToList())
                     {
                         db.Delete(row);
                     }
