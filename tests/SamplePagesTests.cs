@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Mobile.Core.Styles.Colors;
 using Mobile.Core.Views;
 using Mobile.Tests.Support;
 using Xamarin.Forms;
@@ -29,5 +30,17 @@ namespace Mobile.Tests
             Assert.Contains("<h1>Hello, Joe!</h1>", source.Html);
             Assert.Same(page, master.CurrentPage());
         });
+
+        [Fact]
+        public void ColourShadesDarkenAndLightenAndAnExternalImageCanStartWithoutASource()
+        {
+            var primary = App.Colors.Primary;
+            Assert.True(primary.Dark().Luminosity < primary.Color.Luminosity);
+            Assert.True(primary.Darker().Luminosity < primary.Dark().Luminosity);
+            Assert.True(primary.Light().Luminosity > primary.Color.Luminosity);
+            Assert.True(primary.Lighter().Luminosity > primary.Light().Luminosity);
+
+            Assert.Null(((UriImageSource)App.Controls.ExternalImage().Source).Uri);
+        }
     }
 }

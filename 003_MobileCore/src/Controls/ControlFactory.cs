@@ -90,7 +90,7 @@ namespace Mobile.Core.Controls
                 TextColor = App.Colors.Muted,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 VerticalOptions = LayoutOptions.Fill,
-                LineBreakMode = multiline ? LineBreakMode.WordWrap : LineBreakMode.TailTruncation
+                LineBreakMode = multiline || lines > 1 ? LineBreakMode.WordWrap : LineBreakMode.TailTruncation
             };
 
             if (lines > 1)
@@ -213,7 +213,7 @@ namespace Mobile.Core.Controls
             {
                 Source = new UriImageSource
                 {
-                    Uri = new Uri(source),
+                    Uri = source != null ? new Uri(source) : null,
                     CachingEnabled = true,
                     CacheValidity = new TimeSpan(7, 0, 0, 0)
                 },

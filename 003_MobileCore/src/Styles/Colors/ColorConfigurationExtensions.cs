@@ -20,11 +20,11 @@ namespace Mobile.Core.Styles.Colors
 		}
 
 		/// <summary>
-		/// Adds the interval to the luminosity, passing the value unchanged to AddLuminosity.
+		/// Passes the negated interval to AddLuminosity, e.g. 0.25 becomes -0.25.
 		/// </summary>
 		public static Color Darken(this ColorConfiguration color, double inverval = 0.1)
 		{
-			return color.Color.AddLuminosity(inverval);
+			return color.Color.AddLuminosity(-inverval);
 		}
 
 		public static Color Light(this ColorConfiguration color)
@@ -43,11 +43,11 @@ namespace Mobile.Core.Styles.Colors
 		}
 
 		/// <summary>
-		/// Passes the negated interval, e.g. 0.25 becomes -0.25.
+		/// Adds the interval to the luminosity, passing the value unchanged to AddLuminosity.
 		/// </summary>
 		public static Color Lighten(this ColorConfiguration color, double inverval = 0.1)
 		{
-            return color.Color.AddLuminosity(-inverval);
+            return color.Color.AddLuminosity(inverval);
 		}
 	}
 }
