@@ -96,6 +96,8 @@ namespace Mobile.Core.Controls
 
             if (propertyName == CustomerIDProperty.PropertyName && CustomerID != 0)
                 Refresh();
+            else if (propertyName == CustomerIDProperty.PropertyName)
+                ImageUrl = null;
         }
         #endregion
     }

@@ -236,14 +236,13 @@ namespace Mobile.Core.Controls
         {
             base.OnParentSet();
             Children.Clear();
-            // The case comments assume one column means text, but a lone icon or lone trailing
-            // column also counts as one. In that case the single-column path renders only the
-            // empty text stack and tap area.
+            // A lone icon or lone trailing column also counts as one column; it takes the
+            // multi-column path, which draws it.
             switch (GetColumnCount())
             {
                 case 0:          // There's no content
                     break;
-                case 1:          // It's simple text
+                case 1 when PrimaryContent.Count > 0:          // It's simple text
                     RenderSingleColumnLayout();
                     break;
                 default:         // It's multiple columns of information

@@ -52,6 +52,8 @@ namespace Mobile.Core.Helpers
 						{
 							resizeImage.NeedsRotate = false;
 						}
+
+						mf.Dispose();
 					});
 				}
 				else
@@ -75,6 +77,8 @@ namespace Mobile.Core.Helpers
 						{
 							resizeImage.NeedsRotate = false;
 						}
+
+						mf.Dispose();
 					});
 				}
 			}

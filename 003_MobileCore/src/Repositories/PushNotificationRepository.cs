@@ -143,22 +143,23 @@ namespace Mobile.Core.Repositories
 
         public int DeleteMoreThan(int max)
         {
-            // This takes no lock and deletes while the query is still being enumerated, newest
-            // first.
-            var messages = this.database.Table<PushNotificationMessage>().OrderByDescending(m => m.CreatedDate);
+            // The rows are read, newest first, before any is deleted.
             var count = 0;
-            foreach (PushNotificationMessage message in messages)
+            lock (locker)
             {
-                // The post-increment keeps positions 0 through max, which is max+1 rows. With max
-                // 50, the 52nd row is the first deleted.
-                if (count++ > max)
+                var messages = this.database.Table<PushNotificationMessage>().OrderByDescending(m => m.CreatedDate).ToList();
+                foreach (PushNotificationMessage message in messages)
                 {
-                    database.Delete(message);
+                    // The post-increment keeps positions 0 through max-1, which is max rows. With
+                    // max 50, the 51st row is the first deleted.
+                    if (count++ >= max)
+                    {
+                        database.Delete(message);
+                    }
                 }
             }
-            // This returns the number of rows examined, not the number deleted, so
-            // DeleteOldMessages sums unlike counts.
-            return count;
+            // The number of rows deleted, as DeleteOlderThan returns.
+            return Math.Max(0, count - max);
         }
 
         public void DeleteAll()

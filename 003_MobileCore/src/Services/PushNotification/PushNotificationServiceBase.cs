@@ -81,7 +81,7 @@ namespace Mobile.Core.Services.PushNotification
 
                     _pendingDeviceDetails = true;
                     await App.ExigoMobileApi.PushNotificationService.Register();
-                    return RegisterHub(DeviceDetails.DeviceId, DeviceDetails.CompanyId, DeviceDetails.CustomerId);
+                    return _registrationCalled = RegisterHub(DeviceDetails.DeviceId, DeviceDetails.CompanyId, DeviceDetails.CustomerId);
                 }
             }
 
@@ -90,8 +90,8 @@ namespace Mobile.Core.Services.PushNotification
 
         public bool RegisterDevice(string deviceId)
         {
-            // Only a changed id is recorded. The old id becomes PreviousDeviceId. Always returns
-            // false.
+            // Only a changed id is recorded, and only then is true returned. The old id becomes
+            // PreviousDeviceId.
             if (RegisteredDeviceId != deviceId) 
             {
                 DeviceDetails.PreviousDeviceId = RegisteredDeviceId ?? "";
@@ -100,6 +100,7 @@ namespace Mobile.Core.Services.PushNotification
                 RegisteredDeviceId = deviceId;
 
                 _pendingDeviceIdRegistration = true;
+                return true;
             }
 
             return false;
