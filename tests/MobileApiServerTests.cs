@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Mobile.Tests.Support;
@@ -121,6 +122,28 @@ namespace Mobile.Tests
             var all = first.Concat(second).ToList();
             Assert.Equal(all.OrderByDescending(o => o.OrderDate).Select(o => o.OrderID), all.Select(o => o.OrderID));
             Assert.All(await orders.GetCustomerOrderSummaries(0, DateTime.Today.AddDays(-20)), o => Assert.True(o.OrderDate >= DateTime.Today.AddDays(-20)));
+        }
+
+        [Fact]
+        public async Task DatesInQueries_ReadTheSameInADayFirstCulture()
+        {
+            var api = await _server.SignInAsync();
+            // A past day that reads as another day month-first.
+            var day = Enumerable.Range(1, 31).Select(d => DateTime.Today.AddDays(-d)).First(d => d.Day <= 12 && d.Day != d.Month);
+            var since = (await api.OrdersService.GetCustomerOrderSummaries(0)).Where(o => o.OrderDate >= day).Select(o => o.OrderID).ToList();
+            var added = await api.EventsService.InsertCalendarEvent(new CalendarEventMobileRequest { Title = "Walk with Iris", StartDate = day.AddHours(9), EndDate = day.AddHours(10) });
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                Assert.Equal(since, (await api.OrdersService.GetCustomerOrderSummaries(0, day)).Select(o => o.OrderID));
+                Assert.Contains(await api.EventsService.GetCalendarItems(day, day.AddHours(23), 0, 0), e => e.CalendarItemId == added.CalendarItemId);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                await api.EventsService.DeleteEvent(new CalendarEventMobileRequest { CalendarItemId = added.CalendarItemId });
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using ObbeTo.ResponseModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -55,9 +56,8 @@ namespace SyraRio.Services
         {
             List<CalendarItemReply> ret = new List<CalendarItemReply>();
 
-            // The dates are inserted with DateTime's default ToString, so their text follows the
-            // device's current culture.
-            var response = await _client.GetAsync($"events/?startDate={startDate}&endDate={endDate}&calendarId={calendarId}&companyId={companyId}");
+            // The dates are sent in the invariant sortable form, whatever the device's culture.
+            var response = await _client.GetAsync($"events/?startDate={startDate.ToString("s", CultureInfo.InvariantCulture)}&endDate={endDate.ToString("s", CultureInfo.InvariantCulture)}&calendarId={calendarId}&companyId={companyId}");
 
             if (response.IsSuccessStatusCode)
             {

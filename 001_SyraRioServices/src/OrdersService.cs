@@ -4,6 +4,7 @@ using ObbeTo.ResponseModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -122,7 +123,7 @@ namespace SyraRio.Services
         public async Task<OrderSummaryReply[]> GetCustomerOrderSummaries(int page = 0, DateTime? startDate = null)
         {
             List<OrderSummaryReply> ret = new List<OrderSummaryReply>();
-            var response = await _client.GetAsync($"v2/Orders/summaries?page={page}&startDate={startDate}");
+            var response = await _client.GetAsync($"v2/Orders/summaries?page={page}&startDate={startDate?.ToString("s", CultureInfo.InvariantCulture)}");
             if (response.IsSuccessStatusCode)
             {
                 var content = await response.Content.ReadAsStringAsync();
