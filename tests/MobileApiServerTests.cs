@@ -147,6 +147,14 @@ namespace Mobile.Tests
         }
 
         [Fact]
+        public async Task Ranks_ReadTwiceAreTheSameRanks()
+        {
+            var ranks = (await _server.SignInAsync()).RanksService;
+            var all = await ranks.GetRanks();
+            Assert.Equal(all.Length, all.Concat(await ranks.GetRanks()).Distinct().Count());
+        }
+
+        [Fact]
         public async Task Lead_RoundTrip()
         {
             var leads = (await _server.SignInAsync()).LeadsService;

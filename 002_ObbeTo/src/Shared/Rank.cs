@@ -7,7 +7,7 @@ namespace ObbeTo.Shared
 
         /// <summary>
         /// Two Rank objects are equal when their RankID values match, whatever their descriptions;
-        /// GetHashCode is not overridden here.
+        /// GetHashCode follows RankID to agree.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -16,6 +16,11 @@ namespace ObbeTo.Shared
                 return other.RankID == this.RankID;
 
             return base.Equals(obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return RankID.GetHashCode();
         }
     }
 }
