@@ -39,7 +39,7 @@ namespace SyraRio.Services
                 IV = iv
             };
 
-            HttpResponseMessage response = await _client.PostAsync("ProcessTransaction", new StringContent(JsonConvert.SerializeObject(encryptedReq, settings), Encoding.UTF8, "application/json"));
+            using HttpResponseMessage response = await _client.PostAsync("ProcessTransaction", new StringContent(JsonConvert.SerializeObject(encryptedReq, settings), Encoding.UTF8, "application/json"));
             if (response.IsSuccessStatusCode)
             {
                 var responseContent = await response.Content.ReadAsStringAsync();
