@@ -114,7 +114,7 @@ namespace MobileApi
         IEnumerable<T> Page<T>(IEnumerable<T> items, int page) => items.Skip(Math.Max(page, 0) * _s.Data.PageSize).Take(_s.Data.PageSize);
         static string Mask(string number) => string.IsNullOrEmpty(number) ? null : "****" + number[^Math.Min(4, number.Length)..];
 
-        /// <summary>Dates in queries come in the client's culture: try this machine's, then the invariant and a few others.</summary>
+        /// <summary>Dates in queries (the client sends the invariant sortable form): try this machine's culture, then the invariant and a few others.</summary>
         static DateTime? QDate(Call call, string key)
         {
             var text = call.Q(key);
