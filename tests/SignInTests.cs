@@ -163,5 +163,22 @@ namespace Mobile.Tests
             Assert.Same(master.Detail.Navigation, App.Navigation);
             Assert.False(master.IsPresented);
         });
+
+        [Fact]
+        public void ABindingToCanLoginSettlesWhenTheLoginIsEmptied() => MainThread.Run(async () =>
+        {
+            var view = await _app.SignedOutAsync();
+            var model = (Mobile.Core.ViewModels.LoginViewModel)view.BindingContext;
+            var reads = 0;
+            // Rereads CanLogin on each change of it, as a binding does; stops at 100 so a loop ends.
+            model.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(model.CanLogin) && ++reads < 100) _ = model.CanLogin; };
+
+            var login = view.Descendants<Entry>().Single(e => !e.IsPassword);
+            login.Text = ApiServerFixture.MemberLogin;
+            login.Text = "";
+
+            Assert.InRange(reads, 1, 99);
+            Assert.Equal("Please enter a username", model.ValidationErrors);
+        });
     }
 }

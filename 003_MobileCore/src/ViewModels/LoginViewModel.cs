@@ -93,10 +93,9 @@ namespace Mobile.Core.ViewModels
             get
             {
                 // Reading CanLogin also rewrites ValidationErrors, so this getter has side
-                // effects.
-                ValidationErrors = string.Empty;
-                if (string.IsNullOrEmpty(Username)) ValidationErrors = "Please enter a username";
-                else if (string.IsNullOrEmpty(Password)) ValidationErrors = "Please enter a password";
+                // effects. It is set once, so a binding that rereads CanLogin finds it unchanged.
+                ValidationErrors = string.IsNullOrEmpty(Username) ? "Please enter a username"
+                    : string.IsNullOrEmpty(Password) ? "Please enter a password" : string.Empty;
 
                 // True only when both username and password are non-empty.
                 return string.IsNullOrEmpty(ValidationErrors);
