@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Mobile.Core.Controls;
 using Mobile.Core.Models;
@@ -94,6 +96,30 @@ namespace Mobile.Tests
             Assert.Equal(Money(expected.CommissionTotal, expected.CurrencyCode), Value(detail, Labels.Total));
             Assert.Equal(expected.Bonuses.Select(b => (b.Description, Money(b.Amount, expected.CurrencyCode))),
                 Bonuses(detail));
+        });
+
+        [Fact]
+        public void LoadingMoreWhileTheServerIsUnreachableLoadsThatSamePageOnTheNextTry() => MainThread.Run(async () =>
+        {
+            var (master, list) = await OpenListAsync();
+            var model = ((CommissionsListView)master.CurrentPage()).ViewModel;
+            var nextPage = await (await _app.Server.SignInAsync()).CommissionsService.GetCustomerHistoricalCommissions(1);
+            var shown = list.ItemsSource.Cast<ICommission>().Count();
+
+            var signedIn = App.ExigoMobileApi;
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var unreachable = $"http://{closed.LocalEndpoint}/";
+            closed.Stop();
+            App.ExigoMobileApi = new SyraRio.SolneniaMobileApi("", unreachable);
+            list.SendCellAppearing(list.TemplatedItems[shown - 1]);
+            await AppHarness.WaitUntilAsync(() => model.IsDataError);
+
+            App.ExigoMobileApi = signedIn;
+            list.SendCellAppearing(list.TemplatedItems[shown - 1]);
+            await AppHarness.WaitUntilAsync(() => list.ItemsSource.Cast<ICommission>().Count() > shown);
+            Assert.Equal(nextPage.Select(c => c.CommissionRunID),
+                list.ItemsSource.Cast<ICommission>().Skip(shown).Cast<HistoricalCommission>().Select(c => c.CommissionRunID));
         });
 
         async Task<(MasterView, LazyListView)> OpenListAsync()

@@ -98,15 +98,24 @@ namespace Mobile.Core.ViewModels
         }
 
         /// <summary>
-        /// The page counter is incremented before the fetch and has no upper bound. A failed fetch
-        /// still advances it and is not caught, and a repeat tap requests the following page.
+        /// The page counter is incremented before the fetch and has no upper bound, and a repeat tap
+        /// requests the following page. A failed fetch is reported as a data error and takes the
+        /// counter back, so the next try requests the same page.
         /// </summary>
         public async Task GetNextPage()
         {
             // Request the next page of commissions
             CurrentPage = CurrentPage + 1;
-            foreach (var commission in await App.DataService.GetCustomerHistoricalCommissionsAsync(App.Identity.CustomerID, CurrentPage))
-                Commissions.Add(commission);
+            try
+            {
+                foreach (var commission in await App.DataService.GetCustomerHistoricalCommissionsAsync(App.Identity.CustomerID, CurrentPage))
+                    Commissions.Add(commission);
+            }
+            catch (Exception e)
+            {
+                CurrentPage = CurrentPage - 1;
+                await SetDataError(e);
+            }
         }
     }
 }
