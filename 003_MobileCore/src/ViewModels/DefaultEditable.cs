@@ -35,9 +35,9 @@ namespace Mobile.Core.ViewModels
                 {
                     new EditableField()
                     {
-                        // _data must not be null here; ToString on a null value throws.
+                        // A null value gives a null Value, which the field's converter shows empty.
                         Label = DefaultLabel,
-                        Value = _data.ToString()
+                        Value = _data?.ToString()
                     }
                 };
             }
