@@ -113,5 +113,51 @@ namespace Mobile.Tests
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Actions.Count > actions + 1);
             Assert.Equal(new PhoneAction("sms", "385-555-0133"), PhoneStandIn.Actions.Last());
         });
+
+        [Fact]
+        public void AContactSearchWidensAgainAndAContactImportedAfterALeadSearchIsFoundByTheNext() => MainThread.Run(async () =>
+        {
+            var (master, page) = await OpenLeadsAsync();
+            var search = page.Descendants<SearchBar>().Single();
+            search.Text = "price";
+            search.Text = "";
+
+            ((IMenuItemController)page.ToolbarItems.Single()).Activate();
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() is ContactListView contacts && contacts.Descendants<ListView>().Any());
+            var contactsPage = (ContactListView)master.CurrentPage();
+            var contactSearch = contactsPage.Descendants<SearchBar>().Single();
+            contactSearch.Text = "o";
+            contactSearch.Text = "om";
+            contactSearch.Text = "o";
+            Assert.Equal(new[] { "Nora Quinn", "Omar Haddad" }, contactsPage.ViewModel.Contacts.Select(c => c.FullName));
+            contactSearch.Text = "";
+
+            var count = page.ViewModel.Leads.Count;
+            var list = contactsPage.Descendants<ListView>().Single();
+            list.NotifyRowTapped(0, null);
+            PhoneStandIn.Answers.Enqueue(Labels.Yes);
+            ((IMenuItemController)contactsPage.ToolbarItems.Single()).Activate();
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() == page && page.ViewModel.Leads.Count == count + 1);
+
+            search.Text = "nora";
+            var noras = (await (await _app.Server.SignInAsync()).LeadsService.GetLeads()).Where(l => l.FirstName == "Nora").Select(l => l.LeadID);
+            Assert.Equal(noras.OrderBy(id => id), page.ViewModel.Leads.Select(l => l.LeadID).OrderBy(id => id));
+        });
+
+        [Fact]
+        public void RefreshingTheLeadsListsEachOnceAndARemovedLeadStaysOutOfLaterSearches() => MainThread.Run(async () =>
+        {
+            var (_, page) = await OpenLeadsAsync();
+            var count = page.ViewModel.Leads.Count;
+            await page.ViewModel.GetLeads();
+            Assert.Equal(count, page.ViewModel.Leads.Count);
+
+            var search = page.Descendants<SearchBar>().Single();
+            search.Text = "price";
+            search.Text = "";
+            page.ViewModel.RemoveLead(page.ViewModel.Leads.Single(l => l.FullName == "Owen Price"));
+            search.Text = "price";
+            Assert.DoesNotContain(page.ViewModel.Leads, l => l.FullName == "Owen Price");
+        });
     }
 }

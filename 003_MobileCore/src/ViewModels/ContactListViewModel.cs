@@ -123,8 +123,8 @@ namespace Mobile.Core.ViewModels
 
         public void FilterContacts(string searchString)
         {
-            // The full list is snapshotted once, on the first filter, so later filters narrow the
-            // current list further rather than the original.
+            // The full list is snapshotted once, on the first filter, and every filter searches
+            // it, so a shorter search widens the list again.
             if (_unFilteredContacts == null)
             {
                 _unFilteredContacts = new ObservableCollection<ContactViewModel>(Contacts);
@@ -132,7 +132,7 @@ namespace Mobile.Core.ViewModels
 
             // Only the contact names are lowercased, so searchString must already be lowercase to
             // match.
-            var newList = Contacts.Where(i => i.FirstName.ToLower().Contains(searchString) || i.LastName.ToLower().Contains(searchString)).ToList();
+            var newList = _unFilteredContacts.Where(i => i.FirstName.ToLower().Contains(searchString) || i.LastName.ToLower().Contains(searchString)).ToList();
             // If nothing matches, the list is left unchanged instead of showing an empty result.
             if (newList.Any())
             {

@@ -38,8 +38,8 @@ namespace Mobile.Core.ViewModels
             {
                 var identity = App.Identity;
                 var leadsById = await App.DataService.GetLeadsAsync(identity.CustomerID);
-                // New leads are added to the existing collection without clearing it first, so
-                // calling this twice lists every lead twice.
+                // The collection is cleared first, so calling this again lists every lead once.
+                Leads.Clear();
                 if (leadsById.Length > 0)
                 {
                     foreach (var c in leadsById.OrderBy(x => x.FirstName))
@@ -89,9 +89,9 @@ namespace Mobile.Core.ViewModels
 
         public void AddLead(LeadViewModel lead)
         {
-            // While a search is active the lead goes into the snapshot, which is re-sorted and
-            // re-filtered, so it shows only if it matches.
-            if (_unFilteredLeads != null && !string.IsNullOrEmpty(currentSearch))
+            // Once a snapshot exists the lead goes into it, which is re-sorted and re-filtered, so
+            // it shows only if it matches the search (every lead matches an empty one).
+            if (_unFilteredLeads != null)
             {
                 _unFilteredLeads.Add(lead);
                 _unFilteredLeads = new ObservableCollection<LeadViewModel>(_unFilteredLeads.OrderBy(c => c.FirstName));
@@ -108,7 +108,8 @@ namespace Mobile.Core.ViewModels
         public void RemoveLead(LeadViewModel lead)
         {
             // Matches on LeadID, so a different instance with the same ID is still removed. It is
-            // removed only from the visible list, not from the filter snapshot.
+            // removed from the filter snapshot too, so a later search or reset does not bring it back.
+            _unFilteredLeads?.Remove(_unFilteredLeads.FirstOrDefault(i => i.LeadID == lead.LeadID));
             var leadInList = Leads.FirstOrDefault(i => i.LeadID == lead.LeadID);
             if (leadInList != null)
             {
