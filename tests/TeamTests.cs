@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Mobile.Core.Controls;
 using Mobile.Core.Models;
@@ -100,6 +102,26 @@ namespace Mobile.Tests
                 Assert.Contains(seeded[i].RankDescription, texts);
                 Assert.Contains(string.Format("{0:0}%", seeded[i].Score), texts);
             }
+        });
+
+        [Fact]
+        public void AWallPageThatCannotBeFetchedShowsTheAlertAndLeavesTheWallNotBusy() => MainThread.Run(async () =>
+        {
+            var (master, list) = await OpenWallAsync();
+            var wall = (CustomerWallListView)master.CurrentPage();
+            var dialogs = PhoneStandIn.Dialogs.Count;
+
+            var signedIn = Mobile.App.ExigoMobileApi;
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var unreachable = $"http://{closed.LocalEndpoint}/";
+            closed.Stop();
+            Mobile.App.ExigoMobileApi = new SyraRio.SolneniaMobileApi("", unreachable);
+            ((ITemplatedItemsView<Cell>)list).TemplatedItems[24].SendAppearing();
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Mobile.App.ExigoMobileApi = signedIn;
+
+            Assert.False(wall.ViewModel.IsPaginationBusy);
         });
     }
 }

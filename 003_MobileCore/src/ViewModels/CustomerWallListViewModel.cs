@@ -95,44 +95,50 @@ namespace Mobile.Core.ViewModels
                 }
             });
 
-            var items = (await App.DataService.GetCustomerWallItemsAsync(App.Identity.CustomerID, RowCount, StartDate)).ToList();
-            var fetchCount = items.Count;
-            if (items.Count > 0)
+            try
             {
-                // The last item's date and id become the cursor for the next page.
-                StartDate = items.Last().EntryDate;
-                LastID = items.Last().CustomerWallItemID;
-            }
-
-            var list = items.ToList();
-
-            // Each fetch adds its page to WallItems.
-            WallItems = WallItems.Concat(list).ToList();
-
-            // A short page means no more data, so cell-appearing paging is no longer listened for.
-            if (items.Count != RowCount)
-            {
-                Xamarin.Forms.MessagingCenter.Unsubscribe<Views.CustomerWallListItemCell, int>(this, "CellAppearing");
-            }
-
-            if (fetchCount == RowCount)
-            {
-                // Called again with the new cursor when the page is full; its result is not
-                // awaited or used.
-                App.DataService.GetCustomerWallItemsAsync(App.Identity.CustomerID, RowCount, StartDate);
-            }
-
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                if (isPagination)
+                var items = (await App.DataService.GetCustomerWallItemsAsync(App.Identity.CustomerID, RowCount, StartDate)).ToList();
+                var fetchCount = items.Count;
+                if (items.Count > 0)
                 {
-                    IsPaginationBusy = false;
+                    // The last item's date and id become the cursor for the next page.
+                    StartDate = items.Last().EntryDate;
+                    LastID = items.Last().CustomerWallItemID;
                 }
-                else
+
+                var list = items.ToList();
+
+                // Each fetch adds its page to WallItems.
+                WallItems = WallItems.Concat(list).ToList();
+
+                // A short page means no more data, so cell-appearing paging is no longer listened for.
+                if (items.Count != RowCount)
                 {
-                    IsBusy = false;
+                    Xamarin.Forms.MessagingCenter.Unsubscribe<Views.CustomerWallListItemCell, int>(this, "CellAppearing");
                 }
-            });
+
+                if (fetchCount == RowCount)
+                {
+                    // Called again with the new cursor when the page is full; its result is not
+                    // awaited or used.
+                    App.DataService.GetCustomerWallItemsAsync(App.Identity.CustomerID, RowCount, StartDate);
+                }
+            }
+            finally
+            {
+                // Cleared whether or not the fetch succeeded.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    if (isPagination)
+                    {
+                        IsPaginationBusy = false;
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                    }
+                });
+            }
 
         }
     }
