@@ -123,5 +123,17 @@ namespace Mobile.Tests
 
             Assert.False(wall.ViewModel.IsPaginationBusy);
         });
+
+        [Fact]
+        public async Task ACardTellsWhetherTheMemberEnrolledTheCustomerOnceItIsLoadedAndNotBefore()
+        {
+            await _fixture.SignInAsync();
+            var card = new Mobile.Core.ViewModels.CustomerViewModel { CustomerID = 100020 }; // Tom Baker, whom she enrolled
+
+            Assert.False(card.IsPersonallyEnrolled);
+            await card.GetCustomerAsync();
+            Assert.Equal(Mobile.App.Identity.CustomerID, card.Customer.EnrollerID);
+            Assert.True(card.IsPersonallyEnrolled);
+        }
     }
 }

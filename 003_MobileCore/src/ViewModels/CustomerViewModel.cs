@@ -41,8 +41,8 @@ namespace Mobile.Core.ViewModels
                     return;
 
                 _customer = value;
-                // Raised so bindings re-read the value, but the cached answer is not cleared, so a
-                // later Customer keeps the first computed value.
+                // The cached answer is cleared and bindings re-read it for the new Customer.
+                _isPersonallyEnrolled = null;
                 OnPropertyChanged("IsPersonallyEnrolled");
                 OnPropertyChanged("RankIdentifier");
                 OnPropertyChanged();
@@ -53,9 +53,9 @@ namespace Mobile.Core.ViewModels
         {
             get
         {
-                // Throws if Customer is null. A customer with no enroller counts as enroller 0,
+                // False until Customer is loaded. A customer with no enroller counts as enroller 0,
                 // which matches only if the signed-in id is 0.
-                return (bool) (_isPersonallyEnrolled ?? (_isPersonallyEnrolled = (Customer.EnrollerID ?? 0) == App.Identity.CustomerID));
+                return Customer != null && (bool) (_isPersonallyEnrolled ?? (_isPersonallyEnrolled = (Customer.EnrollerID ?? 0) == App.Identity.CustomerID));
 
             }
         }
