@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Mobile.Core.Controls;
 using Mobile.Core.Models;
@@ -101,5 +103,37 @@ namespace Mobile.Tests
                 Assert.Contains(string.Format("{0:0}%", seeded[i].Score), texts);
             }
         });
+
+        [Fact]
+        public void AWallPageThatCannotBeFetchedShowsTheAlertAndLeavesTheWallNotBusy() => MainThread.Run(async () =>
+        {
+            var (master, list) = await OpenWallAsync();
+            var wall = (CustomerWallListView)master.CurrentPage();
+            var dialogs = PhoneStandIn.Dialogs.Count;
+
+            var signedIn = Mobile.App.ExigoMobileApi;
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            var unreachable = $"http://{closed.LocalEndpoint}/";
+            closed.Stop();
+            Mobile.App.ExigoMobileApi = new SyraRio.SolneniaMobileApi("", unreachable);
+            ((ITemplatedItemsView<Cell>)list).TemplatedItems[24].SendAppearing();
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Mobile.App.ExigoMobileApi = signedIn;
+
+            Assert.False(wall.ViewModel.IsPaginationBusy);
+        });
+
+        [Fact]
+        public async Task ACardTellsWhetherTheMemberEnrolledTheCustomerOnceItIsLoadedAndNotBefore()
+        {
+            await _fixture.SignInAsync();
+            var card = new Mobile.Core.ViewModels.CustomerViewModel { CustomerID = 100020 }; // Tom Baker, whom she enrolled
+
+            Assert.False(card.IsPersonallyEnrolled);
+            await card.GetCustomerAsync();
+            Assert.Equal(Mobile.App.Identity.CustomerID, card.Customer.EnrollerID);
+            Assert.True(card.IsPersonallyEnrolled);
+        }
     }
 }
