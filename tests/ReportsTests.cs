@@ -128,6 +128,31 @@ namespace Mobile.Tests
             Assert.Equal(new PhoneAction("email share", $"Welcome | {content}"), PhoneStandIn.Actions.Last());
         });
 
+        [Fact]
+        public void AProspectingDetailsShareExternalAndPdfLinksGoToThePhoneAloneAndOnlyItsOtherLinksOpenAPreview() => MainThread.Run(async () =>
+        {
+            var master = await _app.SignInToMasterAsync();
+            var page = Assert.IsType<ExternalWebView>(master.OpenMenu(Labels.Prospecting));
+            Navigate(page, "https://www.prospecting-portal.example/mobile_app/prospecting_detail/7");
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() != page);
+            var detail = (ExternalWebView)master.CurrentPage();
+            int actions = PhoneStandIn.Actions.Count, opened = PhoneStandIn.Services.OpenedUris.Count;
+
+            var content = "https://videos.example.com/start";
+            Assert.True(Navigate(detail, $"app://share/sms/?contentUrl={content}&contentTitle=Welcome").Cancel);
+            Assert.True(Navigate(detail, "https://www.facebook.com/sharer/sharer.php?u=" + Uri.EscapeDataString(content)).Cancel);
+            Assert.True(Navigate(detail, "external://" + content).Cancel);
+            Assert.True(Navigate(detail, "https://videos.example.com/brochure.pdf").Cancel);
+            Assert.Equal(new[] { "sms share", "launch" }, PhoneStandIn.Actions.Skip(actions).Select(a => a.Kind));
+            Assert.Equal(new[] { content, "https://videos.example.com/brochure.pdf" }, PhoneStandIn.Services.OpenedUris.Skip(opened).Select(u => u.ToString()));
+
+            // A plain link opens in a preview, the one page over the detail.
+            Navigate(detail, content);
+            await AppHarness.WaitUntilAsync(() => master.CurrentPage() != detail);
+            var over = App.Navigation.NavigationStack.SkipWhile(p => p != detail).Skip(1).Cast<ExternalWebView>();
+            Assert.Equal(new[] { content }, over.Select(p => ((UrlWebViewSource)p.WebView.Source).Url));
+        });
+
         async Task<ExternalWebView> OpenEnrolmentAsync(string customerType)
         {
             var master = await _app.SignInToMasterAsync();

@@ -282,8 +282,10 @@ namespace Mobile.Core
                     args = HandleEmailShareUrl(args);
                 }
 
-                // Anchor links don't refresh webview so we want to create new views for them and handle spinner state
-                if (args.Url.TrimEnd('#') != StartingUrl)
+                // Anchor links don't refresh webview so we want to create new views for them and handle spinner state.
+                // A link handed to the phone, above or by the external and Android PDF checks below, opens no view.
+                if (!args.Cancel && !args.Url.StartsWith("external://") && !(Device.OS == TargetPlatform.Android && args.Url.EndsWith(".pdf"))
+                    && args.Url.TrimEnd('#') != StartingUrl)
                 {
                     // A trailing '#' is ignored, so ".../page#" matches a starting url ".../page"
                     // and stays in this view.
