@@ -81,6 +81,17 @@ namespace Mobile.Tests
         });
 
         [Fact]
+        public void AMembersCardForAnIdTheServerDoesNotKnowShowsNoCustomerFound() => MainThread.Run(async () =>
+        {
+            await _fixture.SignInToMasterAsync();
+            var view = new CustomerView(999999);
+            await Mobile.App.Navigation.PushAsync(view);
+            await AppHarness.WaitUntilAsync(() => view.Content is ScrollView);
+
+            Assert.Contains(view.Descendants<Label>(), l => l.Text == Labels.Error_NoCustomerFound);
+        });
+
+        [Fact]
         public void MenuRankProgressShowsTheMembersProgressForEachRank() => MainThread.Run(async () =>
         {
             var master = await _fixture.SignInToMasterAsync();

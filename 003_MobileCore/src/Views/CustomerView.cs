@@ -136,9 +136,9 @@ namespace Mobile.Core.Views
 				Constraint.RelativeToParent(parent => parent.Width),
 				Constraint.Constant(48 + (App.Layouts.Margin * 2)));
 
-			// Kept in a field; created from Customer, so Header must run after the customer is
-			// loaded.
-			avatar = new Avatar(ViewModel.Customer.CustomerID, false);
+			// Kept in a field; created from the requested ID, as Header runs before OnInitializing
+			// checks that the customer was found.
+			avatar = new Avatar(ViewModel.CustomerID, false);
 			layout.Children.Add(avatar,
 				Constraint.Constant(App.Layouts.Margin),
 				Constraint.Constant(App.Layouts.Margin),
@@ -220,7 +220,7 @@ namespace Mobile.Core.Views
 				primary.SecondaryIcon = new Image { Source = "icon_sms.png" };
 				primary.SecondaryGestures.Add(GestureRecognizerFactory.AnimatedTap(view =>
 				{
-					if (!string.IsNullOrEmpty(ViewModel.Customer.Phone))
+					if (!string.IsNullOrEmpty(ViewModel.Customer.Phone) && App.Device.PhoneService != null)
 					{
 						App.Device.PhoneService.StartSMS(ViewModel.Customer.Phone);
 					}
@@ -234,7 +234,7 @@ namespace Mobile.Core.Views
 				phone2Info.SecondaryIcon = new Image { Source = "icon_sms.png" };
 				phone2Info.SecondaryGestures.Add(GestureRecognizerFactory.AnimatedTap(view =>
 				{
-					if (!string.IsNullOrEmpty(ViewModel.Customer.Phone2))
+					if (!string.IsNullOrEmpty(ViewModel.Customer.Phone2) && App.Device.PhoneService != null)
 					{
 						App.Device.PhoneService.StartSMS(ViewModel.Customer.Phone2);
 					}
