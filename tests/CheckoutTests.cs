@@ -134,6 +134,31 @@ namespace Mobile.Tests
         });
 
         [Fact]
+        public void TheAddressFormKeepsWorkingOfflineWhenItsCountriesOrANewCountrysRegionsCannotLoad() => MainThread.Run(async () =>
+        {
+            await _app.SignInToMasterAsync();
+            var online = App.ExigoMobileApi;
+            var editor = new AddressEditor(new Address(), null);
+            await AppHarness.WaitUntilAsync(() => editor.Countries.Count > 0 && editor.Regions.Count > 0);
+            var other = editor.Countries.FindIndex(c => c.Value != App.Identity.Country);
+            try
+            {
+                // The phone goes offline: the countries (invalidated) and the other country's regions can't load.
+                App.ExigoMobileApi = new SyraRio.SolneniaMobileApi("offline", "http://127.0.0.1:1/");
+                await App.Cache.InvalidateAsync("Countries");
+                editor.CountryPicker.SelectedIndex = other;
+                var offline = new AddressEditor(new Address(), null);
+                await Task.Delay(500);
+                Assert.Empty(offline.Countries);
+                Assert.Equal(editor.Countries[other].Value, editor.AddressBindingContext.Country);
+            }
+            finally
+            {
+                App.ExigoMobileApi = online;
+            }
+        });
+
+        [Fact]
         public void AnEmptyCartCannotProceedAndItsOrderIsRefused() => MainThread.Run(async () =>
         {
             var master = await _app.SignInToMasterAsync();

@@ -108,7 +108,15 @@ namespace Mobile.Core.Controls
                 {
                     if (AddressBindingContext != null)
                     {
-                        await GetRegionsAsync(AddressBindingContext.Country);
+                        try
+                        {
+                            await GetRegionsAsync(AddressBindingContext.Country);
+                        }
+                        catch (Exception ex)
+                        {
+                            // Offline, the regions stay as they were.
+                            App.Logger.Error(ex);
+                        }
                     }
 
                 };
@@ -250,7 +258,8 @@ namespace Mobile.Core.Controls
         }
 
         /// <summary>
-        /// async void: exceptions from loading countries are not observed by any caller.
+        /// async void: no caller observes it, so a failure to load the countries or regions is
+        /// logged here and the lists stay as they were.
         /// </summary>
         protected override async void OnBindingContextChanged()
         {
@@ -258,7 +267,14 @@ namespace Mobile.Core.Controls
             if (BindingContext != null)
             {
                 //get countries
-                await GetCountriesAsync();
+                try
+                {
+                    await GetCountriesAsync();
+                }
+                catch (Exception ex)
+                {
+                    App.Logger.Error(ex);
+                }
             }
 
         }
