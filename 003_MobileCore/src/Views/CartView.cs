@@ -63,7 +63,7 @@ namespace Mobile.Core.Views
 
                 await OnInitializingSuccessAsync();
             }
-            catch (AggregateException ex)
+            catch (Exception ex)
             {
                 this.OnInitializingError(ex);
             }

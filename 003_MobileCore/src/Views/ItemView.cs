@@ -38,7 +38,7 @@ namespace Mobile.Core.Views
 				}
 
 				await OnInitializingSuccessAsync();
-			} catch(AggregateException x) {
+			} catch(Exception x) {
 				this.OnInitializingError(x);
 			}
 		}

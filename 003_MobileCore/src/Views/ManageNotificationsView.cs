@@ -31,9 +31,9 @@ namespace Mobile.Core.Views
 			{
 				await this.OnInitializingSuccessAsync();
 			}
-			catch(AggregateException ex)
+			catch(Exception ex)
 			{
-				// An AggregateException from building the screen is logged and shown to the user
+				// An exception from building the screen is logged and shown to the user
 				// as an alert with its message.
 				this.LogWithAlert(ex, string.Format(Labels.Alert_GenericErrorBodyWithExceptionFormat, ex.Message));
 			}

@@ -27,7 +27,7 @@ namespace Mobile.Core.Views
                 ViewModel.LoadMessages();
                 await OnInitializingSuccessAsync();
             }
-            catch (AggregateException e)
+            catch (Exception e)
             {
                 this.LogWithAlert(e, Core.Resources.Labels.Error_LoadingListFailed);
             }
@@ -42,7 +42,7 @@ namespace Mobile.Core.Views
         }
 
         /// <summary>
-        /// Unlike the initial load, this catches every exception type, so a failed refresh shows an
+        /// Like the initial load, this catches every exception type, so a failed refresh shows an
         /// alert instead of escaping the message handler.
         /// </summary>
         protected void Refresh()
