@@ -330,6 +330,8 @@ namespace Mobile.Core.Views
             }
             catch (Exception ex)
             {
+                // The inputs and the button come back so the member can try again.
+                ViewModel.IsBusy = false;
                 // Not awaited; the alert is shown without blocking the catch.
                 DisplayAlert(Core.Resources.Labels.Alert_GenericErrorTitle, ex.GetBaseException().Message, Core.Resources.Labels.OK);
             }
