@@ -21,7 +21,7 @@ namespace Mobile.Core.Views
 			{
 				await OnInitializingSuccessAsync();
 			}
-			catch (AggregateException e)
+			catch (Exception e)
 			{
 				this.LogWithAlert(e, string.Format(Core.Resources.Labels.Alert_GenericErrorBodyWithExceptionFormat, e.Message));
 			}

@@ -37,7 +37,7 @@ namespace Mobile.Core.Views
 
                 await OnInitializingSuccessAsync();
             }
-            catch (AggregateException exception)
+            catch (Exception exception)
             {
                 OnInitializingError(exception);
             }

@@ -26,7 +26,7 @@ namespace Mobile.Core.Views
 			base.OnInitializing();
 			try {
 				await OnInitializingSuccessAsync();
-			} catch (AggregateException ex) {
+			} catch (Exception ex) {
 				OnInitializingError(ex);
 			}
 

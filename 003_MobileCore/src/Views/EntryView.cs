@@ -15,8 +15,7 @@ namespace Mobile.Core.Views
 		}
 
 		/// <summary>
-		/// Only an AggregateException is passed to OnInitializingError. Other exceptions are not
-		/// caught here.
+		/// An exception the await rethrows is passed to OnInitializingError.
 		/// </summary>
 		protected override async void OnInitializing()
 		{
@@ -26,7 +25,7 @@ namespace Mobile.Core.Views
 			{
 				await OnInitializingSuccessAsync();
 			}
-			catch (AggregateException exAggregate)
+			catch (Exception exAggregate)
 			{
 				OnInitializingError(exAggregate);
 			}

@@ -20,15 +20,15 @@ namespace Mobile.Core.Views
 		}
 
 		/// <summary>
-		/// The base initialization runs before the content is built. Only an AggregateException is
-		/// routed to the alert; any other exception is not caught here.
+		/// The base initialization runs before the content is built. An exception the await
+		/// rethrows is routed to the alert.
 		/// </summary>
 		protected override async void OnInitializing()
 		{
 			base.OnInitializing();
 			try {
 				await OnInitializingSuccessAsync();
-			} catch (AggregateException ex) {
+			} catch (Exception ex) {
 				OnInitializingError(ex);
 			}
 

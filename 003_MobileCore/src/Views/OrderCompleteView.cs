@@ -27,10 +27,10 @@ namespace Mobile.Core.Views {
 		{
 			base.OnInitializing ();
 
-			// Only AggregateException is handed to OnInitializingError.
+			// An exception the await rethrows is handed to OnInitializingError.
 			try {
 				await OnInitializingSuccessAsync ();
-			} catch (AggregateException exception) {
+			} catch (Exception exception) {
 				OnInitializingError (exception);
 			}
 		}

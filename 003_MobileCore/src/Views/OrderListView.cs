@@ -32,7 +32,7 @@ namespace Mobile.Core.Views
 
                 await OnInitializingSuccessAsync();
             }
-            catch (AggregateException e)
+            catch (Exception e)
             {
                 OnInitializingError(e);
             }

@@ -19,8 +19,7 @@ namespace Mobile.Core.Views
         }
 
         /// <summary>
-        /// Only AggregateException is caught. Any other exception thrown while building the layout
-        /// escapes this async void method.
+        /// An exception thrown while building the layout is logged and shown as an alert.
         /// </summary>
         protected override async void OnInitializing()
         {
@@ -30,7 +29,7 @@ namespace Mobile.Core.Views
             {
                 await OnInitializingSuccessAsync();
             }
-            catch (AggregateException e)
+            catch (Exception e)
             {
                 this.LogWithAlert(e, Core.Resources.Labels.Error_LoadingListFailed);
             }
