@@ -173,6 +173,36 @@ namespace Mobile.Tests
         });
 
         [Fact]
+        public void AnAddressSaveTheServerRefusesShowsTheAlertAndStays() => MainThread.Run(async () =>
+        {
+            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
+            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
+            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == AddressType.Mail.ToString()));
+            var editor = await ShownAsync<ManageAddressView>();
+            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
+            Entry(editor, Labels.Address1).Text = "PO Box 2290";
+            await DoneRefusedAsync(editor, Labels.Error_SaveAddress);
+        });
+
+        [Fact]
+        public void AProfileSaveTheServerRefusesShowsTheAlertAndStays() => MainThread.Run(async () =>
+        {
+            var page = await OpenAsync<ManageProfileView>(Labels.Profile);
+            await AppHarness.WaitUntilAsync(() => Entry(page, Labels.FirstName).Text == Member.FirstName);
+            Entry(page, Labels.PhoneNumber).Text = "801-555-0778";
+            await DoneRefusedAsync(page, "Unable to save customer profile, please try again");
+        });
+
+        [Fact]
+        public void ACardSaveTheServerRefusesShowsTheAlertAndStays() => MainThread.Run(async () =>
+        {
+            var page = await OpenPaymentMethodAsync();
+            FillCard(page, CardNumber, DateTime.Today.Year + 2);
+            PhoneStandIn.Answers.Enqueue(Labels.Yes);
+            await DoneRefusedAsync(page, Labels.Error_SavePaymentMethod);
+        });
+
+        [Fact]
         public void APhotoTakenOnThePhoneBecomesTheAvatarAndRemovingItSetsTheDefault() => MainThread.Run(async () =>
         {
             var portal = await OpenAsync<AccountPortalView>(null);
@@ -228,6 +258,21 @@ namespace Mobile.Tests
             Entry(page, Labels.Address1).Text = "5 Billing Lane";
             Entry(page, Labels.City).Text = "Sandy";
             Entry(page, Labels.Zip).Text = "84070";
+        }
+
+        /// <summary>
+        /// Ends the app's session on the server, so the server refuses the save, taps Done and
+        /// checks that the page alerts with that message and stays.
+        /// </summary>
+        async Task DoneRefusedAsync(Page page, string message)
+        {
+            await App.ExigoMobileApi.LoginService.DeAuth(App.Sqlite.GetJwt().Token);
+            var dialogs = PhoneStandIn.Dialogs.Count;
+            Done(page);
+
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Skip(dialogs).Any(d => d.Message == message) || _master.CurrentPage() != page);
+            Assert.Same(page, _master.CurrentPage());
+            Assert.Equal(message, PhoneStandIn.Dialogs.Last().Message);
         }
 
         async Task<T> ShownAsync<T>() where T : Page

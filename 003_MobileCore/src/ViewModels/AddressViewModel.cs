@@ -364,8 +364,13 @@ namespace Mobile.Core.ViewModels
             catch (Exception e)
             {
                 await SetDataError(e);
+                // Rethrown, so DoneCommand alerts and stays on the page.
+                throw;
             }
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         ICommand _doneCommand;
@@ -395,8 +400,8 @@ namespace Mobile.Core.ViewModels
                                try
                                {
                                    await SaveAsync();
-                                   // Navigation and the "Refresh" message follow the save, which
-                                   // handles its own errors.
+                                   // Navigation and the "Refresh" message follow only a save that
+                                   // succeeded; a failed one throws to the alert below.
                                    await App.Navigation.PopAsync(false);
                                    App.Logger.Log(string.Format("Customer {0} address updated", Type.ToString()), null, null);
                                    MessagingCenter.Send(this, "Refresh");

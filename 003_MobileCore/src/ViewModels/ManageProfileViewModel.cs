@@ -103,8 +103,8 @@ namespace Mobile.Core.ViewModels
                     {
                         try
                         {
-                            // SaveAsync reports its own errors through SetDataError, so the catch
-                            // here only sees failures outside that path.
+                            // SaveAsync records its errors through SetDataError and rethrows them,
+                            // so a failed save alerts here and the page stays.
                             await SaveAsync();
                             App.Logger.Log("Customer profile information Updated", null, null);
                             // Navigation happens only after the save call returns.
@@ -163,9 +163,13 @@ namespace Mobile.Core.ViewModels
             catch (Exception e)
             {
                 await SetDataError(e);
+                throw;
             }
-            // Cleared after both success and a handled failure.
-            IsBusy = false;
+            finally
+            {
+                // Cleared after both success and failure.
+                IsBusy = false;
+            }
         }
 
         public Profile ToProfile(ManageProfileViewModel manageProfileViewModel)

@@ -468,10 +468,13 @@ namespace Mobile.Core.ViewModels.Account
             catch (Exception ex)
             {
                 await this.SetDataError(ex);
+                // Rethrown, so DoneCommand alerts and stays on the page.
+                throw;
             }
-            // This is reached on both success and failure, because the catch swallows the
-            // exception.
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
         #endregion
         #endregion
