@@ -463,6 +463,11 @@ namespace Mobile.Core.ViewModels.Account
                     };
                     await App.DataService.SetAccountCheckingAsync(request);
                 }
+                else
+                {
+                    // A new card or bank account has no place of its own on the account.
+                    throw new NotSupportedException(PaymentMethodType + " is not saved on the account.");
+                }
 
             }
             catch (Exception ex)
