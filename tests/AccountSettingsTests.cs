@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
+using Mobile.Core.Caching;
 using Mobile.Core.Controls;
 using Mobile.Core.Models;
 using Mobile.Core.Resources;
@@ -88,6 +89,29 @@ namespace Mobile.Tests
             Assert.Equal(new[] { before.City, before.State, before.Zip, before.Country },
                 new[] { Member.MainAddress.City, Member.MainAddress.State, Member.MainAddress.Zip, Member.MainAddress.Country });
             await AppHarness.WaitUntilAsync(() => _master.CurrentPage() == list && list.Descendants<Label>().Any(l => l.Text == "77 Harbour Road"));
+        });
+
+        [Fact]
+        public void SwitchingTheCountryBackBeforeTheOtherRegionsArriveKeepsTheState() => MainThread.Run(async () =>
+        {
+            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
+            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
+            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == AddressType.Main.ToString()));
+            var editor = await ShownAsync<ManageAddressView>();
+            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
+            var (country, state) = (editor.Descendants<FloatLabelPicker>().First(), editor.Descendants<FloatLabelPicker>().Last());
+            await App.Cache.InvalidateAsync("Regions_MX");
+
+            // The United States' regions come back at once from the cache; the server, held, answers
+            // Mexico's only after the member has switched back.
+            lock (_app.Server.App.Services.GetRequiredService<Store>())
+            {
+                country.SelectedValue = "MX";
+                country.SelectedValue = "US";
+            }
+
+            await AppHarness.WaitUntilAsync(() => App.Sqlite.Query<DataCacheBlob>(db => db.Table<DataCacheBlob>().Where(b => b.BlobID == "Regions_MX")).Any());
+            Assert.Equal(new object[] { "US", Member.MainAddress.State }, new[] { country.SelectedValue, state.SelectedValue });
         });
 
         [Fact]

@@ -260,6 +260,8 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var regions = await App.DataService.GetRegionsAsync(countryCode);
+                // A load for a country no longer chosen is dropped, so the latest choice's regions stay.
+                if (!string.IsNullOrEmpty(Country) && Country != countryCode) return false;
                 Regions = regions.Select(c => new ListPickerItem { Description = c.RegionDescription, Value = c.RegionCode })
                                     .OrderBy(c => c.Description)
                                     .ToList();
