@@ -330,6 +330,8 @@ namespace Mobile.Core.ViewModels.Account
             {
                 // An empty or null country code loads the "US" regions.
                 CountryRegion[] regions = await App.DataService.GetRegionsAsync(!string.IsNullOrEmpty(countryCode) ? countryCode : "US");
+                // A load for a country no longer chosen is dropped, so the latest choice's regions stay.
+                if (countryCode != this.BillingCountry) return false;
                 Regions = regions.Select(c => new ListItem<string>
                 {
                     Description = c.RegionDescription,
@@ -368,6 +370,7 @@ namespace Mobile.Core.ViewModels.Account
                         defaultRegion = firstRegion != null ? firstRegion.Value : string.Empty;
                     }
 
+                    if (countryCode != this.BillingCountry) return false;
                     this.BillingState = defaultRegion;
                 }
                 // This is raised even when BillingState did not change, so a picker bound to the
