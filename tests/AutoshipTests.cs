@@ -7,6 +7,7 @@ using Mobile.Core.Resources;
 using Mobile.Core.Utilities;
 using Mobile.Core.Views;
 using Mobile.Tests.Support;
+using Phone;
 using Xamarin.Forms;
 using Xunit;
 
@@ -75,6 +76,18 @@ namespace Mobile.Tests
             Assert.True(empty.IsVisible);
             Assert.Contains(empty.Descendants<Label>(), l => l.Text == Labels.NoAutoshipFound);
             Assert.False(Button(page, Labels.Edit).ParentView.IsVisible);
+        });
+
+        [Fact]
+        public void AnAutoshipThatCannotBeReadOfflineAlertsAndLeavesTheBusyState() => MainThread.Run(async () =>
+        {
+            var master = await _app.SignInToMasterAsync();
+            App.ExigoMobileApi = new SyraRio.SolneniaMobileApi("offline", "http://127.0.0.1:9/"); // nothing answers there
+            var dialogs = PhoneStandIn.Dialogs.Count;
+            var page = Assert.IsType<MyAutoshipView>(master.OpenMenu(Labels.MyAutoship));
+
+            await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Count > dialogs);
+            Assert.False(page.ViewModel.IsBusy);
         });
 
         async Task<(MasterView, MyAutoshipView)> OpenAutoshipAsync(string login = ApiServerFixture.MemberLogin, string password = ApiServerFixture.MemberPassword)

@@ -43,11 +43,15 @@ namespace Mobile.Core.ViewModels
         public async Task GetAutoOrderAsync()
         {
             IsBusy = true;
-
-            // If the call throws, IsBusy stays true because there is no try/finally here.
-            AutoOrder = await App.DataService.GetCustomerFirstAutoOrderAsync(App.Identity.CustomerID);
-
-            IsBusy = false;
+            try
+            {
+                AutoOrder = await App.DataService.GetCustomerFirstAutoOrderAsync(App.Identity.CustomerID);
+            }
+            finally
+            {
+                // Cleared when the call throws as well; the view alerts with its exception.
+                IsBusy = false;
+            }
         }
 
         
