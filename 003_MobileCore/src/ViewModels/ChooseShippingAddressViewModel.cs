@@ -197,8 +197,9 @@ namespace Mobile.Core.ViewModels
 
 	            await App.Navigation.PopAsync();
             }
-	        catch
+	        catch (Exception exception)
 	        {
+	            Page.LogWithAlert(exception, Labels.Error_SaveAddress);
 	        }
 
 	    }
