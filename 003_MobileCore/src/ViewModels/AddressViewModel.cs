@@ -267,10 +267,10 @@ namespace Mobile.Core.ViewModels
                                     .ToList();
                 var exitingRegion = this.State;
                 // If the current state is not in the new country's list, the first region is
-                // chosen; First throws when the list is empty.
+                // chosen; a country without regions leaves no state.
                 if (Regions.All((c) => (string)c.Value != exitingRegion))
                 {
-                    State = (string)Regions.First().Value;
+                    State = (string)Regions.FirstOrDefault()?.Value;
                 }
                 // Raised even when State is unchanged so pickers rebind to the newly loaded list.
                 OnPropertyChanged("State");
