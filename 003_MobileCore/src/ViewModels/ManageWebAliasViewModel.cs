@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Mobile.Core.Views;
 using Xamarin.Forms;
@@ -51,9 +52,9 @@ namespace Mobile.Core.ViewModels
             WebAlias_URL = App.DataService.GetReplicatedSite();
         }
 
-        public void UpdateWebAlias()
+        public Task UpdateWebAlias()
         {
-            App.DataService.UpdateWebAlias(WebAlias);
+            return App.DataService.UpdateWebAlias(WebAlias);
         }
 
         public ICommand DoneCommand
