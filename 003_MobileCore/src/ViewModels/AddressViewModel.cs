@@ -260,15 +260,17 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var regions = await App.DataService.GetRegionsAsync(countryCode);
+                // A load for a country no longer chosen is dropped, so the latest choice's regions stay.
+                if (!string.IsNullOrEmpty(Country) && Country != countryCode) return false;
                 Regions = regions.Select(c => new ListPickerItem { Description = c.RegionDescription, Value = c.RegionCode })
                                     .OrderBy(c => c.Description)
                                     .ToList();
                 var exitingRegion = this.State;
                 // If the current state is not in the new country's list, the first region is
-                // chosen; First throws when the list is empty.
+                // chosen; a country without regions leaves no state.
                 if (Regions.All((c) => (string)c.Value != exitingRegion))
                 {
-                    State = (string)Regions.First().Value;
+                    State = (string)Regions.FirstOrDefault()?.Value;
                 }
                 // Raised even when State is unchanged so pickers rebind to the newly loaded list.
                 OnPropertyChanged("State");
@@ -364,8 +366,13 @@ namespace Mobile.Core.ViewModels
             catch (Exception e)
             {
                 await SetDataError(e);
+                // Rethrown, so DoneCommand alerts and stays on the page.
+                throw;
             }
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         ICommand _doneCommand;
@@ -395,8 +402,8 @@ namespace Mobile.Core.ViewModels
                                try
                                {
                                    await SaveAsync();
-                                   // Navigation and the "Refresh" message follow the save, which
-                                   // handles its own errors.
+                                   // Navigation and the "Refresh" message follow only a save that
+                                   // succeeded; a failed one throws to the alert below.
                                    await App.Navigation.PopAsync(false);
                                    App.Logger.Log(string.Format("Customer {0} address updated", Type.ToString()), null, null);
                                    MessagingCenter.Send(this, "Refresh");

@@ -330,6 +330,8 @@ namespace Mobile.Core.ViewModels.Account
             {
                 // An empty or null country code loads the "US" regions.
                 CountryRegion[] regions = await App.DataService.GetRegionsAsync(!string.IsNullOrEmpty(countryCode) ? countryCode : "US");
+                // A load for a country no longer chosen is dropped, so the latest choice's regions stay.
+                if (countryCode != this.BillingCountry) return false;
                 Regions = regions.Select(c => new ListItem<string>
                 {
                     Description = c.RegionDescription,
@@ -368,6 +370,7 @@ namespace Mobile.Core.ViewModels.Account
                         defaultRegion = firstRegion != null ? firstRegion.Value : string.Empty;
                     }
 
+                    if (countryCode != this.BillingCountry) return false;
                     this.BillingState = defaultRegion;
                 }
                 // This is raised even when BillingState did not change, so a picker bound to the
@@ -463,15 +466,23 @@ namespace Mobile.Core.ViewModels.Account
                     };
                     await App.DataService.SetAccountCheckingAsync(request);
                 }
+                else
+                {
+                    // A new card or bank account has no place of its own on the account.
+                    throw new NotSupportedException(PaymentMethodType + " is not saved on the account.");
+                }
 
             }
             catch (Exception ex)
             {
                 await this.SetDataError(ex);
+                // Rethrown, so DoneCommand alerts and stays on the page.
+                throw;
             }
-            // This is reached on both success and failure, because the catch swallows the
-            // exception.
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
         #endregion
         #endregion
