@@ -90,6 +90,8 @@ namespace Mobile.Tests
             var (_, list) = await OpenCalendarAsync();
             var buttons = list.Descendants<Button>().ToList();
             Button previous = buttons.Single(b => b.Text == "<"), next = buttons.Single(b => b.Text == ">");
+            var loaded = new List<DateTime>();
+            list.ViewModel.Refresh += (s, e) => loaded.Add(new DateTime(list.ViewModel.SelectedYear, list.ViewModel.SelectedMonth, 1));
 
             while (previous.IsEnabled)
                 previous.SendClicked();
@@ -97,6 +99,8 @@ namespace Mobile.Tests
             while (next.IsEnabled)
                 next.SendClicked();
             Assert.Equal((12, DateTime.Now.Year + 1), (list.ViewModel.SelectedMonth, list.ViewModel.SelectedYear));
+            // Each click loads only the month it moves to, also across a year's end.
+            Assert.All(loaded.Zip(loaded.Skip(1)), m => Assert.Equal(1, Math.Abs(m.Second.Year * 12 + m.Second.Month - m.First.Year * 12 - m.First.Month)));
             await LoadedAsync();
         });
 

@@ -168,12 +168,13 @@ namespace Mobile.Core.ViewModels
         }
         public async Task GotoPreviousMonth()
         {
-            // The year changes before the month, so each setter raises Refresh and there is a
-            // brief in-between state; for example, January 2024 becomes January 2023 before it
-            // becomes December 2023.
+            // On a year change the year is set and announced without UpdateOptions, so only the
+            // month's setter raises Refresh, once, for the month moved to; January 2024 becomes
+            // December 2023 with no load of January 2023.
             if (SelectedMonth == 1)
             {
-                SelectedYear -= 1;
+                _selectedYear -= 1;
+                base.OnPropertyChanged("SelectedYear");
                 SelectedMonth = 12;
             }
             else
@@ -186,7 +187,8 @@ namespace Mobile.Core.ViewModels
         {
             if (SelectedMonth == 12)
             {
-                SelectedYear += 1;
+                _selectedYear += 1;
+                base.OnPropertyChanged("SelectedYear");
                 SelectedMonth = 1;
             }
             else

@@ -73,8 +73,8 @@ namespace Mobile.Core.Views
         }
 
         /// <summary>
-        /// Loads run one after another, so the months that GotoPreviousMonth and GotoNextMonth
-        /// pass through on a year change never overwrite the month they end on.
+        /// Loads run one after another, so a month left before its load ends never overwrites the
+        /// month moved to.
         /// </summary>
         private Task Reload()
         {
