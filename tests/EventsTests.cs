@@ -50,6 +50,14 @@ namespace Mobile.Tests
             var next = month.AddMonths(1);
             await LoadedAsync();
             Assert.Equal(Weeks(weekly.StartDate.Value, next), DaysOf(list, weekly.Title));
+
+            // Two quick clicks: each load shows the weekly event on the weeks of its own month.
+            var shown = new List<List<int>>();
+            list.ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "Events") shown.Add(DaysOf(list, weekly.Title)); };
+            list.Descendants<Button>().Single(b => b.Text == ">").SendClicked();
+            list.Descendants<Button>().Single(b => b.Text == ">").SendClicked();
+            await LoadedAsync();
+            Assert.Equal(new[] { Weeks(weekly.StartDate.Value, next.AddMonths(1)), Weeks(weekly.StartDate.Value, next.AddMonths(2)) }, shown);
         });
 
         [Fact]

@@ -208,7 +208,7 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var events = await App.DataService.GetCalendarItemsAsync(identity.CustomerID, startDateMonth, finalDateMonth);
-                await this.ExpandRepeatEvents(events);
+                await this.ExpandRepeatEvents(events, startDateMonth);
                 // Items without a StartDate are grouped under default(DateTime) instead of being
                 // dropped; repeating events fetched from an earlier month show only their repeats.
                 Events = events
@@ -230,9 +230,9 @@ namespace Mobile.Core.ViewModels
         /// <summary>
         /// Appends generated occurrences of recurring events to the list passed in. The fetched
         /// originals are kept, so the expansion adds only the extra days. Items with no start or
-        /// end date are never expanded.
+        /// end date are never expanded. currentMonth is the month fetched, read before the fetch.
         /// </summary>
-        private async Task ExpandRepeatEvents(List<CalendarItem> events)
+        private async Task ExpandRepeatEvents(List<CalendarItem> events, DateTime currentMonth)
         {
             var calendarItems = new List<CalendarItem>();
             foreach (var calendarItem in events)
@@ -246,7 +246,6 @@ namespace Mobile.Core.ViewModels
                     continue;
                 }
 
-                var currentMonth = new DateTime(SelectedYear, SelectedMonth, 1);
                 // A daily event that spans several days gets one copy for each day after the
                 // first. Only StartDate moves; EndDate stays the original.
                 if (calendarItem.CalendarItemRepeatTypeID == (int)CalendarItemRepeatType.Daily && calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
@@ -444,7 +443,7 @@ namespace Mobile.Core.ViewModels
                     {
                         // The same day number is placed in the selected month and clamped to its
                         // length; a start on the 31st shows on the 30th in a 30-day month.
-                        ci.StartDate = new DateTime(SelectedYear, SelectedMonth, Math.Min(calendarItem.StartDate.Value.Day, DateTime.DaysInMonth(SelectedYear, SelectedMonth)));
+                        ci.StartDate = new DateTime(currentMonth.Year, currentMonth.Month, Math.Min(calendarItem.StartDate.Value.Day, DateTime.DaysInMonth(currentMonth.Year, currentMonth.Month)));
                     }
 
                     // In the month where the event starts, the fetched original already covers it.
@@ -496,7 +495,7 @@ namespace Mobile.Core.ViewModels
                         };
                         if (ci.StartDate.HasValue)
                         {
-                            ci.StartDate = new DateTime(SelectedYear, calendarItem.StartDate.Value.Month, Math.Min(calendarItem.StartDate.Value.Day, DateTime.DaysInMonth(SelectedYear, calendarItem.StartDate.Value.Month)));
+                            ci.StartDate = new DateTime(currentMonth.Year, calendarItem.StartDate.Value.Month, Math.Min(calendarItem.StartDate.Value.Day, DateTime.DaysInMonth(currentMonth.Year, calendarItem.StartDate.Value.Month)));
                         }
 
                         // In the original year the fetched item already shows the event.
