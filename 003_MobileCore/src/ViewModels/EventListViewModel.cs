@@ -454,9 +454,7 @@ namespace Mobile.Core.ViewModels
 
                     if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                     {
-                        // Day-of-month difference, so a span that crosses a month end gives zero
-                        // or a negative count, and no extra days are added.
-                        var repeatedEventMonthDays = (calendarItem.EndDate.Value.Day - calendarItem.StartDate.Value.Day);
+                        var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
                         for (int j = 1; j <= repeatedEventMonthDays; j++)
                         {
                             var newCi = new CalendarItem
