@@ -195,6 +195,16 @@ namespace Mobile.Tests
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Member.Avatar.Take(4));
         });
 
+        [Fact]
+        public void PickersSelectByValueWhenAnEntryHasNoValue()
+        {
+            var picker = new ListPicker { SelectedValue = "MX" };
+            picker.ItemsSource = new List<ListPickerItem> { new ListPickerItem(), new ListPickerItem("CA", "Canada"), new ListPickerItem("MX", "Mexico") };
+            Assert.Equal(2, picker.SelectedIndex);
+            picker.SelectedValue = "CA";
+            Assert.Equal(1, picker.SelectedIndex);
+        }
+
         /// <summary>
         /// Signs in, opens Settings from the menu and, given a row's text, taps it and gives the page it opens.
         /// </summary>

@@ -113,7 +113,7 @@ namespace Mobile.Core.Controls
 
                         // Keeps the current SelectedValue when the new list contains it; otherwise
                         // the first entry is chosen.
-                        var currentItem = itemsSource.FirstOrDefault(o => o.Value.Equals(view.SelectedValue));
+                        var currentItem = itemsSource.FirstOrDefault(o => object.Equals(o.Value, view.SelectedValue));
 
                         var selectedIndex = 0;
                         if (currentItem != null)
@@ -148,7 +148,7 @@ namespace Mobile.Core.Controls
                 var view = bindable as ListPicker;
                 if (newValue != null && view != null && view.ItemsSource != null)
                 {
-                    var items = view.ItemsSource.FirstOrDefault(o => o.Value.Equals(newValue));
+                    var items = view.ItemsSource.FirstOrDefault(o => object.Equals(o.Value, newValue));
 
                     if (items != null)
                         view.SelectedIndex = view.ItemsSource.IndexOf(items);
