@@ -203,6 +203,12 @@ namespace Mobile.Tests
             Assert.Equal(2, picker.SelectedIndex);
             picker.SelectedValue = "CA";
             Assert.Equal(1, picker.SelectedIndex);
+
+            var typed = new ListPicker<string> { SelectedValue = "MX" };
+            typed.ItemsSource = new List<ListItem<string>> { new ListItem<string> { Description = "" }, new ListItem<string> { Value = "CA", Description = "Canada" }, new ListItem<string> { Value = "MX", Description = "Mexico" } };
+            Assert.Equal(2, typed.SelectedIndex);
+            typed.SelectedValue = "CA";
+            Assert.Equal(1, typed.SelectedIndex);
         }
 
         /// <summary>

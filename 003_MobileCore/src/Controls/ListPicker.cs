@@ -278,7 +278,7 @@ namespace Mobile.Core.Controls
 
                     // Reselects the entry whose Value equals SelectedValue, so a value set before
                     // the list arrived still applies.
-                    ListItem<T> value = lst.FirstOrDefault(c => c.Value.Equals(picker.SelectedValue));
+                    ListItem<T> value = lst.FirstOrDefault(c => Equals(c.Value, picker.SelectedValue));
                     if (value != null)
                     {
                         // IndexOf compares ListItem instances by reference, since ListItem<T> does
@@ -324,7 +324,7 @@ namespace Mobile.Core.Controls
                 // no entry leaves the selection as it was.
                 if (val != null && picker != null && picker.ItemsSource != null)
                 {
-                    ListItem<T> value = picker.ItemsSource.FirstOrDefault(c => c.Value.Equals(val));
+                    ListItem<T> value = picker.ItemsSource.FirstOrDefault(c => Equals(c.Value, val));
                     if (value != null)
                     {
                         picker.SelectedIndex = picker.ItemsSource.IndexOf(value);
