@@ -117,7 +117,7 @@ namespace Mobile.Core.Controls
 
                         var selectedIndex = 0;
                         if (currentItem != null)
-                            selectedIndex = view.Items.IndexOf(currentItem.Description);
+                            selectedIndex = itemsSource.IndexOf(currentItem);
 
                         view.SelectedIndex = selectedIndex;
                     }
