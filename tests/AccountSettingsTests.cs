@@ -249,6 +249,22 @@ namespace Mobile.Tests
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Member.Avatar.Take(4));
         });
 
+        [Fact]
+        public void PickersSelectByValueWhenAnEntryHasNoValue()
+        {
+            var picker = new ListPicker { SelectedValue = "MX" };
+            picker.ItemsSource = new List<ListPickerItem> { new ListPickerItem(), new ListPickerItem("CA", "Canada"), new ListPickerItem("MX", "Mexico") };
+            Assert.Equal(2, picker.SelectedIndex);
+            picker.SelectedValue = "CA";
+            Assert.Equal(1, picker.SelectedIndex);
+
+            var typed = new ListPicker<string> { SelectedValue = "MX" };
+            typed.ItemsSource = new List<ListItem<string>> { new ListItem<string> { Description = "" }, new ListItem<string> { Value = "CA", Description = "Canada" }, new ListItem<string> { Value = "MX", Description = "Mexico" } };
+            Assert.Equal(2, typed.SelectedIndex);
+            typed.SelectedValue = "CA";
+            Assert.Equal(1, typed.SelectedIndex);
+        }
+
         /// <summary>
         /// Signs in, opens Settings from the menu and, given a row's text, taps it and gives the page it opens.
         /// </summary>

@@ -50,6 +50,14 @@ namespace Mobile.Tests
             var next = month.AddMonths(1);
             await LoadedAsync();
             Assert.Equal(Weeks(weekly.StartDate.Value, next), DaysOf(list, weekly.Title));
+
+            // Two quick clicks: each load shows the weekly event on the weeks of its own month.
+            var shown = new List<List<int>>();
+            list.ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "Events") shown.Add(DaysOf(list, weekly.Title)); };
+            list.Descendants<Button>().Single(b => b.Text == ">").SendClicked();
+            list.Descendants<Button>().Single(b => b.Text == ">").SendClicked();
+            await LoadedAsync();
+            Assert.Equal(new[] { Weeks(weekly.StartDate.Value, next.AddMonths(1)), Weeks(weekly.StartDate.Value, next.AddMonths(2)) }, shown);
         });
 
         [Fact]
@@ -90,6 +98,8 @@ namespace Mobile.Tests
             var (_, list) = await OpenCalendarAsync();
             var buttons = list.Descendants<Button>().ToList();
             Button previous = buttons.Single(b => b.Text == "<"), next = buttons.Single(b => b.Text == ">");
+            var loaded = new List<DateTime>();
+            list.ViewModel.Refresh += (s, e) => loaded.Add(new DateTime(list.ViewModel.SelectedYear, list.ViewModel.SelectedMonth, 1));
 
             while (previous.IsEnabled)
                 previous.SendClicked();
@@ -97,6 +107,8 @@ namespace Mobile.Tests
             while (next.IsEnabled)
                 next.SendClicked();
             Assert.Equal((12, DateTime.Now.Year + 1), (list.ViewModel.SelectedMonth, list.ViewModel.SelectedYear));
+            // Each click loads only the month it moves to, also across a year's end.
+            Assert.All(loaded.Zip(loaded.Skip(1)), m => Assert.Equal(1, Math.Abs(m.Second.Year * 12 + m.Second.Month - m.First.Year * 12 - m.First.Month)));
             await LoadedAsync();
         });
 

@@ -113,11 +113,11 @@ namespace Mobile.Core.Controls
 
                         // Keeps the current SelectedValue when the new list contains it; otherwise
                         // the first entry is chosen.
-                        var currentItem = itemsSource.FirstOrDefault(o => o.Value.Equals(view.SelectedValue));
+                        var currentItem = itemsSource.FirstOrDefault(o => object.Equals(o.Value, view.SelectedValue));
 
                         var selectedIndex = 0;
                         if (currentItem != null)
-                            selectedIndex = view.Items.IndexOf(currentItem.Description);
+                            selectedIndex = itemsSource.IndexOf(currentItem);
 
                         view.SelectedIndex = selectedIndex;
                     }
@@ -148,7 +148,7 @@ namespace Mobile.Core.Controls
                 var view = bindable as ListPicker;
                 if (newValue != null && view != null && view.ItemsSource != null)
                 {
-                    var items = view.ItemsSource.FirstOrDefault(o => o.Value.Equals(newValue));
+                    var items = view.ItemsSource.FirstOrDefault(o => object.Equals(o.Value, newValue));
 
                     if (items != null)
                         view.SelectedIndex = view.ItemsSource.IndexOf(items);
@@ -278,7 +278,7 @@ namespace Mobile.Core.Controls
 
                     // Reselects the entry whose Value equals SelectedValue, so a value set before
                     // the list arrived still applies.
-                    ListItem<T> value = lst.FirstOrDefault(c => c.Value.Equals(picker.SelectedValue));
+                    ListItem<T> value = lst.FirstOrDefault(c => Equals(c.Value, picker.SelectedValue));
                     if (value != null)
                     {
                         // IndexOf compares ListItem instances by reference, since ListItem<T> does
@@ -324,7 +324,7 @@ namespace Mobile.Core.Controls
                 // no entry leaves the selection as it was.
                 if (val != null && picker != null && picker.ItemsSource != null)
                 {
-                    ListItem<T> value = picker.ItemsSource.FirstOrDefault(c => c.Value.Equals(val));
+                    ListItem<T> value = picker.ItemsSource.FirstOrDefault(c => Equals(c.Value, val));
                     if (value != null)
                     {
                         picker.SelectedIndex = picker.ItemsSource.IndexOf(value);
