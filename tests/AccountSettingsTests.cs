@@ -75,12 +75,8 @@ namespace Mobile.Tests
         [Fact]
         public void EditingTheMainAddressSavesItOnTheCustomer() => MainThread.Run(async () =>
         {
-            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
-            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
+            var (list, editor) = await OpenAddressEditorAsync(AddressType.Main);
             var before = Member.MainAddress;
-            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == AddressType.Main.ToString()));
-            var editor = await ShownAsync<ManageAddressView>();
-            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
 
             Entry(editor, Labels.Address1).Text = "77 Harbour Road";
             Done(editor);
@@ -94,11 +90,7 @@ namespace Mobile.Tests
         [Fact]
         public void SwitchingTheCountryBackBeforeTheOtherRegionsArriveKeepsTheState() => MainThread.Run(async () =>
         {
-            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
-            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
-            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == AddressType.Main.ToString()));
-            var editor = await ShownAsync<ManageAddressView>();
-            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
+            var (_, editor) = await OpenAddressEditorAsync(AddressType.Main);
             var (country, state) = (editor.Descendants<FloatLabelPicker>().First(), editor.Descendants<FloatLabelPicker>().Last());
             await App.Cache.InvalidateAsync("Regions_MX");
 
@@ -199,11 +191,7 @@ namespace Mobile.Tests
         [Fact]
         public void AnAddressSaveTheServerRefusesShowsTheAlertAndStays() => MainThread.Run(async () =>
         {
-            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
-            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
-            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == AddressType.Mail.ToString()));
-            var editor = await ShownAsync<ManageAddressView>();
-            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
+            var (_, editor) = await OpenAddressEditorAsync(AddressType.Mail);
             Entry(editor, Labels.Address1).Text = "PO Box 2290";
             await DoneRefusedAsync(editor, Labels.Error_SaveAddress);
         });
@@ -313,6 +301,19 @@ namespace Mobile.Tests
             await AppHarness.WaitUntilAsync(() => PhoneStandIn.Dialogs.Skip(dialogs).Any(d => d.Message == message) || _master.CurrentPage() != page);
             Assert.Same(page, _master.CurrentPage());
             Assert.Equal(message, PhoneStandIn.Dialogs.Last().Message);
+        }
+
+        /// <summary>
+        /// Opens the address list, taps the address of that type and waits for its editor's pickers to fill.
+        /// </summary>
+        async Task<(ManageAddressesView List, ManageAddressView Editor)> OpenAddressEditorAsync(AddressType type)
+        {
+            var list = await OpenAsync<ManageAddressesView>(Labels.UpdateAddress);
+            await AppHarness.WaitUntilAsync(() => list.Descendants<ListItemLayout>().Any());
+            Tap(list.Descendants<ListItemLayout>().Single(i => Text(i) == type.ToString()));
+            var editor = await ShownAsync<ManageAddressView>();
+            await AppHarness.WaitUntilAsync(() => editor.Descendants<FloatLabelPicker>().All(p => p.ItemsSource?.Count > 0));
+            return (list, editor);
         }
 
         async Task<T> ShownAsync<T>() where T : Page
