@@ -1,6 +1,9 @@
 // Replacement API server (stubs/MobileApi): the app's REST API can't be had here, so this small
 // ASP.NET Core server on 127.0.0.1 serves every call that 001 (SyraRio) makes, with the verbs,
 // paths, query keys, bodies and reply shapes 001 uses, on in-memory data seeded from seed.json.
+// Like a server across a network, it answers after the client has awaited its call: each request
+// waits ReplyDelay in the server before it is handled (on the same machine a reply could otherwise
+// arrive before the app's await, and the app's code after it would run inside the caller).
 // Start: dotnet run --project stubs/MobileApi -- --Port 5080
 using System.Globalization;
 using System.Text;
@@ -26,6 +29,9 @@ namespace MobileApi
             ["SeedPath"] = Path.Combine(AppContext.BaseDirectory, "seed.json"),
         };
 
+        /// <summary>How long each request waits before it is handled, as a reply across a network would.</summary>
+        public static readonly TimeSpan ReplyDelay = TimeSpan.FromMilliseconds(10);
+
         public static void Main(string[] args)
         {
             var config = new ConfigurationBuilder().AddInMemoryCollection(Defaults).AddEnvironmentVariables().AddCommandLine(args).Build();
@@ -47,6 +53,11 @@ namespace MobileApi
             var store = new Store(builder.Configuration["SeedPath"]);
             builder.Services.AddSingleton(store); // lets an in-process test look at what the server holds
             var app = builder.Build();
+            app.Use(async (context, next) =>
+            {
+                await Task.Delay(ReplyDelay);
+                await next(context);
+            });
             new Api(store, app.Configuration["Sha256Key"], Version.Parse(app.Configuration["MinimumVersion"])).Map(app);
             app.StartAsync().GetAwaiter().GetResult();
             return app;
