@@ -59,7 +59,7 @@ namespace SyraRio.Services
 
             var content = new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = response = await _client.PostAsync("customer/update", content);
+            HttpResponseMessage response = await _client.PostAsync("customer/update", content);
 
             if (response.IsSuccessStatusCode)
             {
@@ -93,7 +93,7 @@ namespace SyraRio.Services
 
             var content = new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = response = await _client.PostAsync("customer/site", content);
+            HttpResponseMessage response = await _client.PostAsync("customer/site", content);
 
             if (response.IsSuccessStatusCode)
             {

@@ -139,7 +139,7 @@ namespace SyraRio.Services
 
             var content = new StringContent(JsonConvert.SerializeObject(input), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = response = await _client.PostAsync("events/delete", content);
+            HttpResponseMessage response = await _client.PostAsync("events/delete", content);
 
             if (response.IsSuccessStatusCode)
             {

@@ -29,7 +29,7 @@ namespace SyraRio.Services
             // the quoted string "AQID".
             var content = new StringContent(JsonConvert.SerializeObject(bytes), Encoding.UTF8, "application/json");
 
-            HttpResponseMessage response = response = await _client.PostAsync("image/customerAvatar", content);
+            HttpResponseMessage response = await _client.PostAsync("image/customerAvatar", content);
 
             if (response.IsSuccessStatusCode)
             {
