@@ -96,9 +96,7 @@ namespace SyraRio.Services
             {
                 var content = await response.Content.ReadAsStringAsync();
 
-                int[] ret = JsonConvert.DeserializeObject<int[]>(content);
-
-                return ret;
+                return JsonConvert.DeserializeObject<int[]>(content);
             }
 
             return null;

@@ -44,8 +44,7 @@ namespace SyraRio.Services
             {
                 var responseContent = await response.Content.ReadAsStringAsync();
                 JsonReply jsonResult = JsonConvert.DeserializeObject<JsonReply>(responseContent);
-                ProcessTransactionReply ret = JsonConvert.DeserializeObject<ProcessTransactionReply>(jsonResult.content, settings);
-                return ret;
+                return JsonConvert.DeserializeObject<ProcessTransactionReply>(jsonResult.content, settings);
             }
             return null;
         }
