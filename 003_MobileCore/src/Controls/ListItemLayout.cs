@@ -302,12 +302,12 @@ namespace Mobile.Core.Controls
 
             // Covers the full row width and the content height plus padding, so a tap anywhere on
             // the row reaches PrimaryGestures.
-            HitBox primaryGestureConainer = new HitBox();
+            HitBox primaryGestureContainer = new HitBox();
             foreach (var gesture in PrimaryGestures)
             {
-                primaryGestureConainer.GestureRecognizers.Add(gesture);
+                primaryGestureContainer.GestureRecognizers.Add(gesture);
             }
-            Children.Add(primaryGestureConainer,
+            Children.Add(primaryGestureContainer,
                 xConstraint: Constraint.Constant(0),
                 yConstraint: Constraint.Constant(0),
                 widthConstraint: Constraint.RelativeToParent(parent => parent.Width),
@@ -317,7 +317,7 @@ namespace Mobile.Core.Controls
             // meant for child views.
             if (PrimaryGestures.Count == 0)
             {
-                LowerChild(primaryGestureConainer);
+                LowerChild(primaryGestureContainer);
             }
         }
 
@@ -371,8 +371,8 @@ namespace Mobile.Core.Controls
                 // The inset that centres an icon of PrimaryIconSize in the 48 slot. The value is
                 // the slot minus the size, halved.
                 var iconMargin = (ListItemLayout.IconDimension - (int)PrimaryIconSize) / 2;
-                HitBox primaryGestureConainer = new HitBox();
-                Children.Add(primaryGestureConainer,
+                HitBox primaryIconContainer = new HitBox();
+                Children.Add(primaryIconContainer,
                     xConstraint: Constraint.Constant(boundaries.Left),
                     yConstraint: Constraint.Constant(boundaries.Top),
                     widthConstraint: Constraint.Constant(ListItemLayout.IconDimension),
@@ -380,9 +380,9 @@ namespace Mobile.Core.Controls
                 if (hasPrimaryIcon)
                 {
                     Children.Add(PrimaryIcon,
-                        xConstraint: Constraint.RelativeToView(primaryGestureConainer,
+                        xConstraint: Constraint.RelativeToView(primaryIconContainer,
                             (parent, sibling) => (sibling.X + 4)),
-                        yConstraint: Constraint.RelativeToView(primaryGestureConainer, (parent, sibling)
+                        yConstraint: Constraint.RelativeToView(primaryIconContainer, (parent, sibling)
                             => sibling.Y + (isSingleLine ? iconMargin : 0)),
                         widthConstraint: Constraint.Constant((int)PrimaryIconSize),
                         heightConstraint: Constraint.Constant((int)PrimaryIconSize));
@@ -394,7 +394,7 @@ namespace Mobile.Core.Controls
             {
                 // Secondary content
                 var secondaryContentX = Constraint.RelativeToParent(parent => parent.Width - boundaries.Right - SecondaryContentWidth);
-                var contentWidthX = Constraint.Constant(0);
+                var secondaryIconY = Constraint.Constant(0);
                 if (SecondaryContent != null)
                 {
                     // If the secondary content is a label, max it out
@@ -410,32 +410,31 @@ namespace Mobile.Core.Controls
                         yConstraint: Constraint.Constant(contentBodyY),
                         widthConstraint: Constraint.Constant(SecondaryContentWidth),
                         heightConstraint: null);
-                    // Despite its name, this is a y value: the trailing icon is placed directly
-                    // below the trailing content.
-                    contentWidthX = Constraint.RelativeToView(SecondaryContent, (parent, sibling) => sibling.Y + sibling.Height);
+                    // The trailing icon is placed directly below the trailing content.
+                    secondaryIconY = Constraint.RelativeToView(SecondaryContent, (parent, sibling) => sibling.Y + sibling.Height);
                 }
                 if (SecondaryIcon != null)
                 {
                     // The icon is offset by twice this value, which pushes it toward the slot's
                     // right edge instead of centring it.
                     var iconMargin = (ListItemLayout.IconDimension - (int)SecondaryIconSize) / 2;
-                    HitBox primaryGestureConainer = new HitBox();
+                    HitBox secondaryGestureContainer = new HitBox();
                     foreach (var gesture in SecondaryGestures)
                     {
-                        primaryGestureConainer.GestureRecognizers.Add(gesture);
+                        secondaryGestureContainer.GestureRecognizers.Add(gesture);
                     }
                     // The slot is widened and heightened by the padding so it reaches the row's
                     // right and top edges.
-                    Children.Add(primaryGestureConainer,
+                    Children.Add(secondaryGestureContainer,
                         xConstraint: secondaryContentX,
-                        yConstraint: contentWidthX,
+                        yConstraint: secondaryIconY,
                         widthConstraint: Constraint.Constant(ListItemLayout.IconDimension + boundaries.Right),
                         heightConstraint: Constraint.Constant(ListItemLayout.IconDimension + boundaries.Top)
                     );
                     Children.Add(SecondaryIcon,
-                        xConstraint: Constraint.RelativeToView(primaryGestureConainer, (parent, sibling)
+                        xConstraint: Constraint.RelativeToView(secondaryGestureContainer, (parent, sibling)
                             => sibling.X + iconMargin * 2),
-                        yConstraint: Constraint.RelativeToView(primaryGestureConainer, (parent, sibling)
+                        yConstraint: Constraint.RelativeToView(secondaryGestureContainer, (parent, sibling)
                             => sibling.Y + (isSingleLine || SecondaryContent != null ? iconMargin : boundaries.Top)),
                         widthConstraint: Constraint.Constant((int)SecondaryIconSize),
                         heightConstraint: Constraint.Constant((int)SecondaryIconSize));
@@ -444,11 +443,11 @@ namespace Mobile.Core.Controls
                     // taps. With them, it comes to the front so it wins over the primary tap area.
                     if (!SecondaryGestures.Any())
                     {
-                        LowerChild(primaryGestureConainer);
+                        LowerChild(secondaryGestureContainer);
                     }
                     else
                     {
-                        RaiseChild(primaryGestureConainer);
+                        RaiseChild(secondaryGestureContainer);
                     }
                 }
                 // Space taken from the primary text's width by the trailing column, plus one
@@ -483,12 +482,12 @@ namespace Mobile.Core.Controls
 
                 if (PrimaryGestures.Any())
                 {
-                    HitBox primaryGestureConainer = new HitBox();
+                    HitBox primaryGestureContainer = new HitBox();
                     foreach (var gesture in PrimaryGestures)
                     {
-                        primaryGestureConainer.GestureRecognizers.Add(gesture);
+                        primaryGestureContainer.GestureRecognizers.Add(gesture);
                     }
-                    Children.Add(primaryGestureConainer,
+                    Children.Add(primaryGestureContainer,
                         xConstraint: Constraint.Constant(0),
                         yConstraint: Constraint.Constant(0),
                         widthConstraint: SecondaryIcon != null && SecondaryGestures.Any() ? Constraint.RelativeToParent(parent => parent.Width - boundaries.Right - ListItemLayout.IconDimension) : Constraint.RelativeToParent(parent => parent.Width),
@@ -503,11 +502,11 @@ namespace Mobile.Core.Controls
                     // content here.
                     if (!PrimaryGestures.Any())
                     {
-                        LowerChild(primaryGestureConainer);
+                        LowerChild(primaryGestureContainer);
                     }
                     else
                     {
-                        RaiseChild(primaryGestureConainer);
+                        RaiseChild(primaryGestureContainer);
                     }
                 }
             }
