@@ -133,10 +133,10 @@ namespace Mobile.Core.Controls
                 var view = bindable as ListPicker;
                 if (newVal != null && view != null && view.ItemsSource != null)
                 {
-                    var items = view.ItemsSource.FirstOrDefault(o => o.Equals(newVal));
+                    var item = view.ItemsSource.FirstOrDefault(o => o.Equals(newVal));
 
-                    if (items != null)
-                        view.SelectedIndex = view.ItemsSource.IndexOf(items);
+                    if (item != null)
+                        view.SelectedIndex = view.ItemsSource.IndexOf(item);
                 }
             }
             catch { }
@@ -148,10 +148,10 @@ namespace Mobile.Core.Controls
                 var view = bindable as ListPicker;
                 if (newValue != null && view != null && view.ItemsSource != null)
                 {
-                    var items = view.ItemsSource.FirstOrDefault(o => object.Equals(o.Value, newValue));
+                    var item = view.ItemsSource.FirstOrDefault(o => object.Equals(o.Value, newValue));
 
-                    if (items != null)
-                        view.SelectedIndex = view.ItemsSource.IndexOf(items);
+                    if (item != null)
+                        view.SelectedIndex = view.ItemsSource.IndexOf(item);
                 }
             }
             catch { }
@@ -261,29 +261,29 @@ namespace Mobile.Core.Controls
         public static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Only a List<ListItem<T>> is shown; any other list type leaves the picker empty.
-            var lst = newValue as List<ListItem<T>>;
+            var items = newValue as List<ListItem<T>>;
 
             try
             {
                 var picker = bindable as ListPicker<T>;
                 picker.Items.Clear();
 
-                if (lst != null)
+                if (items != null)
                 {
 
-                    foreach (ListItem<T> item in lst)
+                    foreach (ListItem<T> item in items)
                     {
                         picker.Items.Add(item.Description);
                     }
 
                     // Reselects the entry whose Value equals SelectedValue, so a value set before
                     // the list arrived still applies.
-                    ListItem<T> value = lst.FirstOrDefault(c => Equals(c.Value, picker.SelectedValue));
-                    if (value != null)
+                    ListItem<T> currentItem = items.FirstOrDefault(c => Equals(c.Value, picker.SelectedValue));
+                    if (currentItem != null)
                     {
                         // IndexOf compares ListItem instances by reference, since ListItem<T> does
                         // not override Equals.
-                        picker.SelectedIndex = picker.ItemsSource.IndexOf(value);
+                        picker.SelectedIndex = picker.ItemsSource.IndexOf(currentItem);
                         picker.SelectedItem = picker.ItemsSource[picker.SelectedIndex];
                     }
                 }
@@ -324,10 +324,10 @@ namespace Mobile.Core.Controls
                 // no entry leaves the selection as it was.
                 if (val != null && picker != null && picker.ItemsSource != null)
                 {
-                    ListItem<T> value = picker.ItemsSource.FirstOrDefault(c => Equals(c.Value, val));
-                    if (value != null)
+                    ListItem<T> item = picker.ItemsSource.FirstOrDefault(c => Equals(c.Value, val));
+                    if (item != null)
                     {
-                        picker.SelectedIndex = picker.ItemsSource.IndexOf(value);
+                        picker.SelectedIndex = picker.ItemsSource.IndexOf(item);
                         picker.SelectedItem = picker.ItemsSource[picker.SelectedIndex];
                     }
                 }
