@@ -230,9 +230,9 @@ namespace Mobile.Core.Controls
                     {
                         // Any failure here, whether the lookup, a null address or a state not in
                         // the list, falls back to the first region.
-                        var Customer = await App.DataService.GetCustomerAsync(App.Identity.CustomerID, false, false);
+                        var customer = await App.DataService.GetCustomerAsync(App.Identity.CustomerID, false, false);
 
-                        defaultRegion = Regions.First(c => c.Value == Customer.MainAddress.State).Value;
+                        defaultRegion = Regions.First(c => c.Value == customer.MainAddress.State).Value;
                     }
                     catch
                     {
