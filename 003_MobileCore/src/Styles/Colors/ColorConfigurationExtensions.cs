@@ -22,9 +22,9 @@ namespace Mobile.Core.Styles.Colors
 		/// <summary>
 		/// Passes the negated interval to AddLuminosity, e.g. 0.25 becomes -0.25.
 		/// </summary>
-		public static Color Darken(this ColorConfiguration color, double inverval = 0.1)
+		public static Color Darken(this ColorConfiguration color, double interval = 0.1)
 		{
-			return color.Color.AddLuminosity(-inverval);
+			return color.Color.AddLuminosity(-interval);
 		}
 
 		public static Color Light(this ColorConfiguration color)
@@ -45,9 +45,9 @@ namespace Mobile.Core.Styles.Colors
 		/// <summary>
 		/// Adds the interval to the luminosity, passing the value unchanged to AddLuminosity.
 		/// </summary>
-		public static Color Lighten(this ColorConfiguration color, double inverval = 0.1)
+		public static Color Lighten(this ColorConfiguration color, double interval = 0.1)
 		{
-            return color.Color.AddLuminosity(inverval);
+            return color.Color.AddLuminosity(interval);
 		}
 	}
 }
