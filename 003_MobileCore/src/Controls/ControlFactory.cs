@@ -322,30 +322,22 @@ namespace Mobile.Core.Controls
 
         public FloatLabelEntry EmailEntry(string placeholder = null)
         {
-            var entry = Entry(placeholder ?? Labels.Email, Keyboard.Email);
-
-            return entry;
+            return Entry(placeholder ?? Labels.Email, Keyboard.Email);
         }
 
         public FloatLabelEntry PhoneEntry(string placeholder = null)
         {
-            var entry = Entry(placeholder ?? Labels.PhoneNumber, Keyboard.Telephone);
-
-            return entry;
+            return Entry(placeholder ?? Labels.PhoneNumber, Keyboard.Telephone);
         }
 
         public FloatLabelEntry NumericEntry(string placeholder = null)
         {
-            var entry = Entry(placeholder ?? Labels.Quantity, Keyboard.Numeric);
-
-            return entry;
+            return Entry(placeholder ?? Labels.Quantity, Keyboard.Numeric);
         }
 
         public FloatLabelEntry UrlEntry(string placeholder = null)
         {
-            var entry = Entry(placeholder ?? Labels.Url, Keyboard.Url);
-
-            return entry;
+            return Entry(placeholder ?? Labels.Url, Keyboard.Url);
         }
 
         public SearchBar SearchEntry(string placeholder = null)
@@ -386,9 +378,7 @@ namespace Mobile.Core.Controls
 
             var minDate = DateTime.Now.BeginningOfYear().AddYears(-100);
 
-            var datePicker = DatePicker(minDate, _18YearsAgo);
-
-            return datePicker;
+            return DatePicker(minDate, _18YearsAgo);
         }
 
         public DatePicker AutoOrderStartDatePicker()
@@ -398,12 +388,7 @@ namespace Mobile.Core.Controls
             var today = DateTime.Now.BeginningOfDay();
             var _3MonthsFromNow = DateTime.Now.BeginningOfDay().AddMonths(3);
 
-            var minDate = today;
-            var maxDate = _3MonthsFromNow;
-
-            var datePicker = DatePicker(minDate, maxDate);
-
-            return datePicker;
+            return DatePicker(today, _3MonthsFromNow);
         }
 
         public TimePicker TimePicker(string format = "")
