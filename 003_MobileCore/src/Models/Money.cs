@@ -323,8 +323,7 @@ namespace Mobile.Core.Models
             // With no shipping address there is no market, and GetConfiguration also returns null.
             if (this.ShippingAddress != null)
             {
-                var country = this.ShippingAddress.Country;                
-                return Mobile.Core.Markets.MarketManager.GetMarket(country);
+                return Mobile.Core.Markets.MarketManager.GetMarket(this.ShippingAddress.Country);
             }
             return null;
         }
