@@ -324,9 +324,9 @@ namespace Mobile.Core.Services
             };
         }
 
-        public async Task<CalendarItem> GetCalendarItemAsync(int _calendarItemID)
+        public async Task<CalendarItem> GetCalendarItemAsync(int calendarItemID)
         {
-            return ToCalendarItem(await Api.EventsService.GetCalendarItem(_calendarItemID));
+            return ToCalendarItem(await Api.EventsService.GetCalendarItem(calendarItemID));
         }
 
         public async Task<List<Calendar>> GetCalendarsAsync(int customerID)
@@ -526,12 +526,12 @@ namespace Mobile.Core.Services
             return (await Api.RanksService.GetDownlineRankScores(customerID, PeriodTypes.Weekly, periodID, 0)).Length;
         }
 
-        public async Task<bool> UpdateWebAlias(string new_WebAlias)
+        public async Task<bool> UpdateWebAlias(string webAlias)
         {
-            Ensure(await Api.CustomerService.SetCustomerSite(new SetCustomerSiteMobileRequest { WebAlias = new_WebAlias }), "The web alias");
+            Ensure(await Api.CustomerService.SetCustomerSite(new SetCustomerSiteMobileRequest { WebAlias = webAlias }), "The web alias");
             if (App.Identity != null)
             {
-                App.Identity.WebAlias = new_WebAlias;
+                App.Identity.WebAlias = webAlias;
                 App.Sqlite.SaveIdentity(App.Identity);
             }
             return true;
@@ -597,9 +597,9 @@ namespace Mobile.Core.Services
         /// <summary>
         /// The rank progress of the given customer, as GetCustomerRanksProgress reads it.
         /// </summary>
-        public Task<CustomerRankProgress[]> TestCustomerRanksProgress(int foo)
+        public Task<CustomerRankProgress[]> TestCustomerRanksProgress(int customerID)
         {
-            return GetCustomerRanksProgress(foo);
+            return GetCustomerRanksProgress(customerID);
         }
 
         /// <summary>
@@ -636,9 +636,9 @@ namespace Mobile.Core.Services
             return As<HistoricalCommissionBonus[]>(await Api.CommissionsService.GetCustomerHistoricalCommissionBonuses(commissionRunID));
         }
 
-        public Task<Period[]> GetCustomerPeriodsAsync(List<Period> periodTypeID)
+        public Task<Period[]> GetCustomerPeriodsAsync(List<Period> periods)
         {
-            return Api.PeriodService.GetCustomerPeriods(periodTypeID.Select(p => p.PeriodID).ToArray(), periodTypeID.Select(p => p.PeriodTypeID).Distinct().ToArray());
+            return Api.PeriodService.GetCustomerPeriods(periods.Select(p => p.PeriodID).ToArray(), periods.Select(p => p.PeriodTypeID).Distinct().ToArray());
         }
 
         public Task<Period> GetCurrentPeriodAsync(int periodTypeID)
@@ -733,9 +733,9 @@ namespace Mobile.Core.Services
             return As<DirectDeposit>(await Api.AccountService.GetAccountDirectDeposit());
         }
 
-        public async Task SetAccountDirectDepositAsync(SetAccountDirectDepositRequest directdepositrequest)
+        public async Task SetAccountDirectDepositAsync(SetAccountDirectDepositRequest request)
         {
-            Ensure(await Api.AccountService.SetAccountDirectDeposit(As<SetAccountDirectDepositMobileRequest>(directdepositrequest)), "The direct deposit account");
+            Ensure(await Api.AccountService.SetAccountDirectDeposit(As<SetAccountDirectDepositMobileRequest>(request)), "The direct deposit account");
         }
 
         public async Task SetAccountCreditCardTokenAsync(SetAccountCreditCardTokenRequest request)

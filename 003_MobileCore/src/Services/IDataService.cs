@@ -59,7 +59,7 @@ namespace Mobile.Core.Services
         /// </summary>
         Task<CustomerWallItem[]> GetCustomerWallItemsAsync(int customerID, int batchSize = 50, DateTime? startDate = null);
         Task<CustomerWallItem[]> GetCustomerWallItemsAsync(int customerID, TimeSpan maxAge);
-        Task<CalendarItem> GetCalendarItemAsync(int _calendarItemID);
+        Task<CalendarItem> GetCalendarItemAsync(int calendarItemID);
         Task<List<Calendar>> GetCalendarsAsync(int customerID);
         Task<List<CalendarItem>> GetCalendarItemsAsync(int customerID, DateTime startDate, DateTime endDate);
         Task<CalendarItem> UpdateCalendarItemAsync(CalendarItem calendarEvent);
@@ -89,7 +89,7 @@ namespace Mobile.Core.Services
         Task<decimal> GetLoyaltyRewardDollars(int customerID);
         Task<int> GetBinaryParent(int customerID);
         Task<int> GetDownlineCustomers(int customerID);
-        Task<bool> UpdateWebAlias(string new_WebAlias);
+        Task<bool> UpdateWebAlias(string webAlias);
 
         /// <summary>
         /// Here and in GetCustomerPaidRankAsync, periodID is optional while periodTypeID must
@@ -106,7 +106,7 @@ namespace Mobile.Core.Services
         /// </summary>
         Task<CustomerRankScore[]> GetDownlineRankScores(int customerID, int page = 1, int rowcount = 50);
         Task<CustomerRankProgress[]> GetCustomerRanksProgress(int customerID);
-        Task<CustomerRankProgress[]> TestCustomerRanksProgress(int foo);
+        Task<CustomerRankProgress[]> TestCustomerRanksProgress(int customerID);
         /// <summary>
         /// Only this commission call returns the ICommission interface. The real-time and
         /// historical calls return concrete types.
@@ -115,7 +115,7 @@ namespace Mobile.Core.Services
         Task<RealTimeCommission[]> GetCustomerRealTimeCommissionsAsync(int customerID);
         Task<HistoricalCommission[]> GetCustomerHistoricalCommissionsAsync(int customerID, int page = 0);
         Task<HistoricalCommissionBonus[]> GetCustomerHistoricalCommissionBonusesAsync(int customerID, int commissionRunID);
-        Task<Period[]> GetCustomerPeriodsAsync(List<Period> periodTypeID);
+        Task<Period[]> GetCustomerPeriodsAsync(List<Period> periods);
 		Task<Period> GetCurrentPeriodAsync(int periodTypeID);
 
         Task<List<ReportDefinition>> GetReportsAsync(int reportTypeID);
@@ -132,7 +132,7 @@ namespace Mobile.Core.Services
         /// <summary>
         /// These three setters return a plain Task, so no result value reports success.
         /// </summary>
-        Task SetAccountDirectDepositAsync(SetAccountDirectDepositRequest directdepositrequest);
+        Task SetAccountDirectDepositAsync(SetAccountDirectDepositRequest request);
         Task SetAccountCreditCardTokenAsync(SetAccountCreditCardTokenRequest request);
         Task SetAccountCheckingAsync(SetAccountCheckingRequest request);
 
