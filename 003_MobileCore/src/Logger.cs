@@ -8,9 +8,9 @@ namespace Mobile.Core
     /// </summary>
     public class Logger
     {
-        public void Log(string message, object a = null, object b = null)
+        public void Log(string message, object arg0 = null, object arg1 = null)
         {
-            Debug.WriteLine(a == null && b == null ? message : string.Format(message, a, b));
+            Debug.WriteLine(arg0 == null && arg1 == null ? message : string.Format(message, arg0, arg1));
         }
 
         public void Error(Exception exception)
