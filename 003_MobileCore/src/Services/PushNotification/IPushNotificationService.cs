@@ -93,10 +93,10 @@ namespace Mobile.Core.Services.PushNotification
         /// Posts the device details to the target notification hub.
         /// </summary>
         /// <param name="deviceId">Device ID</param>
-        /// <param name="comapnyId">Company ID</param>
+        /// <param name="companyId">Company ID</param>
         /// <param name="customerId">Customer ID</param>
         /// <returns>true if successful</returns>
-        bool RegisterHub(string deviceId, int? comapnyId, int? customerId);
+        bool RegisterHub(string deviceId, int? companyId, int? customerId);
 
         /// <summary>
         /// Notify takes no arguments, so whatever it shows comes from state already held by the
