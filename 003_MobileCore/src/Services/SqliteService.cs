@@ -151,12 +151,12 @@ namespace Mobile.Core.Services
 
         public int SaveIdentity(Identity identity)
         {
-            Identity currentUserNameInformation = GetIdentity();
+            Identity savedIdentity = GetIdentity();
 
             // Signing in as the same customer updates the row in place. A different customer
             // replaces the stored identity, but earlier customers' configuration rows are left as
             // they are.
-            if (currentUserNameInformation != null && currentUserNameInformation.CustomerID == identity.CustomerID)
+            if (savedIdentity != null && savedIdentity.CustomerID == identity.CustomerID)
             {
                 return UpdateIdentity(identity);
             }
