@@ -122,23 +122,21 @@ namespace Mobile.Core.Repositories
 
         public int DeleteOlderThan(TimeSpan age)
         {
-            var messages = 0;
+            var count = 0;
             lock (locker)
             {
                 // The cutoff is built from DateTime.Now, to match how SetDefaults stamps
                 // CreatedDate. Mixing in UTC would shift the age. It is computed before the query,
                 // which cannot translate date arithmetic.
                 var cutoff = DateTime.Now - age;
-                var recent = this.database.Table<PushNotificationMessage>().Where(m => m.CreatedDate < cutoff).ToList();
-                // This counts the rows that are too old, not the recent ones, despite the variable
-                // name.
-                messages = recent.Count();
-                foreach (var message in recent)
+                var expired = this.database.Table<PushNotificationMessage>().Where(m => m.CreatedDate < cutoff).ToList();
+                count = expired.Count();
+                foreach (var message in expired)
                 {
                     this.database.Delete(message);
                 }
             }
-            return messages;
+            return count;
         }
 
         public int DeleteMoreThan(int max)
