@@ -119,7 +119,6 @@ namespace Mobile.Core.Caching
 
 		public async Task InvalidateAsync(string key)
 		{
-			var username = App.Identity;
 			App.Sqlite.Execute<DataCacheBlob>(db =>
 			{
 				// Deletes every row with this key, including duplicates.
@@ -130,7 +129,6 @@ namespace Mobile.Core.Caching
 
 		public async Task InvalidateMatchingAsync(string key)
 		{
-			var username = App.Identity;
 			App.Sqlite.Execute<DataCacheBlob>(db =>
 			{
 				// Substring match, so "orders" also removes "orders_42" and "customer_orders".
@@ -159,7 +157,7 @@ namespace Mobile.Core.Caching
 
 		public async Task<DataCacheResponse<T>> TryGetAsync<T>(string key)
 		{
-			var response = new DataCacheResponse<T>
+			return new DataCacheResponse<T>
 			{
 				Success = false,
 				Data = default(T),
@@ -167,8 +165,6 @@ namespace Mobile.Core.Caching
 				ServerDate = DateTime.MinValue,
 				TTL = 0
 			};
-
-			return response;
 		}
 
 		public async Task PutAsync<T>(string key, long secondsToLive, T o)

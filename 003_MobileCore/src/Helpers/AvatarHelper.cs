@@ -99,9 +99,7 @@ namespace Mobile.Core.Helpers
 
 		public static async Task<bool> SetNewAvatar(byte[] croppedImage)
 		{
-			var result = await App.ExigoMobileApi.ImageService.SetAvatar(croppedImage);
-
-			return result;
+			return await App.ExigoMobileApi.ImageService.SetAvatar(croppedImage);
 		}
 	}
 }

@@ -82,10 +82,9 @@ namespace Mobile.Core.Repositories
                     .ToList();
             }
 
-            var expectedType = typeof(T);
             // The query result is a List<LeadActivity>, so T must be a type that
             // Convert.ChangeType can produce from that list.
-            returnValue = (T)Convert.ChangeType(queryResult, expectedType);
+            returnValue = (T)Convert.ChangeType(queryResult, typeof(T));
 
             // All the work above runs synchronously; the Task is already complete when returned.
             return await Task.FromResult(returnValue);

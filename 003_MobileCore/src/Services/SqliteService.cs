@@ -376,14 +376,10 @@ namespace Mobile.Core.Services
 
         public int[] GetReadCompanyNewsItemIDs(int customerID)
         {
-            var results = new int[0];
-
             // Returns an empty array when the customer has read nothing.
-            results = Query<CustomerCompanyNewsItem>(db => {
+            return Query<CustomerCompanyNewsItem>(db => {
                 return db.Table<CustomerCompanyNewsItem>().Where(c => c.CustomerID == customerID);
             }).Select(c => c.CompanyNewsItemID).ToArray();
-
-            return results;
         }
 
         public void MarkCompanyNewsItemIDAsRead(int customerID, int companyNewsItemID)
