@@ -17,7 +17,7 @@ namespace Mobile.Core.Services.PushNotification
         public int Id { get; set; }
         public string Message { get; set; }
         public string Title {
-            get { return _title = _title; }
+            get { return _title; }
             set { _title = value; }
         }
         public bool FromBackground { get; set; }
@@ -30,7 +30,7 @@ namespace Mobile.Core.Services.PushNotification
                 _messageAction = value;
                 // A null or unknown action string sets MessageActionType to the enum's zero value.
                 // The raw string is still kept.
-                Enum.TryParse<MessageActionType>(value,true, out _messageActionType);;
+                Enum.TryParse<MessageActionType>(value,true, out _messageActionType);
             }
         }
         /// <summary>
