@@ -29,7 +29,7 @@ namespace Mobile.Core.Markets
         {
             public int WarehouseID
             {
-                get { return 2; }
+                get { return Warehouses.USA; }
             }
 
             public string CurrencyCode
@@ -39,12 +39,12 @@ namespace Mobile.Core.Markets
 
             public int PriceTypeID
             {
-                get { return 3; }
+                get { return PriceTypes.Wholesale; }
             }
 
             public int LanguageID
             {
-                get { return 0; }
+                get { return Languages.English; }
             }
 
             public string DefaultCountryCode
