@@ -10,8 +10,8 @@ namespace Mobile.Core.Services.PushNotification
     public class PushNotificationMessage
     {
         private MessageActionType _messageActionType;
-        private string _title { get; set; }
-        private string _messageAction { get; set; }
+        private string _title;
+        private string _messageAction;
 
         [PrimaryKey,AutoIncrement,Column("_id")]
         public int Id { get; set; }
