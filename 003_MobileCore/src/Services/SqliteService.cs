@@ -151,12 +151,12 @@ namespace Mobile.Core.Services
 
         public int SaveIdentity(Identity identity)
         {
-            Identity currentUserNameInformation = GetIdentity();
+            Identity savedIdentity = GetIdentity();
 
             // Signing in as the same customer updates the row in place. A different customer
             // replaces the stored identity, but earlier customers' configuration rows are left as
             // they are.
-            if (currentUserNameInformation != null && currentUserNameInformation.CustomerID == identity.CustomerID)
+            if (savedIdentity != null && savedIdentity.CustomerID == identity.CustomerID)
             {
                 return UpdateIdentity(identity);
             }
@@ -376,14 +376,10 @@ namespace Mobile.Core.Services
 
         public int[] GetReadCompanyNewsItemIDs(int customerID)
         {
-            var results = new int[0];
-
             // Returns an empty array when the customer has read nothing.
-            results = Query<CustomerCompanyNewsItem>(db => {
+            return Query<CustomerCompanyNewsItem>(db => {
                 return db.Table<CustomerCompanyNewsItem>().Where(c => c.CustomerID == customerID);
             }).Select(c => c.CompanyNewsItemID).ToArray();
-
-            return results;
         }
 
         public void MarkCompanyNewsItemIDAsRead(int customerID, int companyNewsItemID)
