@@ -286,8 +286,7 @@ namespace Mobile.Core.ViewModels
 
         public List<EditableField> GetFields()
         {
-            var fields = new List<EditableField>();
-            return fields;
+            return new List<EditableField>();
         }
 
         /// <summary>

@@ -166,8 +166,7 @@ namespace Mobile.Core.ViewModels
                 }
                 else
                 {
-                    var bonuses = await App.DataService.GetCustomerHistoricalCommissionBonusesAsync(identity.CustomerID, HistoricalCommission.CommissionRunID);
-                    Bonuses = bonuses;
+                    Bonuses = await App.DataService.GetCustomerHistoricalCommissionBonusesAsync(identity.CustomerID, HistoricalCommission.CommissionRunID);
                 }
             }
             catch (Exception e)

@@ -25,7 +25,7 @@ namespace Mobile.Core.ViewModels
             var email = contact.Emails.FirstOrDefault();
             var note = contact.notes.FirstOrDefault();
 
-            var lead = new Lead
+            return new Lead
             {
                 CustomerID = App.Identity.CustomerID,
                 FirstName = contact.FirstName ?? "",
@@ -47,7 +47,6 @@ namespace Mobile.Core.ViewModels
                 LeadID = System.Guid.NewGuid(),
                 Notes = note != null ? note.Contents : "",
             };
-            return lead;
         }
 
         /// <summary>
@@ -58,7 +57,7 @@ namespace Mobile.Core.ViewModels
         {
             var mainAddress = contactViewModel.MainAddress;
 
-            var lead = new Lead
+            return new Lead
             {
                 CustomerID = App.Identity.CustomerID,
                 FirstName = contactViewModel.FirstName ?? "",
@@ -80,7 +79,6 @@ namespace Mobile.Core.ViewModels
                 LeadID = System.Guid.NewGuid(),
                 Notes = contactViewModel.Note ?? "",
             };
-            return lead;
         }
 
         

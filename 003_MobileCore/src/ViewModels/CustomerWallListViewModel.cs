@@ -98,7 +98,6 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var items = (await App.DataService.GetCustomerWallItemsAsync(App.Identity.CustomerID, RowCount, StartDate)).ToList();
-                var fetchCount = items.Count;
                 if (items.Count > 0)
                 {
                     // The last item's date and id become the cursor for the next page.
@@ -106,10 +105,8 @@ namespace Mobile.Core.ViewModels
                     LastID = items.Last().CustomerWallItemID;
                 }
 
-                var list = items.ToList();
-
                 // Each fetch adds its page to WallItems.
-                WallItems = WallItems.Concat(list).ToList();
+                WallItems = WallItems.Concat(items).ToList();
 
                 // A short page means no more data, so cell-appearing paging is no longer listened for.
                 if (items.Count != RowCount)
@@ -117,7 +114,7 @@ namespace Mobile.Core.ViewModels
                     Xamarin.Forms.MessagingCenter.Unsubscribe<Views.CustomerWallListItemCell, int>(this, "CellAppearing");
                 }
 
-                if (fetchCount == RowCount)
+                if (items.Count == RowCount)
                 {
                     // Called again with the new cursor when the page is full; its result is not
                     // awaited or used.

@@ -9,8 +9,7 @@ namespace Mobile.Core.ViewModels
             // Values that already implement IEditable supply their own editor; anything else gets
             // the default one-field editor.
             IEditable editable = editableData as IEditable ?? DefaultEditable.Create(editableData);
-            var editor = editable.GetEditor();
-            return editor;
+            return editable.GetEditor();
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Mobile.Core.ViewModels
         /// </summary>
         public static HashSet<string> ToHashSet(this IList<LeadViewModel> leads)
         {
-            var hashSet = new HashSet<string>(leads.Select(i => i.FullName), StringComparer.OrdinalIgnoreCase);
-            return hashSet;
+            return new HashSet<string>(leads.Select(i => i.FullName), StringComparer.OrdinalIgnoreCase);
         }
 
         public static LeadViewModel ToLeadViewModel(this Lead lead)
