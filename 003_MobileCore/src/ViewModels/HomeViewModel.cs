@@ -24,17 +24,17 @@ namespace Mobile.Core.ViewModels
             // English.
             switch (ci.TwoLetterISOLanguageName.ToLower())
             {
-                case "en": this.DeviceLanguageID = 0; break;
-                case "es": this.DeviceLanguageID = 1; break;
+                case "en": this.DeviceLanguageID = Languages.English; break;
+                case "es": this.DeviceLanguageID = Languages.Spanish; break;
                 case "zh":
-                    this.DeviceLanguageID = 81;
+                    this.DeviceLanguageID = Languages.ChineseMalaysia;
 
                     // Only the exact culture name "zh-TW" gets 8; every other Chinese culture,
                     // including "zh-HK" and plain "zh", keeps 81.
                     if (ci.Name == "zh-TW")
-                        this.DeviceLanguageID = 8;
+                        this.DeviceLanguageID = Languages.ChineseTraditional;
                     break;
-                default: this.DeviceLanguageID = 0; break;
+                default: this.DeviceLanguageID = Languages.English; break;
             }
 
             //Menu Items
