@@ -7,9 +7,9 @@ namespace Mobile.Core.ViewModels
         /// <summary>
         /// The editor does not check for null, so a null IEditable is stored as is.
         /// </summary>
-        public EditorViewModel(IEditable fieldValue)
+        public EditorViewModel(IEditable editableData)
         {
-            _editableData = fieldValue;
+            _editableData = editableData;
         }
 
         public IEditable EditableData
@@ -47,10 +47,10 @@ namespace Mobile.Core.ViewModels
     public class EditorSavedEventArgs : EventArgs
     {
         object data;
-        public EditorSavedEventArgs(string s, object d)
+        public EditorSavedEventArgs(string message, object data)
         {
-            Message = s;
-            data = d;
+            Message = message;
+            this.data = data;
         }
         // Properties.
         public string Message { get; set; }
