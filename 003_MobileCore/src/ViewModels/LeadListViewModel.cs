@@ -37,14 +37,14 @@ namespace Mobile.Core.ViewModels
             try
             {
                 var identity = App.Identity;
-                var leadsById = await App.DataService.GetLeadsAsync(identity.CustomerID);
+                var leads = await App.DataService.GetLeadsAsync(identity.CustomerID);
                 // The collection is cleared first, so calling this again lists every lead once.
                 Leads.Clear();
-                if (leadsById.Length > 0)
+                if (leads.Length > 0)
                 {
-                    foreach (var c in leadsById.OrderBy(x => x.FirstName))
+                    foreach (var lead in leads.OrderBy(x => x.FirstName))
                     {
-                        Leads.Add(c.ToLeadViewModel());
+                        Leads.Add(lead.ToLeadViewModel());
                     }
                 }
             }
@@ -133,13 +133,13 @@ namespace Mobile.Core.ViewModels
             })); }
         }
 
-        internal void UpdateLead(LeadViewModel sender)
+        internal void UpdateLead(LeadViewModel lead)
         {
-            var leadInList = Leads.FirstOrDefault(i => i.LeadID == sender.LeadID);
+            var leadInList = Leads.FirstOrDefault(i => i.LeadID == lead.LeadID);
             // Re-added at the end, so the list is no longer sorted by first name. If no lead
-            // matches, Remove(null) has no effect and the sender is still added.
+            // matches, Remove(null) has no effect and the lead is still added.
             Leads.Remove(leadInList);
-            Leads.Add(sender);
+            Leads.Add(lead);
             OnPropertyChanged("Leads");
         }
     }
