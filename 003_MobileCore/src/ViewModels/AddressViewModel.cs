@@ -265,10 +265,10 @@ namespace Mobile.Core.ViewModels
                 Regions = regions.Select(c => new ListPickerItem { Description = c.RegionDescription, Value = c.RegionCode })
                                     .OrderBy(c => c.Description)
                                     .ToList();
-                var exitingRegion = this.State;
+                var existingRegion = this.State;
                 // If the current state is not in the new country's list, the first region is
                 // chosen; a country without regions leaves no state.
-                if (Regions.All((c) => (string)c.Value != exitingRegion))
+                if (Regions.All((c) => (string)c.Value != existingRegion))
                 {
                     State = (string)Regions.FirstOrDefault()?.Value;
                 }
