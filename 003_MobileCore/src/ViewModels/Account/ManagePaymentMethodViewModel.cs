@@ -47,7 +47,7 @@ namespace Mobile.Core.ViewModels.Account
         #endregion
 
         #region Credit Card
-        private string _nameOnCreditCard;
+        private string _nameOnAccount;
         private List<ListItem<string>> _countries = new List<ListItem<string>>();
         private List<ListItem<string>> _regions = new List<ListItem<string>>();
         private int[] _autoOrderIDs;
@@ -141,11 +141,11 @@ namespace Mobile.Core.ViewModels.Account
         #region Credit Card
         public string NameOnAccount
         {
-            get { return _nameOnCreditCard; }
+            get { return _nameOnAccount; }
             set
             {
-                if (string.Equals(_nameOnCreditCard, value)) return;
-                _nameOnCreditCard = value;
+                if (string.Equals(_nameOnAccount, value)) return;
+                _nameOnAccount = value;
                 OnPropertyChanged("NameOnAccount");
             }
         }
