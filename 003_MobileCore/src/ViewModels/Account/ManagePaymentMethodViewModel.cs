@@ -179,14 +179,14 @@ namespace Mobile.Core.ViewModels.Account
                 OnPropertyChanged("AutoOrderIDs");
             }
         }
-        public CreditCardType CreditCardTypeType
+        public CreditCardType CreditCardType
         {
             get { return _creditCardType; }
             set
             {
                 if (_creditCardType == value) return;
                 _creditCardType = value;
-                OnPropertyChanged("CreditCardTypeType");
+                OnPropertyChanged("CreditCardType");
             }
         }
         public string CardNumber
