@@ -418,7 +418,7 @@ namespace Mobile.Core.ViewModels.Account
             }
         }
         #region Save
-        async System.Threading.Tasks.Task SaveAsync()
+        async Task SaveAsync()
         {
             IsBusy = true;
             try
