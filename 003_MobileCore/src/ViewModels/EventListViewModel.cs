@@ -274,8 +274,8 @@ namespace Mobile.Core.ViewModels
                     // of the month.
                     if (calendarItem.StartDate.Value <= currentMonth.BeginningOfMonth())
                     {
-                        var repeatedEventWeekDays = currentMonth.EndOfMonth().Day;
-                        for (int j = 1; j <= repeatedEventWeekDays; j++)
+                        var daysInMonth = currentMonth.EndOfMonth().Day;
+                        for (int j = 1; j <= daysInMonth; j++)
                         {
                             var ci = new CalendarItem
                             {
@@ -349,8 +349,8 @@ namespace Mobile.Core.ViewModels
                             {
                                 // Each stride gets the event's extra days; an event lasting from
                                 // the 1st to the 3rd adds two more days after each occurrence.
-                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
-                                for (int j = 1; j <= repeatedEventMonthDays; j++)
+                                var repeatedEventDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
+                                for (int j = 1; j <= repeatedEventDays; j++)
                                 {
                                     var newCi = new CalendarItem
                                     {
@@ -402,8 +402,8 @@ namespace Mobile.Core.ViewModels
                             
                             if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                             {
-                                var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
-                                for (int j = 1; j <= repeatedEventMonthDays; j++)
+                                var repeatedEventDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
+                                for (int j = 1; j <= repeatedEventDays; j++)
                                 {
                                     var newCi = new CalendarItem
                                     {
@@ -454,8 +454,8 @@ namespace Mobile.Core.ViewModels
 
                     if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                     {
-                        var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
-                        for (int j = 1; j <= repeatedEventMonthDays; j++)
+                        var repeatedEventDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
+                        for (int j = 1; j <= repeatedEventDays; j++)
                         {
                             var newCi = new CalendarItem
                             {
@@ -503,8 +503,8 @@ namespace Mobile.Core.ViewModels
                         }
                         if (calendarItem.StartDate.Value.Date != calendarItem.EndDate.Value.Date)
                         {
-                            var repeatedEventMonthDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
-                            for (int j = 1; j <= repeatedEventMonthDays; j++)
+                            var repeatedEventDays = (calendarItem.EndDate.Value.Date - calendarItem.StartDate.Value.Date).Days;
+                            for (int j = 1; j <= repeatedEventDays; j++)
                             {
                                 var newCi = new CalendarItem
                                 {
