@@ -459,31 +459,31 @@ namespace Mobile.Core.Views
             {
                 // Only absolute, well-formed URLs are loaded from the web. Anything else,
                 // including null, falls back to the bundled missing-image icon.
-                var primaryContent = new Image()
+                var image = new Image()
                 {
                     Source = Uri.IsWellFormedUriString(item.ImageUrl, UriKind.Absolute)
                         ? ImageSource.FromUri(new Uri(item.ImageUrl))
                         : ImageSource.FromFile("icon_missingimage.png")
                 };
 
-                var secondaryContent1 = App.Controls.MultilineLabel(item.ItemDescription);
+                var descriptionLabel = App.Controls.MultilineLabel(item.ItemDescription);
                 // The price is formatted with the market's culture instead of the device culture,
                 // so the currency follows the shopping market. For example, 12.5 under "en-US"
                 // shows as $12.50, and BusinessVolume 10.4 shows as "10" because of N0.
-                var secondaryContent2 = App.Controls.SecondaryContentLabel(string.Format(
+                var priceLabel = App.Controls.SecondaryContentLabel(string.Format(
                                                                       "{0} ({1:N0} {2})",
                                                                       item.Price.ToString("c", new CultureInfo(App.Identity.Market.CultureCode)),
                                                                       item.BusinessVolume,
                                                                       Labels.BV));
-                var secondaryContent3 = App.Controls.SecondaryContentLabel(string.Format(Labels.ItemQuantityFormat, item.Quantity));
+                var quantityLabel = App.Controls.SecondaryContentLabel(string.Format(Labels.ItemQuantityFormat, item.Quantity));
                 return new ListItemLayout()
                 {
-                    PrimaryIcon = primaryContent,
+                    PrimaryIcon = image,
                     PrimaryContent = new List<View>
                     {
-                        secondaryContent1,
-                        secondaryContent2,
-                        secondaryContent3
+                        descriptionLabel,
+                        priceLabel,
+                        quantityLabel
                     }
                 };
             });
