@@ -33,7 +33,7 @@ namespace Mobile.Core.Views
             BindingContext = ViewModel;
 
             // Numeric keyboard, as login IDs are numbers; inputs are disabled while IsBusy.
-            var emailEntry = new ExtendedEntry
+            var loginIDEntry = new ExtendedEntry
             {
                 Placeholder = Labels.LoginID,
                 Keyboard = Keyboard.Numeric,
@@ -45,7 +45,7 @@ namespace Mobile.Core.Views
                 PaddingBottom = App.Layouts.Margin * 0.5
             }.Bind(Entry.TextProperty, "Username").Bind(IsEnabledProperty, "IsBusy", new InvertedBooleanConverter());
 
-            var emailPasswordSeparator = new Separator
+            var loginIDPasswordSeparator = new Separator
             {
                 Thickness = 1,
                 SpacingBefore = 0,
@@ -123,7 +123,7 @@ namespace Mobile.Core.Views
                     widthConstraint: Constraint.RelativeToParent(parent => parent.Width * 0.8),
                     heightConstraint: Constraint.RelativeToParent(parent => parent.Height * 0.3));
 
-                var Mobileofficelabel = new Label
+                var mobileOfficeLabel = new Label
                 {
                     Text = Labels.MobileOffice.ToLowerInvariant(),
                     TextColor = Color.White,
@@ -131,7 +131,7 @@ namespace Mobile.Core.Views
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HorizontalTextAlignment = TextAlignment.Center
                 };
-                contentLayout.Children.Add(Mobileofficelabel,
+                contentLayout.Children.Add(mobileOfficeLabel,
                     xConstraint: Constraint.RelativeToParent(parent => parent.X),
                     yConstraint: Constraint.RelativeToView(logo, (parent, sibling) => (sibling.Y + sibling.Height + 25)),
                     widthConstraint: Constraint.RelativeToParent(parent => parent.Width),
@@ -148,8 +148,8 @@ namespace Mobile.Core.Views
                     Spacing = App.Layouts.Margin,
                     Opacity = 0
                 };
-                _form.Children.Add(emailEntry);
-                _form.Children.Add(emailPasswordSeparator);
+                _form.Children.Add(loginIDEntry);
+                _form.Children.Add(loginIDPasswordSeparator);
                 _form.Children.Add(passwordEntry);
                 _form.Children.Add(_loginButton);
                 _form.Children.Add(loaderIndicator);
@@ -162,7 +162,7 @@ namespace Mobile.Core.Views
                     widthConstraint: Constraint.RelativeToParent(parent => parent.Width * 0.75),
                     heightConstraint: null);
 
-                Label label2 = new Label
+                Label copyrightLabel = new Label
                 {
                     Text = "Copyright © " + DateTime.Now.Year + " Ixsalia, LLC. All Rights Reserved.",
                     TextColor = Color.White,
@@ -171,13 +171,13 @@ namespace Mobile.Core.Views
                     HorizontalTextAlignment = TextAlignment.Center
                 };
 
-                contentLayout.Children.Add(label2,
+                contentLayout.Children.Add(copyrightLabel,
                     xConstraint: Constraint.RelativeToParent(parent => parent.X),
                     yConstraint: Constraint.RelativeToParent(parent => (parent.Height - GlobalUtilities.CalculateLineHeight(9d, 1) - App.Layouts.Margin)),
                     widthConstraint: Constraint.RelativeToParent(parent => parent.Width),
                     heightConstraint: null);
                 // Sent to the back so it does not cover the form on short screens.
-                contentLayout.LowerChild(label2);
+                contentLayout.LowerChild(copyrightLabel);
 
                 Label lblVersion = new Label
                 {
@@ -189,8 +189,8 @@ namespace Mobile.Core.Views
                 };
 
                 contentLayout.Children.Add(lblVersion,
-                    xConstraint: Constraint.RelativeToView(label2, (p, s) => { return s.Width / 2 - 20; }),
-                    yConstraint: Constraint.RelativeToView(label2, (p, s) => { return s.Y - 12; }),
+                    xConstraint: Constraint.RelativeToView(copyrightLabel, (p, s) => { return s.Width / 2 - 20; }),
+                    yConstraint: Constraint.RelativeToView(copyrightLabel, (p, s) => { return s.Y - 12; }),
                     widthConstraint: null,
                     heightConstraint: null);
                 contentLayout.LowerChild(lblVersion);
@@ -264,8 +264,8 @@ namespace Mobile.Core.Views
                                     // Any failure building the token or URL, including a bad URL
                                     // format, falls back to an alert naming the back office URL.
                                     var crypto = new SilentLoginToken();
-                                    var crypted = crypto.Create(login.Identity.CustomerID);
-                                    var encodedUrl = String.Format(ApiSettings.RetailWebViewSilentLoginURL, crypted);
+                                    var token = crypto.Create(login.Identity.CustomerID);
+                                    var encodedUrl = String.Format(ApiSettings.RetailWebViewSilentLoginURL, token);
                                     Device.OpenUri(new Uri(encodedUrl));
                                 }
                                 catch (Exception)
