@@ -783,22 +783,21 @@ namespace Mobile.Core
             // If enabled add the open external nav option
             if (EnableOpenExternally)
             {
-                var openExternallyiOS = new ToolbarItem {
+                var openInBrowserItem = new ToolbarItem {
                     Text = "Open in Browser",
                     Order = ToolbarItemOrder.Secondary,
                     Command = OpenExternallyCommand
                 };
 
-                var openExternallyAndroid = new ToolbarItem {
+                var openItem = new ToolbarItem {
                     Text = "Open",
                     Order = ToolbarItemOrder.Primary,
                     Command = OpenExternallyCommand
                 };
 
-                // With the same argument order, iOS receives openExternallyAndroid, the primary
-                // "Open" item. Android receives openExternallyiOS, the secondary "Open in Browser"
-                // item.
-                ToolbarItems.Add(Device.OnPlatform(openExternallyAndroid, openExternallyiOS, null));
+                // With the same argument order, iOS receives the primary "Open" item and Android
+                // the secondary "Open in Browser" item.
+                ToolbarItems.Add(Device.OnPlatform(openItem, openInBrowserItem, null));
             }
         }
 
