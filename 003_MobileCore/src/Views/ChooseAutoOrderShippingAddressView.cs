@@ -124,9 +124,9 @@ namespace Mobile.Core.Views {
 							.Bind (Image.SourceProperty, "SelectedAddressType", address, (value, parameter) => {
 								var source = "icon_radiobutton_off.png";
 
-								var type = parameter as Address;
+								var addressParam = parameter as Address;
 
-								if (type != null && ((AddressType) value) == type.Type) {
+								if (addressParam != null && ((AddressType) value) == addressParam.Type) {
 									source = "icon_radiobutton_on.png";
 								}
 
@@ -163,9 +163,9 @@ namespace Mobile.Core.Views {
 					}
 				}
 			}.Bind (VisualElement.IsVisibleProperty, "SelectedAddressType", address, (value, parameter) => {
-				var type = parameter as Address;
+				var addressParam = parameter as Address;
 
-				return type != null && (AddressType) value == type.Type;
+				return addressParam != null && (AddressType) value == addressParam.Type;
 			}));
 
 			return stackLayout;

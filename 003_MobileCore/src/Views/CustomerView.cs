@@ -276,7 +276,7 @@ namespace Mobile.Core.Views
 			var sections = new List<Layout<View>>();
 
 			// A failure to start email raises an alert instead of propagating.
-			var generateNumberLayout = new Func<string, string, ListItemLayout>((label, value) =>
+			var generateEmailLayout = new Func<string, string, ListItemLayout>((label, value) =>
 			{
 				return new ListItemLayout
 				{
@@ -304,7 +304,7 @@ namespace Mobile.Core.Views
 
 			if (!string.IsNullOrEmpty(ViewModel.Customer.Email))
 			{
-				sections.Add(generateNumberLayout("Email", ViewModel.Customer.Email));
+				sections.Add(generateEmailLayout("Email", ViewModel.Customer.Email));
 			}
 
 			if (sections.Count > 0)

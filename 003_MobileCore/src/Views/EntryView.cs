@@ -25,9 +25,9 @@ namespace Mobile.Core.Views
 			{
 				await OnInitializingSuccessAsync();
 			}
-			catch (Exception exAggregate)
+			catch (Exception ex)
 			{
-				OnInitializingError(exAggregate);
+				OnInitializingError(ex);
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace Mobile.Core.Views
 
             // The cell is rebuilt on every binding context change, so recycled cells never keep
             // stale labels or images.
-            var itemcategoryName = App.Controls.MultilineLabel().Bind(Label.TextProperty, nameof(WebItemViewModel.ItemDescription));
+            var descriptionLabel = App.Controls.MultilineLabel().Bind(Label.TextProperty, nameof(WebItemViewModel.ItemDescription));
 
             var image = new Image
             {
@@ -49,7 +49,7 @@ namespace Mobile.Core.Views
                 PrimaryIcon = image,
                 PrimaryContent = new List<View>
                 {
-                    itemcategoryName,
+                    descriptionLabel,
                 },
             };
 

@@ -41,8 +41,8 @@ namespace Mobile.Core.Views
 				}
 
 				await OnInitializingSuccessAsync();
-			} catch(Exception x) {
-				this.OnInitializingError(x);
+			} catch(Exception ex) {
+				this.OnInitializingError(ex);
 			}
 		}
 

@@ -11,10 +11,10 @@ namespace Mobile.Core.Views
     {
         private Services.PushNotification.PushNotificationMessage pushMessage;
 
-        public PushNotificationDetailView(PushNotificationMessage pm)
+        public PushNotificationDetailView(PushNotificationMessage message)
         {
             Title = Core.Resources.Labels.PushNotificationDetailTitle;
-            pushMessage = pm;
+            pushMessage = message;
             Content = new LoadingLayout();
         }
 
