@@ -765,14 +765,14 @@ namespace Mobile.Core
                 var backButton = new ToolbarItem {
                     Text = "<",
                     Order = ToolbarItemOrder.Primary,
-                    Icon = (FileImageSource)Device.OnPlatform("", "previous_white.png", ""),
+                    Icon = Device.OnPlatform("", "previous_white.png", ""),
                     Command = BackCommand
                 };
 
                 var forwardButton = new ToolbarItem {
                     Text = ">",
                     Order = ToolbarItemOrder.Primary,
-                    Icon = (FileImageSource)Device.OnPlatform(null, "next_white.png", null),
+                    Icon = Device.OnPlatform(null, "next_white.png", null),
                     Command = ForwardCommand
                 };
 

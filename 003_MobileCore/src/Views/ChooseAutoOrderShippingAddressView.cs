@@ -112,7 +112,7 @@ namespace Mobile.Core.Views {
 		{
 			Func<string, Label> generateSmallText = (text) => {
 				var label = App.Controls.SecondaryContentLabel (text, 1, false);
-				label.TextColor = (Color) App.Colors.Text;
+				label.TextColor = App.Colors.Text;
 				return label;
 			};
 
@@ -178,7 +178,7 @@ namespace Mobile.Core.Views {
 		{
 			Func<string, Label> generateSmallText = (text) => {
 				var label = App.Controls.SecondaryContentLabel (text, 1, false);
-				label.TextColor = (Color) App.Colors.Text;
+				label.TextColor = App.Colors.Text;
 				return label;
 			};
 

@@ -55,12 +55,12 @@ namespace Mobile.Core.Views {
 			layout.Children.Add (image, xConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => { return sibling.X; }), yConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => { return (sibling.Height / 8); }), widthConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => sibling.Width), heightConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => sibling.Height / 3));
 
 			// Add the order complete message
-			var completeLabel = new Label () { Text = Core.Resources.Labels.OrderIsComplete, FontSize = (double) App.Fonts.Heading5, HorizontalTextAlignment = TextAlignment.Center };
+			var completeLabel = new Label () { Text = Core.Resources.Labels.OrderIsComplete, FontSize = App.Fonts.Heading5, HorizontalTextAlignment = TextAlignment.Center };
 			// The label sits one Margin below the image. Its height is not constrained.
 			layout.Children.Add (completeLabel, xConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => { return sibling.X; }), yConstraint: Constraint.RelativeToView (image, (parent, sibling) => sibling.Y + sibling.Height + App.Layouts.Margin), widthConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => { return sibling.Width; }));
 
 			// Add the order id label
-			var orderIDLabel = new Label () { FontSize = (double) App.Fonts.Heading6, TextColor = (Color) App.Colors.Muted, HorizontalTextAlignment = TextAlignment.Center }.Bind (Label.TextProperty, "OrderID", (value) => string.Format (Core.Resources.Labels.Order + " " + Core.Resources.Labels.OrderIDFormat, value));
+			var orderIDLabel = new Label () { FontSize = App.Fonts.Heading6, TextColor = App.Colors.Muted, HorizontalTextAlignment = TextAlignment.Center }.Bind (Label.TextProperty, "OrderID", (value) => string.Format (Core.Resources.Labels.Order + " " + Core.Resources.Labels.OrderIDFormat, value));
 			layout.Children.Add (orderIDLabel, Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.X), Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.Y + sibling.Height), Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.Width));
 
 			var newOrderButton = App.Controls.PrimaryButton (Core.Resources.Labels.CreateNewOrder).Bind (Button.CommandProperty, "CreateNewItemClicked").Set (view => view.VerticalOptions = LayoutOptions.End);

@@ -50,7 +50,7 @@ namespace Mobile.Core.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Orientation = StackOrientation.Vertical,
                 BackgroundColor = App.Colors.Secondary,
-                Spacing = (double)0,
+                Spacing = 0,
                 Padding = App.Layouts.Margin
             };
 

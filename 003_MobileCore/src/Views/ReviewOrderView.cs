@@ -228,8 +228,8 @@ namespace Mobile.Core.Views
                     PrimaryGestures = new List<IGestureRecognizer>
                     {
                         GestureRecognizerFactory.AnimatedTapAsync(
-                            (Func<View, Task>)(async (view) =>
-                                await App.Navigation.PushAsync(new ChooseShippingAddressView())))
+                            async (view) =>
+                                await App.Navigation.PushAsync(new ChooseShippingAddressView()))
                     }
                 };
 
@@ -329,14 +329,13 @@ namespace Mobile.Core.Views
                 PrimaryGestures = new List<IGestureRecognizer>
                                                                      {
                                                                          GestureRecognizerFactory.AnimatedTap(
-                                                                             (Action<View>)
-                                                                             (view =>
+                                                                             view =>
                                                                                          {
                                                                                              // Focus is posted to the main thread so it runs
                                                                                              // after the tap gesture has finished and is not
                                                                                              // swallowed by it.
                                                                                              Device.BeginInvokeOnMainThread(() => this.ShipMethodsPicker.Focus());
-                                                                                         }))
+                                                                                         })
                                                                      }
             });
 
@@ -375,8 +374,8 @@ namespace Mobile.Core.Views
                         PrimaryGestures = new List<IGestureRecognizer>
                         {
                             GestureRecognizerFactory.AnimatedTapAsync(
-                                (Func<View, Task>)(async (view) =>
-                                    await App.Navigation.PushAsync(new ChoosePaymentMethodView())))
+                                async (view) =>
+                                    await App.Navigation.PushAsync(new ChoosePaymentMethodView()))
                         }
                     };
                 });

@@ -49,7 +49,7 @@ namespace Mobile.Core.Views
                         DefinitionListLayout.Row(Labels.Carrier, order.ShipMethod?.ShipCarrier?.ShipCarrierDescription),
                         DefinitionListLayout.Row(Labels.TrackingNumber, order.TrackingNumber),
                     },
-                    Spacing = (double)0
+                    Spacing = 0
                 };
             });
 
