@@ -492,7 +492,6 @@ namespace Mobile.Core
         {
             string url = ShareData.Url;
             string title = ShareData.Title;
-            _ = ShareData.Description;
             string hashTags = ShareData.Hashtags;
             string via = ShareData.Via;
 
@@ -527,9 +526,6 @@ namespace Mobile.Core
         {
             string url = ShareData.Url;
             string title = ShareData.Title;
-            _ = ShareData.Description;
-            _ = ShareData.Hashtags;
-            _ = ShareData.Via;
 
             url = url.Trim('\'').Replace("%27", "");
 
@@ -596,7 +592,6 @@ namespace Mobile.Core
         {
             var url = ShareData.Url;
             var title = ShareData.Title;
-            _ = ShareData.Description;
 
             url = url.Trim('\'').Replace("%27", "");
 

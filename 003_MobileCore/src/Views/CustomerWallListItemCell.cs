@@ -25,14 +25,12 @@ namespace Mobile.Core.Views
 			// later.
 			var time = App.Controls.SecondaryContentLabel(GlobalUtilities.GetFormattedTimeDifference(Convert.ToDateTime(wallItem.EntryDate), DateTime.Now), 1, false);
 
-			var cell = new ListItemLayout
+			View = new ListItemLayout
             {
 				PrimaryContent = new List<View> { text, time },
                 SecondaryIcon = null,
                 Flat = false
             };
-
-            View = cell;
         }
 
         protected override void OnAppearing()

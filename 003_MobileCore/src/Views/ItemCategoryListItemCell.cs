@@ -15,15 +15,13 @@ namespace Mobile.Core.Views
             // A new layout is built every time the binding context changes, so any earlier view is
             // thrown away rather than reused.
             var titleXLabel = App.Controls.PrimaryContentLabel().Bind(Label.TextProperty, nameof(WebCategoryViewModel.WebCategoryDescription));
-            var layout = new ListItemLayout
+            View = new ListItemLayout
             {
                 PrimaryContent = new List<View>
                 {
                     titleXLabel,
                 },
             };
-
-            View = layout;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Mobile.Core.Views
                 })
             });
 
-            var layout = new ListItemLayout
+            View = new ListItemLayout
             {
                 PrimaryIcon = image,
                 PrimaryContent = new List<View>
@@ -52,8 +52,6 @@ namespace Mobile.Core.Views
                     descriptionLabel,
                 },
             };
-
-            View = layout;
         }
     }
 }

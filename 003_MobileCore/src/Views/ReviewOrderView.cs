@@ -129,13 +129,11 @@ namespace Mobile.Core.Views
 
             // The metric builder formats with the string format when no converter is given. When a
             // converter is passed, the format argument is not used.
-            Func<string, string, string, IValueConverter, DefinitionListLayout> generateMetric = null;
-            generateMetric = (text, bindingPath, format, converter) =>
+            Func<string, string, string, IValueConverter, DefinitionListLayout> generateMetric = (text, bindingPath, format, converter) =>
                                  {
-                                     var primaryDefinitionList = new DefinitionListLayout { Label = { Text = text } };
-                                     primaryDefinitionList.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
-                                     primaryDefinitionList.Value.HorizontalTextAlignment = TextAlignment.End;
-                                     var itemView = primaryDefinitionList;
+                                     var itemView = new DefinitionListLayout { Label = { Text = text } };
+                                     itemView.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
+                                     itemView.Value.HorizontalTextAlignment = TextAlignment.End;
                                      if (converter == null)
                                      {
                                          itemView.Value.Bind(Label.TextProperty, bindingPath, format);
@@ -202,8 +200,7 @@ namespace Mobile.Core.Views
 
             Func<string, Label> generateLabel = bindingPath =>
             {
-                var label = App.Controls.SecondaryContentLabel().Bind(Label.TextProperty, bindingPath);
-                return label;
+                return App.Controls.SecondaryContentLabel().Bind(Label.TextProperty, bindingPath);
             };
 
             // Generate a list item
@@ -353,8 +350,7 @@ namespace Mobile.Core.Views
 
             Func<string, Label> generateLabel = (text) =>
             {
-                var label = App.Controls.SecondaryContentLabel(text);
-                return label;
+                return App.Controls.SecondaryContentLabel(text);
             };
 
             // Generate a list item
@@ -389,10 +385,9 @@ namespace Mobile.Core.Views
 
             Func<string, string, DefinitionListLayout> generateMetric = (text, bindingPath) =>
             {
-                var primaryDefinitionList = new DefinitionListLayout { Label = { Text = text } };
-                primaryDefinitionList.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
-                primaryDefinitionList.Value.HorizontalTextAlignment = TextAlignment.End;
-                var itemView = primaryDefinitionList;
+                var itemView = new DefinitionListLayout { Label = { Text = text } };
+                itemView.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
+                itemView.Value.HorizontalTextAlignment = TextAlignment.End;
                 itemView.Value.Bind(Label.TextProperty, bindingPath, new CurrencySignConverter());
 
                 return itemView;
