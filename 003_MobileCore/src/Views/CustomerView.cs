@@ -440,7 +440,7 @@ namespace Mobile.Core.Views
 			});
 
 			// The rank row is skipped for customer type 1 or status 2.
-			if (ViewModel.Customer.CustomerTypeID != 1 && ViewModel.Customer.CustomerStatusID != 2)
+			if (ViewModel.Customer.CustomerTypeID != CustomerTypes.RetailCustomer && ViewModel.Customer.CustomerStatusID != CustomerStatuses.Inactive)
 			{
 				var rank = generateLayout(Core.Resources.Labels.RanksProgress, ViewModel.Customer.Rank.RankDescription, new RankListView(ViewModel.CustomerID, ViewModel.Customer.FirstName));
 				rank.PrimaryIcon = new Image { Source = "icon_text.png" };
