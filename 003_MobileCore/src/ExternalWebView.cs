@@ -492,7 +492,6 @@ namespace Mobile.Core
         {
             string url = ShareData.Url;
             string title = ShareData.Title;
-            _ = ShareData.Description;
             string hashTags = ShareData.Hashtags;
             string via = ShareData.Via;
 
@@ -527,9 +526,6 @@ namespace Mobile.Core
         {
             string url = ShareData.Url;
             string title = ShareData.Title;
-            _ = ShareData.Description;
-            _ = ShareData.Hashtags;
-            _ = ShareData.Via;
 
             url = url.Trim('\'').Replace("%27", "");
 
@@ -596,7 +592,6 @@ namespace Mobile.Core
         {
             var url = ShareData.Url;
             var title = ShareData.Title;
-            _ = ShareData.Description;
 
             url = url.Trim('\'').Replace("%27", "");
 
@@ -765,14 +760,14 @@ namespace Mobile.Core
                 var backButton = new ToolbarItem {
                     Text = "<",
                     Order = ToolbarItemOrder.Primary,
-                    Icon = (FileImageSource)Device.OnPlatform("", "previous_white.png", ""),
+                    Icon = Device.OnPlatform("", "previous_white.png", ""),
                     Command = BackCommand
                 };
 
                 var forwardButton = new ToolbarItem {
                     Text = ">",
                     Order = ToolbarItemOrder.Primary,
-                    Icon = (FileImageSource)Device.OnPlatform(null, "next_white.png", null),
+                    Icon = Device.OnPlatform(null, "next_white.png", null),
                     Command = ForwardCommand
                 };
 
@@ -783,22 +778,21 @@ namespace Mobile.Core
             // If enabled add the open external nav option
             if (EnableOpenExternally)
             {
-                var openExternallyiOS = new ToolbarItem {
+                var openInBrowserItem = new ToolbarItem {
                     Text = "Open in Browser",
                     Order = ToolbarItemOrder.Secondary,
                     Command = OpenExternallyCommand
                 };
 
-                var openExternallyAndroid = new ToolbarItem {
+                var openItem = new ToolbarItem {
                     Text = "Open",
                     Order = ToolbarItemOrder.Primary,
                     Command = OpenExternallyCommand
                 };
 
-                // With the same argument order, iOS receives openExternallyAndroid, the primary
-                // "Open" item. Android receives openExternallyiOS, the secondary "Open in Browser"
-                // item.
-                ToolbarItems.Add(Device.OnPlatform(openExternallyAndroid, openExternallyiOS, null));
+                // With the same argument order, iOS receives the primary "Open" item and Android
+                // the secondary "Open in Browser" item.
+                ToolbarItems.Add(Device.OnPlatform(openItem, openInBrowserItem, null));
             }
         }
 

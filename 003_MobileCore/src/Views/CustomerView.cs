@@ -276,7 +276,7 @@ namespace Mobile.Core.Views
 			var sections = new List<Layout<View>>();
 
 			// A failure to start email raises an alert instead of propagating.
-			var generateNumberLayout = new Func<string, string, ListItemLayout>((label, value) =>
+			var generateEmailLayout = new Func<string, string, ListItemLayout>((label, value) =>
 			{
 				return new ListItemLayout
 				{
@@ -304,7 +304,7 @@ namespace Mobile.Core.Views
 
 			if (!string.IsNullOrEmpty(ViewModel.Customer.Email))
 			{
-				sections.Add(generateNumberLayout("Email", ViewModel.Customer.Email));
+				sections.Add(generateEmailLayout("Email", ViewModel.Customer.Email));
 			}
 
 			if (sections.Count > 0)
@@ -440,7 +440,7 @@ namespace Mobile.Core.Views
 			});
 
 			// The rank row is skipped for customer type 1 or status 2.
-			if (ViewModel.Customer.CustomerTypeID != 1 && ViewModel.Customer.CustomerStatusID != 2)
+			if (ViewModel.Customer.CustomerTypeID != CustomerTypes.RetailCustomer && ViewModel.Customer.CustomerStatusID != CustomerStatuses.Inactive)
 			{
 				var rank = generateLayout(Core.Resources.Labels.RanksProgress, ViewModel.Customer.Rank.RankDescription, new RankListView(ViewModel.CustomerID, ViewModel.Customer.FirstName));
 				rank.PrimaryIcon = new Image { Source = "icon_text.png" };

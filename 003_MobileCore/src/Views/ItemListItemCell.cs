@@ -16,7 +16,7 @@ namespace Mobile.Core.Views
 
             // The cell is rebuilt on every binding context change, so recycled cells never keep
             // stale labels or images.
-            var itemcategoryName = App.Controls.MultilineLabel().Bind(Label.TextProperty, nameof(WebItemViewModel.ItemDescription));
+            var descriptionLabel = App.Controls.MultilineLabel().Bind(Label.TextProperty, nameof(WebItemViewModel.ItemDescription));
 
             var image = new Image
             {
@@ -44,16 +44,14 @@ namespace Mobile.Core.Views
                 })
             });
 
-            var layout = new ListItemLayout
+            View = new ListItemLayout
             {
                 PrimaryIcon = image,
                 PrimaryContent = new List<View>
                 {
-                    itemcategoryName,
+                    descriptionLabel,
                 },
             };
-
-            View = layout;
         }
     }
 }

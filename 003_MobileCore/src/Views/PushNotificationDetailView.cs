@@ -11,10 +11,10 @@ namespace Mobile.Core.Views
     {
         private Services.PushNotification.PushNotificationMessage pushMessage;
 
-        public PushNotificationDetailView(PushNotificationMessage pm)
+        public PushNotificationDetailView(PushNotificationMessage message)
         {
             Title = Core.Resources.Labels.PushNotificationDetailTitle;
-            pushMessage = pm;
+            pushMessage = message;
             Content = new LoadingLayout();
         }
 
@@ -50,7 +50,7 @@ namespace Mobile.Core.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Orientation = StackOrientation.Vertical,
                 BackgroundColor = App.Colors.Secondary,
-                Spacing = (double)0,
+                Spacing = 0,
                 Padding = App.Layouts.Margin
             };
 

@@ -129,13 +129,11 @@ namespace Mobile.Core.Views
 
             // The metric builder formats with the string format when no converter is given. When a
             // converter is passed, the format argument is not used.
-            Func<string, string, string, IValueConverter, DefinitionListLayout> generateMetric = null;
-            generateMetric = (text, bindingPath, format, converter) =>
+            Func<string, string, string, IValueConverter, DefinitionListLayout> generateMetric = (text, bindingPath, format, converter) =>
                                  {
-                                     var primaryDefinitionList = new DefinitionListLayout { Label = { Text = text } };
-                                     primaryDefinitionList.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
-                                     primaryDefinitionList.Value.HorizontalTextAlignment = TextAlignment.End;
-                                     var itemView = primaryDefinitionList;
+                                     var itemView = new DefinitionListLayout { Label = { Text = text } };
+                                     itemView.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
+                                     itemView.Value.HorizontalTextAlignment = TextAlignment.End;
                                      if (converter == null)
                                      {
                                          itemView.Value.Bind(Label.TextProperty, bindingPath, format);
@@ -202,8 +200,7 @@ namespace Mobile.Core.Views
 
             Func<string, Label> generateLabel = bindingPath =>
             {
-                var label = App.Controls.SecondaryContentLabel().Bind(Label.TextProperty, bindingPath);
-                return label;
+                return App.Controls.SecondaryContentLabel().Bind(Label.TextProperty, bindingPath);
             };
 
             // Generate a list item
@@ -228,8 +225,8 @@ namespace Mobile.Core.Views
                     PrimaryGestures = new List<IGestureRecognizer>
                     {
                         GestureRecognizerFactory.AnimatedTapAsync(
-                            (Func<View, Task>)(async (view) =>
-                                await App.Navigation.PushAsync(new ChooseShippingAddressView())))
+                            async (view) =>
+                                await App.Navigation.PushAsync(new ChooseShippingAddressView()))
                     }
                 };
 
@@ -329,14 +326,13 @@ namespace Mobile.Core.Views
                 PrimaryGestures = new List<IGestureRecognizer>
                                                                      {
                                                                          GestureRecognizerFactory.AnimatedTap(
-                                                                             (Action<View>)
-                                                                             (view =>
+                                                                             view =>
                                                                                          {
                                                                                              // Focus is posted to the main thread so it runs
                                                                                              // after the tap gesture has finished and is not
                                                                                              // swallowed by it.
                                                                                              Device.BeginInvokeOnMainThread(() => this.ShipMethodsPicker.Focus());
-                                                                                         }))
+                                                                                         })
                                                                      }
             });
 
@@ -354,8 +350,7 @@ namespace Mobile.Core.Views
 
             Func<string, Label> generateLabel = (text) =>
             {
-                var label = App.Controls.SecondaryContentLabel(text);
-                return label;
+                return App.Controls.SecondaryContentLabel(text);
             };
 
             // Generate a list item
@@ -375,8 +370,8 @@ namespace Mobile.Core.Views
                         PrimaryGestures = new List<IGestureRecognizer>
                         {
                             GestureRecognizerFactory.AnimatedTapAsync(
-                                (Func<View, Task>)(async (view) =>
-                                    await App.Navigation.PushAsync(new ChoosePaymentMethodView())))
+                                async (view) =>
+                                    await App.Navigation.PushAsync(new ChoosePaymentMethodView()))
                         }
                     };
                 });
@@ -390,10 +385,9 @@ namespace Mobile.Core.Views
 
             Func<string, string, DefinitionListLayout> generateMetric = (text, bindingPath) =>
             {
-                var primaryDefinitionList = new DefinitionListLayout { Label = { Text = text } };
-                primaryDefinitionList.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
-                primaryDefinitionList.Value.HorizontalTextAlignment = TextAlignment.End;
-                var itemView = primaryDefinitionList;
+                var itemView = new DefinitionListLayout { Label = { Text = text } };
+                itemView.Label.HorizontalOptions = LayoutOptions.FillAndExpand;
+                itemView.Value.HorizontalTextAlignment = TextAlignment.End;
                 itemView.Value.Bind(Label.TextProperty, bindingPath, new CurrencySignConverter());
 
                 return itemView;
@@ -459,31 +453,31 @@ namespace Mobile.Core.Views
             {
                 // Only absolute, well-formed URLs are loaded from the web. Anything else,
                 // including null, falls back to the bundled missing-image icon.
-                var primaryContent = new Image()
+                var image = new Image()
                 {
                     Source = Uri.IsWellFormedUriString(item.ImageUrl, UriKind.Absolute)
                         ? ImageSource.FromUri(new Uri(item.ImageUrl))
                         : ImageSource.FromFile("icon_missingimage.png")
                 };
 
-                var secondaryContent1 = App.Controls.MultilineLabel(item.ItemDescription);
+                var descriptionLabel = App.Controls.MultilineLabel(item.ItemDescription);
                 // The price is formatted with the market's culture instead of the device culture,
                 // so the currency follows the shopping market. For example, 12.5 under "en-US"
                 // shows as $12.50, and BusinessVolume 10.4 shows as "10" because of N0.
-                var secondaryContent2 = App.Controls.SecondaryContentLabel(string.Format(
+                var priceLabel = App.Controls.SecondaryContentLabel(string.Format(
                                                                       "{0} ({1:N0} {2})",
                                                                       item.Price.ToString("c", new CultureInfo(App.Identity.Market.CultureCode)),
                                                                       item.BusinessVolume,
                                                                       Labels.BV));
-                var secondaryContent3 = App.Controls.SecondaryContentLabel(string.Format(Labels.ItemQuantityFormat, item.Quantity));
+                var quantityLabel = App.Controls.SecondaryContentLabel(string.Format(Labels.ItemQuantityFormat, item.Quantity));
                 return new ListItemLayout()
                 {
-                    PrimaryIcon = primaryContent,
+                    PrimaryIcon = image,
                     PrimaryContent = new List<View>
                     {
-                        secondaryContent1,
-                        secondaryContent2,
-                        secondaryContent3
+                        descriptionLabel,
+                        priceLabel,
+                        quantityLabel
                     }
                 };
             });
