@@ -125,7 +125,7 @@ namespace Mobile.Tests
             var cart = items.Select((item, i) => new ShoppingCartItem { ItemID = item.ItemID, ItemCode = item.ItemCode, Quantity = i + 1 }).ToArray();
             var address = (await App.DataService.GetCustomerAsync(App.Identity.CustomerID)).MainAddress;
 
-            var order = await App.DataService.CalculcateOrderAsync(configuration, cart, address);
+            var order = await App.DataService.CalculateOrderAsync(configuration, cart, address);
 
             Assert.Equal(ObbeTo.ResponseModels.ResultStatus.Success, order.Result.Status);
             Assert.Equal(2, items.Length);

@@ -372,7 +372,7 @@ namespace Mobile.Core.Services
             return As<Order>(await Api.OrdersService.GetCustomerOrder(orderID));
         }
 
-        public async Task<CalculatedOrder> CalculcateOrderAsync(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID = null, int? customerID = null)
+        public async Task<CalculatedOrder> CalculateOrderAsync(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID = null, int? customerID = null)
         {
             return As<CalculatedOrder>(await Api.OrdersService.CalculateOrder(OrderRequest<CalculateOrderMobileRequest>(configuration, items, address, shipMethodID)));
         }

@@ -73,7 +73,7 @@ namespace Mobile.Core.Services
         /// Either IMarketConfiguration.Orders or AutoOrders fits configuration, and shipMethodID
         /// and customerID may be left null.
         /// </summary>
-        Task<CalculatedOrder> CalculcateOrderAsync(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID = null, int? customerID = null);
+        Task<CalculatedOrder> CalculateOrderAsync(IOrderConfiguration configuration, IShoppingCartItem[] items, Address address, int? shipMethodID = null, int? customerID = null);
         Task<WebCategory[]> GetItemCategoriesAsync(int categoryID);
         Task<ItemSummary[]> GetItemSummariesAsync(int categoryID);
         Task<Item> GetItemAsync(int itemID, IOrderConfiguration configuration);

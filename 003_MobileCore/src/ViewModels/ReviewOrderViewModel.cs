@@ -70,7 +70,7 @@ namespace Mobile.Core.ViewModels
                 }
                 var lines = Cart().Items.ToArray();
                 var items = await CartItemViewModel.GetItemsAsync(lines, configuration);
-                Order = await App.DataService.CalculcateOrderAsync(configuration, lines, ShoppingContext.ShippingAddress, ShoppingContext.ShipMethodID, ShoppingContext.CustomerID);
+                Order = await App.DataService.CalculateOrderAsync(configuration, lines, ShoppingContext.ShippingAddress, ShoppingContext.ShipMethodID, ShoppingContext.CustomerID);
 
                 ItemsUpdated?.Invoke(this, items);
                 if (Order.ShipMethods != null)
