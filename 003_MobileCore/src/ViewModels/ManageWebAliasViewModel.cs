@@ -44,7 +44,7 @@ namespace Mobile.Core.ViewModels
             }
         }
 
-        public void SetWebAliasAsync()
+        public void SetWebAlias()
         {
             WebAlias = App.Identity.WebAlias;
             // The replicated site value is read from the data service after the alias is set from

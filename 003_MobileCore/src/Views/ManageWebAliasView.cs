@@ -29,7 +29,7 @@ namespace Mobile.Core.Views
         protected override void OnInitializing()
         {
             base.OnInitializing();
-            ViewModel.SetWebAliasAsync();
+            ViewModel.SetWebAlias();
         }
     }
 }
