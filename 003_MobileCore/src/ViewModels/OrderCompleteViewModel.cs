@@ -9,15 +9,15 @@ namespace Mobile.Core.ViewModels
     /// </summary>
     public class OrderCompleteViewModel : ViewModel
     {
-        private ICommand _createNewItemClicked;
+        private ICommand _createNewOrderClicked;
 
         public int OrderID { get; set; }
 
-        public ICommand CreateNewItemClicked
+        public ICommand CreateNewOrderClicked
         {
             get
             {
-                return _createNewItemClicked ?? (_createNewItemClicked = new Command(() =>
+                return _createNewOrderClicked ?? (_createNewOrderClicked = new Command(() =>
                 {
                     App.MasterPage.Detail = new NavigationPage(new ItemCategoryListView());
                     App.Navigation = App.MasterPage.Detail.Navigation;

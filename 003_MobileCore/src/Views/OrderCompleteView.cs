@@ -63,7 +63,7 @@ namespace Mobile.Core.Views {
 			var orderIDLabel = new Label () { FontSize = App.Fonts.Heading6, TextColor = App.Colors.Muted, HorizontalTextAlignment = TextAlignment.Center }.Bind (Label.TextProperty, "OrderID", (value) => string.Format (Core.Resources.Labels.Order + " " + Core.Resources.Labels.OrderIDFormat, value));
 			layout.Children.Add (orderIDLabel, Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.X), Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.Y + sibling.Height), Constraint.RelativeToView (completeLabel, (parent, sibling) => sibling.Width));
 
-			var newOrderButton = App.Controls.PrimaryButton (Core.Resources.Labels.CreateNewOrder).Bind (Button.CommandProperty, "CreateNewItemClicked").Set (view => view.VerticalOptions = LayoutOptions.End);
+			var newOrderButton = App.Controls.PrimaryButton (Core.Resources.Labels.CreateNewOrder).Bind (Button.CommandProperty, "CreateNewOrderClicked").Set (view => view.VerticalOptions = LayoutOptions.End);
 			// The button's bottom edge lines up with the hitBox bottom. For example, 16 + 608 − 48
 			// gives y = 576.
 			layout.Children.Add (newOrderButton, xConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => sibling.X), yConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => sibling.Y + sibling.Height - 48), widthConstraint: Constraint.RelativeToView (hitBox, (parent, sibling) => sibling.Width), heightConstraint: Constraint.Constant (48));
